@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace Com
+{
+    public class GameDebugger : MonoBehaviour
+    {
+        void Update()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,185 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class FontUpdater
+{
+  /// <summary>
+  /// When false, the next Update refreshes every registered font's characters once.
+  /// </summary>
+  private static bool mIsUpdated;
+  private static List<FontData> mFontDatas = new List<FontData>();
+  private static int mUpdateFrame = int.MinValue;
+
+  public static void Reset()
+  {
+    mIsUpdated = true;
+    mFontDatas.Clear();
+    mUpdateFrame = -1;
+  }
+
+  private static bool Contains(Font font)
+  {
+    for (int i = 0; i < mFontDatas.Count; i++)
+    {
+      var d = mFontDatas[i];
+      if (d.font == font)
+      {
+        return true;
+      }
+    }
+    return false;
+  }
+
+  private static FontData Find(Font font)
+  {
+    for (int i = 0; i < mFontDatas.Count; i++)
+    {
+      var d = mFontDatas[i];
+      if (d.font == font)
+      {
+        return d;
+      }
+    }
+
+    return null;
+  }
+
+  public static void LabelChange(UITTFLabel label)
+  {
+    mIsUpdated = false;
+  }
+
+  public static void RegisterFont(Font font)
+  {
+    if (Contains(font) == false)
+    {
+      var data = new FontData();
+      data.font = font;
+      // The origin is measured once, when the font is first registered.
+      data.origin = GetOrigin(font);
+      mFontDatas.Add(data);
+    }
+  }
+
+  public static void RegisterLabel(UITTFLabel label)
+  {
+    //注册
+    var font = label.font;
+
+    if (font)
+    {
+      var data = Find(font);
+
+      if (data == null)
+      {
+        RegisterFont(font);
+        data = Find(font);
+      }
+
+      if (data != null && data.label.Contains(label) == false)
+      {
+        data.label.Add(label);
+      }
+    }
+  }
+
+  public static void DisposeLabel(UITTFLabel label)
+  {
+    //注销
+    var font = label.font;
+
+    if (font)
+    {
+      var data = Find(font);
+
+      if (data != null)
+      {
+        if (data.label.Contains(label))
+        {
+          data.label.Remove(label);
+        }
+      }
+    }
+  }
+
+
+
+  public static Vector2 GetFontOrigin(UITTFLabel label)
+  {
+    var font = label.font;
+
+    if (font)
+    {
+      var data = Find(font);
+
+      if (data == null)
+      {
+        RegisterFont(font);
+        data = Find(font);
+      }
+
+      if (data != null)
+      {
+        // A label's first call only registers it and returns zero; the stored origin comes back
+        // only on later calls.
+        if (data.label.Contains(label) == false)
+        {
+          data.label.Add(label);
+        }
+        else
+        {
+          return data.origin;
+        }
+      }
+
+    }
+    return Vector2.zero;
+  }
+
+  private static Vector2 GetOrigin(Font font)
+  {
+    // The 'A' glyph at size 1 must be in the texture before its info can be read; if it is not,
+    // the origin is zero.
+    font.RequestCharactersInTexture("A", 1);
+    CharacterInfo cInfo;
+    if (font.GetCharacterInfo('A', out cInfo, 1))
+    {
+      return new Vector2(cInfo.vert.x, cInfo.vert.y);
+    }
+    return Vector2.zero;
+  }
+
+  public static void Update(int frame)
+  {
+    if (mIsUpdated == false)
+    {
+      for (int i = 0; i < mFontDatas.Count; i++)
+      {
+        //更新
+        var data = mFontDatas[i];
+        var charString = string.Empty;
+        var size = 30;
+        for (int j = 0; j < data.label.Count; j++)
+        {
+          var label = data.label[j];
+          size = label.fontSize;
+          label.MarkAsChanged();
+          // All label texts of one font are joined so a single request covers every character they
+          // show.
+          charString += label.text;
+        }
+
+        data.font.RequestCharactersInTexture(charString);
+      }
+
+      mIsUpdated = true;
+    }
+  }
+
+  private class FontData
+  {
+    public Font font;
+    public Vector2 origin;
+    public List<UITTFLabel> label = new List<UITTFLabel>();
+  }
+}
