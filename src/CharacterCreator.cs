@@ -2,7 +2,6 @@ using System.Linq;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Com.Game.Module;
 using Com.Data.Xml;
 
 [ExecuteInEditMode]
@@ -521,8 +520,8 @@ public class CharacterCreator : MonoBehaviour
         //角色名列表
         XMLData data = XMLDataImporter.ParseTextResurouce("Data/员工名称");
         // The int overload of Random.Range excludes its maximum, so a table with 10 rows gives row
-        // indices 0..8.
-        ai.data.clerkname = data.GetValue(UnityEngine.Random.Range(0, data.count - 1), "名称");
+        // indices 0..9.
+        ai.data.clerkname = data.GetValue(UnityEngine.Random.Range(0, data.count), "名称");
         ai.data.skinType = skinType;
         ai.data.eyeType = eyeType;
         ai.data.mouthType = mouthType;

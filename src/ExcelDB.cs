@@ -45,7 +45,7 @@ public static class ExcelDB
             {
                 // The object is added before its fields are set, so a row whose conversions fail
                 // still yields an object with those fields left at their defaults.
-                T obj = Activator.CreateInstance<T>();
+                T obj = System.Activator.CreateInstance<T>();
                 dataes.Add(obj);
                 System.Type type = obj.GetType();
                 for (int j = 0; j < propertyName.Length; j++)
@@ -117,7 +117,7 @@ public static class ExcelDB
         {
             for (int i = 1; i < table.Columns.Count; i++)
             {
-                T obj = Activator.CreateInstance<T>();
+                T obj = System.Activator.CreateInstance<T>();
                 dataes.Add(obj);
                 System.Type type = obj.GetType();
                 for (int j = 0; j < propertyName.Length; j++)

@@ -192,7 +192,7 @@ public static class GameTools
         {
             ProductSettingData setting = RuntimeGame.inst.gameData.SETTING_Product[i];
             if (!setting.isHighClass) { continue; }
-            RuntimeGame.inst.player.commonStorage.AddProduct(setting, false);
+            RuntimeGame.inst.player.commonStorage.AddProduct(setting, false, 0);
         }
     }
 

@@ -604,7 +604,7 @@ public class PlayerStore : MonoBehaviour
         {
             bool isMoney = Random.value > 0.5f;
             StoreAward award = new StoreAward();
-            award.Config( isMoney ? StoreAward.StoreAwardType.小奖金 : StoreAward.StoreAwardType.小物品 );
+            award.Config( isMoney ? StoreAward.StoreAwardType.Clean : StoreAward.StoreAwardType.Heart );
             award.store = this;
             award.RunInBackground(data.isRunInBackground);
             data.storeAwards.Add(award);
@@ -620,7 +620,7 @@ public class PlayerStore : MonoBehaviour
             for (int i = 0; i < globalPoint.Count; i++)
             {
                 DecorateModelPoint point = globalPoint[i];
-                if (point.type != DecorateModelPointType.World)
+                if (point.type != DecorateModelPointType.Block)
                     continue;
                 if (!point.IsAvailable(insideAstar.width, insideAstar.height))
                     continue;
@@ -669,7 +669,7 @@ public class PlayerStore : MonoBehaviour
                 DecorateModelPoint point = globalPoint[j];
                 // Only world-type points inside the grid become walls. Points outside the grid are
                 // skipped instead of indexing past the array.
-                if (point.type != DecorateModelPointType.World)
+                if (point.type != DecorateModelPointType.Block)
                     continue;
                 if (!point.IsAvailable(insideAstar.width, insideAstar.height))
                     continue;
@@ -1093,7 +1093,7 @@ public class PlayerStore : MonoBehaviour
             for (int i = 0; i < globalPoint.Count; i++)
             {
                 DecorateModelPoint point = globalPoint[i];
-                if (point.type != DecorateModelPointType.World)
+                if (point.type != DecorateModelPointType.Block)
                     continue;
                 // Shelf points off the grid or on a door cell block placement.
                 if (!point.IsAvailable(aStar.width, aStar.height) || point.IsOnDoor() )

@@ -64,8 +64,8 @@ public class PlayerStoreThead {
         }
         for (int i = 0; i < insideAStar.Height; i++) {
             for (int j = 0; j < insideAStar.Width; j++) {
-                if (insideAStar.IsWall(i, j, null)) {
-                    Vector3 pos = mStore.insideAstar.LocalToWorld(new Point(i, j));
+                if (insideAStar.IsWall(j, i, null)) {
+                    Vector3 pos = mStore.insideAstar.LocalToWorld(new Point(j, i));
                     Debug.DrawLine(pos, pos + new Vector3(0, 3, 0), Color.red, 3);
                 }
             }

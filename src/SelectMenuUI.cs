@@ -1279,7 +1279,7 @@ public class SelectMenuUI : Activator
                     DecorateModelPoint _point = _globalPoint[j];
                     // Only POINT_BLOD points must lie inside the A* grid and off the door. Other
                     // point types are not tested.
-                    if (_point.type == DecorateModelPoint.Type.POINT_BLOD)
+                    if (_point.type == DecorateModelPointType.Block)
                     {
                         if (!_point.IsAvailable(aStarManager.width, aStarManager.height) || _point.IsOnDoor())
                         {

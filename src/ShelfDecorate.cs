@@ -387,12 +387,12 @@ public class ShelfDecorate : DecorateObject {
             for (int j = 0; j < pointsA.Count; ++j)
             {
                 var a = pointsA[j];
-                if (a.type == DecorateModelPoint.Type.Walkable)
+                if (a.type == DecorateModelPointType.Block)
                 {
                     for (int i = 0; i < pointsB.Count; ++i)
                     {
                         var p = pointsB[i];
-                        if (p.type == DecorateModelPoint.Type.Walkable)
+                        if (p.type == DecorateModelPointType.Block)
                         {
                             if (a.point == p.point)
                                 return true;
@@ -414,7 +414,7 @@ public class ShelfDecorate : DecorateObject {
         for (int j = 0; j < gp.Count; ++j)
         {
             var a = gp[j];
-            if (a.type == DecorateModelPoint.Type.Walkable)
+            if (a.type == DecorateModelPointType.Block)
             {
                 if (nodeSize == 0)
                 {

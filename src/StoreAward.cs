@@ -161,7 +161,7 @@ public class StoreAward {
         if (Timer.timeScale != 0 && Input.GetMouseButtonDown(0)) {
             RaycastHit hit;
             Ray ray = RuntimeGame.inst.mainCamera.ScreenPointToRay(Input.mousePosition);
-            if (Physics.Raycast(ray, out hit, float.MaxValue, (int)GameLayerMask.NGUI)) {
+            if (Physics.Raycast(ray, out hit, float.MaxValue, 1 << (int)GameLayerMask.NGUI)) {
                 if (hit.transform == cacheTransform) {
                     if (data.type == StoreAwardType.Clean) {
                         // Each pickup adds 10 and swaps in the "+" texture shown while it leaves.

@@ -1,6 +1,6 @@
 using UnityEngine;
 using MotionLibrary;
-using MotionLibrary.Ease;
+using static MotionLibrary.Ease;
 
 /// <summary>
 /// Mission board showing four missions per page. Each slot is in one of five states: empty, locked,

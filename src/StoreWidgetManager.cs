@@ -29,7 +29,7 @@ public class StoreWidgetManager : object {
         public WidgetShelf WidgetShelf = new WidgetShelf();
 
         static int mInstanceCount = 0;
-        public void InitOnCreate(PlayerStore store, int decorateSettingUID, DecorateDirection direction, float[] colorArr) {
+        public void InitOnCreate(PlayerStore store, int decorateSettingUID, DecorateDirection direction, params float[] colorArr) {
             isPay = false;
             // The counter is static and not saved, so numbering restarts at 1 each run and is
             // shared by every widget created with this method.

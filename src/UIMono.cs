@@ -1,6 +1,6 @@
 using UnityEngine;
 using MotionLibrary;
-using MotionLibrary.Ease;
+using static MotionLibrary.Ease;
 
 /// <summary>
 /// Base class for per-frame effects. Play hides root and runs OnUpdate every frame; Stop shows root

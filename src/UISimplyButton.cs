@@ -1,6 +1,6 @@
 using UnityEngine;
 using MotionLibrary;
-using MotionLibrary.Ease;
+using static MotionLibrary.Ease;
 
 /// <summary>
 /// Button feedback: hover and press sprites plus a short dip of offsetY and back. Any lockTarget

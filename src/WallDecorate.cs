@@ -134,6 +134,76 @@ public class WallDecorate : DecorateObject {
         return Vector3.zero;
     }
 
+    /// <summary>
+    /// Wall slot under the mouse on the left wall (the floor's max-x edge), or -1. Slots count one
+    /// cell each from min.z, as SetPosition places Left items, and the wall is wallCells long (8,
+    /// 10 or 12 by store level). hitPosition is the point on the wall plane, or Vector3.zero when
+    /// the plane is missed. With clamp, a hit past either end gives the end slot instead of -1.
+    /// </summary>
+    public int HitTestLeftWall(PlayerStore store, int wallCells, out Vector3 hitPosition, bool clamp)
+    {
+        var bounds = store.Obj_Floor.renderer.bounds;
+        float cachedSize = store.insideAstar.size;
+        // The wall's inner face looks toward -x, so only rays going +x can meet it.
+        if (!HitWallPlane(store, Vector3.right, out hitPosition))
+            return -1;
+        int index = Mathf.FloorToInt((hitPosition.z - bounds.min.z) / cachedSize);
+        return WallSlot(index, wallCells, clamp);
+    }
+
+    /// <summary>
+    /// Wall slot under the mouse on the front wall (the floor's min-z edge), or -1. Slots are grid
+    /// columns as SetPosition places Front items: slot 11 is the cell at max.x, and the wall runs
+    /// wallCells cells back from there, so 12 - wallCells is the first slot. Slots 8 and 9 are the
+    /// door; they are returned like any other and the caller refuses them.
+    /// </summary>
+    public int HitTestFrontWall(PlayerStore store, int wallCells, out Vector3 hitPosition, bool clamp)
+    {
+        var bounds = store.Obj_Floor.renderer.bounds;
+        float cachedSize = store.insideAstar.size;
+        // The wall's inner face looks toward +z, so only rays going -z can meet it.
+        if (!HitWallPlane(store, new Vector3(0, 0, -1), out hitPosition))
+            return -1;
+        // Cells counted from max.x: 0 is the cell ending at max.x, which is slot 11.
+        int fromEnd = Mathf.FloorToInt((bounds.max.x - hitPosition.x) / cachedSize);
+        int slot = WallSlot(fromEnd, wallCells, clamp);
+        return slot == -1 ? -1 : 11 - slot;
+    }
+
+    /// <summary>
+    /// Casts the mouse ray from the main camera at the wall plane on the floor edge the outward
+    /// normal points to. A hit counts only above the floor top and from inside the store.
+    /// </summary>
+    bool HitWallPlane(PlayerStore store, Vector3 outward, out Vector3 hitPosition)
+    {
+        hitPosition = Vector3.zero;
+        var bounds = store.Obj_Floor.renderer.bounds;
+        Ray ray = RuntimeGame.inst.mainCamera.ScreenPointToRay(Input.mousePosition);
+        Vector3 dir = ray.direction;
+        if (dir.x * outward.x + dir.y * outward.y + dir.z * outward.z <= 0)
+            return false;
+        // The plane passes through the floor's max-x corner for the left wall and its min-z
+        // corner for the front wall.
+        Vector3 edge = outward.x > 0 ? bounds.max : bounds.min;
+        Plane plane = new Plane(outward, edge);
+        float distance;
+        if (!plane.Raycast(ray, out distance))
+            return false;
+        hitPosition = ray.GetPoint(distance);
+        if (hitPosition.y < bounds.max.y)
+            return false;
+        return true;
+    }
+
+    static int WallSlot(int index, int wallCells, bool clamp)
+    {
+        if (index >= 0 && index < wallCells)
+            return index;
+        if (clamp && wallCells > 0)
+            return Mathf.Clamp(index, 0, wallCells - 1);
+        return -1;
+    }
+
     public override bool IsOutsideStore(PlayerStore store)
     {
         return false;

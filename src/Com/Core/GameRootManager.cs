@@ -1,12 +1,5 @@
 using UnityEngine;
 using System;
-using Com.Game.Basic;
-using Com.Game.Simulation;
-using Com.Game.Data;
-using Com.Game.Module;
-using Cross;
-using Com.Game.Utility;
-using Game.Logic.Phy3D;
 using Com.UI.MainMenu;
 
 namespace Com.Core

@@ -1,0 +1,29 @@
+// Stand-in for Unity's Ray: an origin and a unit direction.
+namespace UnityEngine
+{
+    public struct Ray
+    {
+        private Vector3 mOrigin;
+        private Vector3 mDirection;
+
+        // direction is normalised.
+        public Ray(Vector3 origin, Vector3 direction)
+        {
+            mOrigin = origin;
+            mDirection = direction.Unit();
+        }
+
+        public Vector3 origin { get { return mOrigin; } }
+        public Vector3 direction { get { return mDirection; } }
+
+        public Vector3 GetPoint(float distance)
+        {
+            return mOrigin + mDirection * distance;
+        }
+
+        public override string ToString()
+        {
+            return string.Format("Origin: {0}, Dir: {1}", mOrigin, mDirection);
+        }
+    }
+}
