@@ -474,7 +474,7 @@ public class PlayerStore : MonoBehaviour
                         // raise the mission flag.
                         if (clerk.clerk.data.payFailCount >= 2)
                         {
-                            employeeManager.Fire(i);
+                            employeeManager.Fire(clerk.clerk);
                             RuntimeGame.inst.player.storeMission.isNoPayClerkMoney = true;
                         }
                         else

@@ -1277,7 +1277,7 @@ public class SelectMenuUI : Activator
                 for (int j = 0; j < _globalPoint.Count; j++)
                 {
                     DecorateModelPoint _point = _globalPoint[j];
-                    // Only POINT_BLOD points must lie inside the A* grid and off the door. Other
+                    // Only Block points must lie inside the A* grid and off the door. Other
                     // point types are not tested.
                     if (_point.type == DecorateModelPointType.Block)
                     {

@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Shelf fitting whose model shows one of three fill levels facing one of four directions. Overlap
-/// and store-bounds checks use only walkable points.
+/// and store-bounds checks use only block points.
 /// </summary>
 public class ShelfDecorate : DecorateObject {
 
@@ -372,7 +372,7 @@ public class ShelfDecorate : DecorateObject {
     }
 
     /// <summary>
-    /// Shelves overlap only when a walkable point of one equals a walkable point of the other.
+    /// Shelves overlap only when a block point of one equals a block point of the other.
     /// Other point types and non-shelf objects never count.
     /// </summary>
     public override bool IsOverlap(DecorateObject other)
@@ -407,7 +407,7 @@ public class ShelfDecorate : DecorateObject {
 
     public override bool IsOutsideStore(PlayerStore store)
     {
-        // The store level selects the usable grid. Level 0 rejects walkable points with x ≤ 3 or y
+        // The store level selects the usable grid. Level 0 rejects block points with x ≤ 3 or y
         // > 7, and level 1 rejects x ≤ 1 or y > 9. Any other level never reports outside.
         var nodeSize = store.data.level;
         var gp = globalPoint;
