@@ -560,6 +560,7 @@ public class RuntimeGame : MonoBehaviour
 						store.OnNewDay();
 					}
 				}
+				EndingUI.CheckGameLose();
 			}
 		}
 

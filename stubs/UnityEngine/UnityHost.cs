@@ -55,6 +55,7 @@ namespace UnityEngine
             s_toDestroy.Clear();
             s_levelToLoad = null;
             quitRequested = false;
+            frameStep = 1f / 30f;
             Time.Reset();
             Input.Reset();
             Application.s_loadedLevel = -1;
