@@ -35,6 +35,8 @@ public class ClerkAI
         Leave,
     }
 
+    // Saved beside ClientAI.PhizType in the same file, so its XML name must differ.
+    [System.Xml.Serialization.XmlType("ClerkPhizType")]
     public enum PhizType
     {
         None,

@@ -75,6 +75,7 @@ public class GameData
         for (int i = 2; i < GlobalData.inst.unit.rowNum; i++)
         {
             ProductSettingData item = new ProductSettingData();
+            item.UID = SETTING_Product.Count;
             item.productName = GlobalData.inst.GetValue(i, "名称");
             item.isHighClass = GlobalData.inst.GetValue(i, "高级品").Contains("是");
             item.productClass = GlobalData.inst.GetValue(i, "类型");

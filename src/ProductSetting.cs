@@ -115,6 +115,7 @@ public class SettingEquipment {
         int rowNum = GlobalData.inst.unit.rowNum;
         for (int r = 0; r < rowNum; r++) {
             SettingEquipment se = new SettingEquipment();
+            se.UID = r;
             equipmentSettingList.Add(se);
             // Equipment is locked unless 解鎖條件 contains "壹開始".
             se.isLock = !GlobalData.inst.GetValue(r, "解鎖條件").Contains("壹開始");

@@ -248,12 +248,18 @@ namespace UnityEngine
             }
             if (type.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(type))
             {
-                object dst = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+                // A new instance from its constructor, then the serialized fields copied over.
+                object dst = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                    ? Activator.CreateInstance(type, true)
+                    : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
                 for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
                 {
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
-                        f.SetValue(dst, f.IsNotSerialized ? f.GetValue(v) : CloneValue(f.GetValue(v), map, depth + 1));
+                        if (IsSerialized(f))
+                        {
+                            f.SetValue(dst, CloneValue(f.GetValue(v), map, depth + 1));
+                        }
                     }
                 }
                 return dst;

@@ -263,11 +263,12 @@ namespace UnityEngine
             get { return new Resolution { width = 1920, height = 1080, refreshRate = 60 }; }
         }
 
+        // The player has no display to fill: the size is taken, full screen is not, so the game
+        // runs windowed here (and the Windows IME drawing that full screen turns on stays off).
         public static void SetResolution(int w, int h, bool full)
         {
             width = w;
             height = h;
-            fullScreen = full;
         }
     }
 
