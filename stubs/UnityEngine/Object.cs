@@ -188,7 +188,7 @@ namespace UnityEngine
         // Unity copies the fields it serializes: public ones and those marked [SerializeField].
         internal static bool IsSerialized(FieldInfo f)
         {
-            if (f.IsStatic || f.IsInitOnly || f.IsNotSerialized || f.IsLiteral)
+            if (f.IsStatic || f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsLiteral)
             {
                 return false;
             }
