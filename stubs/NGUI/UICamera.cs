@@ -37,11 +37,6 @@ public class UICamera : MonoBehaviour
         }
     }
 
-    public static GameObject hoveredObject
-    {
-        get { return s_hovered; }
-    }
-
     // The object that receives typed text; it gets OnSelect(false) when it loses the selection and
     // the new one OnSelect(true).
     public static GameObject selectedObject

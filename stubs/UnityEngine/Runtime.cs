@@ -47,7 +47,6 @@ namespace UnityEngine
     {
         internal static string s_dataPath = ".";
         internal static string s_loadedLevelName = string.Empty;
-        internal static int s_loadedLevel = -1;
 
         public static string dataPath
         {
@@ -62,11 +61,6 @@ namespace UnityEngine
         public static string loadedLevelName
         {
             get { return s_loadedLevelName; }
-        }
-
-        public static int loadedLevel
-        {
-            get { return s_loadedLevel; }
         }
 
         public static void LoadLevel(string name)

@@ -58,7 +58,6 @@ namespace UnityEngine
             frameStep = 1f / 30f;
             Time.Reset();
             Input.Reset();
-            Application.s_loadedLevel = -1;
             Application.s_loadedLevelName = string.Empty;
             PlayerPrefs.s_values = null;
         }
@@ -159,7 +158,6 @@ namespace UnityEngine
                 }
             }
             int index = s_sceneNames.IndexOf(name);
-            Application.s_loadedLevel = index;
             Application.s_loadedLevelName = name;
             List<GameObject> kept = new List<GameObject>(GameObject.s_scene);
             loadingScene = true;
