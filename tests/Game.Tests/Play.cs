@@ -30,6 +30,8 @@ public static class Play
             }
         }
         UnityHost.dataPath = dataPath;
+        // Static, so it would carry a tutorial flag from one test into the next.
+        RuntimeGame.gameStartParam = new Com.UI.GameStartParam();
     }
 
     // The main menu scene, behind the CD-key gate.
@@ -44,7 +46,6 @@ public static class Play
     public static RuntimeGame Game()
     {
         MainMenu();
-        RuntimeGame.gameStartParam = new Com.UI.GameStartParam();
         UnityHost.LoadLevelNow(PlayerHost.GameScene);
         UnityHost.RunFrames(2);
         return RuntimeGame.inst;
