@@ -131,6 +131,25 @@ namespace UnityEngine
 
         public static string TextField(Rect position, string text, GUIStyle style)
         {
+            return Edit(text);
+        }
+
+        // Host side: text typed on the keyboard; the next text field drawn has the focus and
+        // takes it ('\b' deletes a character).
+        static string s_typed = string.Empty;
+
+        public static void Type(string text)
+        {
+            s_typed += text;
+        }
+
+        internal static string Edit(string text)
+        {
+            foreach (char c in s_typed)
+            {
+                text = c != '\b' ? text + c : text.Length > 0 ? text.Substring(0, text.Length - 1) : text;
+            }
+            s_typed = string.Empty;
             return text;
         }
     }
@@ -157,7 +176,7 @@ namespace UnityEngine
 
         public static string TextField(string text, params GUILayoutOption[] options)
         {
-            return text;
+            return GUI.Edit(text);
         }
 
         public static void Space(float pixels)

@@ -177,8 +177,8 @@ public class TestScenesTests
         Play.Type("初次游戏_输入名称", "2");
         Assert.Equal("阿明2", GameRootManager.IN.user.name);
 
-        // The OS X field runs its OnGUI over the label; the GUI stand-in hands back the text it is
-        // given, so no edit of the field reaches the label here.
+        // The OS X field copies what is typed into it back to its label, up to 4 bytes where a
+        // three-byte character counts as 2.
         GameObject field = new GameObject("名称输入OSX");
         field.AddComponent<BoxCollider>().size = new Vector3(200f, 30f, 1f);
         UITTFLabel label = field.AddComponent<UITTFLabel>();
@@ -187,6 +187,11 @@ public class TestScenesTests
         osx.mainCamera = UICamera.mainCamera;
         osx.limit = 4;
         RunLogged(0.1f);
-        Assert.Same(label, osx.label);
+        GUI.Type("\b\bab");
+        RunLogged(0.04f);
+        Assert.Equal("ab", label.text);
+        GUI.Type("長c");
+        RunLogged(0.04f);
+        Assert.Equal("ab長", label.text);
     }
 }
