@@ -230,9 +230,10 @@ public class EmployeeAdvertmentUI : MonoBehaviour
         if (mSlotIndex != -1)
         {
             GameMission.OnExecuteEmployAdvert(name);
-            // The chosen advert's setting (slot + 1) is loaded only for the immediate candidate
-            // refresh below. Setting 0 is loaded again at the end.
+            // The chosen advert's setting (slot + 1) and its odds are loaded only for the
+            // immediate candidate refresh below. Setting 0 is loaded again at the end.
             RuntimeGame.inst.player.store.LoadEmploySetting(mSlotIndex + 1);
+            RuntimeGame.inst.player.store.data.employeePriority = percentEmplyee;
             RuntimeGame.inst.player.store.UpdateEmployeeListNow();
             RuntimeGame.inst.player.money -= price;
             mSlotIndex = -1;

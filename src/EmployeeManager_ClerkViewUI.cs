@@ -215,11 +215,11 @@ public class EmployeeManager_ClerkViewUI : UnityEngine.MonoBehaviour {
             return;
         }
         manager.employeeAdvertmentUI.Hide();
-        mIsShowFireMenu = true;
         int slot = int.Parse(go.name[go.name.Length - 1] + string.Empty);
         int pageStart = (mPage - 1) * 3;
         int index = pageStart + slot;
         if (index >= 0 && index < Clerks.Count) {
+            mIsShowFireMenu = true;
             mFireIndex = index;
             // The fire panel is placed by world position, while the hover panel uses local
             // position. Either way the panel keeps its own z.
