@@ -271,7 +271,8 @@ public static partial class Scenes
         menu.Anchor_Toolbar = toolbar.AddComponent<UIAnchor>();
         Transform tb = toolbar.transform;
         menu.SP_Background = GameSprite(tb, "工具栏_底板", 0f, -340f, 900f, 100f);
-        string[] names = { "广告", "任务", "地图", "仓库", "装备", "装潢", "员工" };
+        // StoreAdvertEffect lights SP_Toolbar[3] as the advert button.
+        string[] names = { "仓库", "任务", "地图", "广告", "装备", "装潢", "员工" };
         menu.SP_Toolbar = new UISprite[names.Length];
         for (int i = 0; i < names.Length; i++)
         {
