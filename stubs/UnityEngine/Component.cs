@@ -143,7 +143,7 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        static readonly Dictionary<string, MethodInfo> s_methods = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<Type, Dictionary<string, MethodInfo>> s_methods = new Dictionary<Type, Dictionary<string, MethodInfo>>();
 
         [NonSerialized]
         internal bool m_awoken;
@@ -193,11 +193,16 @@ namespace UnityEngine
 
         static MethodInfo FindMethod(Type type, string methodName)
         {
-            string key = type.FullName + ":" + methodName;
+            Dictionary<string, MethodInfo> methods;
             MethodInfo found;
             lock (s_methods)
             {
-                if (s_methods.TryGetValue(key, out found))
+                if (!s_methods.TryGetValue(type, out methods))
+                {
+                    methods = new Dictionary<string, MethodInfo>();
+                    s_methods[type] = methods;
+                }
+                if (methods.TryGetValue(methodName, out found))
                 {
                     return found;
                 }
@@ -219,7 +224,7 @@ namespace UnityEngine
             }
             lock (s_methods)
             {
-                s_methods[key] = found;
+                methods[methodName] = found;
             }
             return found;
         }
