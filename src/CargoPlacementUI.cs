@@ -320,6 +320,7 @@ public class CargoPlacementUI : Activator
         // Clicks on empty or locked slots do nothing.
         if (p_index < widgetShelf.data.Count) {
 
+            widgetShelf.data[p_index].Product.count += widgetShelf.data[p_index].number;
             widgetShelf.data.RemoveAt (p_index);
             UpdateStorageProductUI ();
             UpdateProductViewUI ();
@@ -538,6 +539,7 @@ public class CargoPlacementUI : Activator
                     TL_ProductCount [i*3].text = shelfProduct.number + string.Empty;
                     TL_ProductCount [i*3 + 1].text = targetWidget.decorateProduct.setting.limitOfProduct + string.Empty;
                     TL_ProductCount[i*3 + 2].enabled = true;
+                    SP_ProductCountBG[i].enabled = true;
                 }
                 // 未放置
                 else {

@@ -1550,7 +1550,7 @@ public class SelectMenuUI : Activator
                     selectMenuUI.SP_DecorateSize[i].gameObject.SetActive(false);
                     SP_SlotTexture[i].spriteName = "员工招聘_六logo";
                     SP_SlotTexture[i].localScale = new Vector3(2f, 2f, 2f);
-                    SP_SlotTexture[i].color = new Color(255, 255, 255, 128);
+                    SP_SlotTexture[i].color = new Color(1, 1, 1, 0.5f);
                     SP_SlotTexture[i].MakePixelPerfect();
                     continue;
                 }
