@@ -1,44 +1,7 @@
-using UnityEngine;
-
 /// <summary>
 /// Tooltip of a store expansion (地板 group) or a door or floor finish (門窗 group) in the
-/// decoration menu (SelectMenuUI): name, price, comment and effect. root is the tooltip: Play
-/// shows it at the hovered slot, Stop hides it.
+/// decoration menu (SelectMenuUI): the same fields as an ornament's tooltip.
 /// </summary>
-public class ExpansionCommentHelper : UIMono
+public class ExpansionCommentHelper : DecorateCommentHelper
 {
-    public UITTFLabel TL_Name;
-    public UITTFLabel TL_Price;
-    public UITTFLabel TL_Comment;
-
-    public override void Start()
-    {
-        base.Start();
-        if (!isPlaying)
-        {
-            root.SetActive(false);
-        }
-    }
-
-    /// <summary>
-    /// Shows the tooltip at worldPos, keeping root's own z.
-    /// </summary>
-    public void Play(Vector3 worldPos, DecorateSettingData setting)
-    {
-        isPlaying = true;
-        root.SetActive(true);
-        Vector3 pos = worldPos;
-        pos.z = root.transform.position.z;
-        root.transform.position = pos;
-
-        TL_Name.text = setting.decorateName;
-        TL_Price.moneyValue = setting.price;
-        TL_Comment.text = string.Format("<color=#3f1b02>{0}</color>\n<color=#148e9d>{1}</color>", setting.decorateComment, setting.decorateEffect);
-    }
-
-    public override void Stop()
-    {
-        isPlaying = false;
-        root.SetActive(false);
-    }
 }
