@@ -488,7 +488,7 @@ public class CheckOutQueue {
 					if(x.clerk == null && y.clerk!=null){
 						return 1;
 					}else{
-						return -1;
+						return x.clerk==null?0:-1;
 					}
 				}
 			});
