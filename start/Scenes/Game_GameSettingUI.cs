@@ -29,7 +29,8 @@ public static partial class Scenes
         GameButton(menu, "系统设定_帮助", ui, "OnHelperButton", 160f, 250f, 48f, 48f);
 
         Transform sound = GameGroup(t, "SoundMenu", 0f, 0f);
-        sound.localPosition = new Vector3(0f, 0f, -10f);
+        // Centred on the screen: the volume track runs from x 78 to 925 in this group.
+        sound.localPosition = new Vector3(-500f, 0f, -10f);
         GameSprite(sound, "系统设定_音量底板", 500f, 0f, 1000f, 200f);
         ui.TL_SoundMenu = GameLabel(sound, "系统设定_音量标题", string.Empty, 500f, 60f);
         ui.SP_SoundMenuToogle = GameSimplyButton(sound, "系统设定_静音开关", ui, "OnSoundToggleClick", 150f, 0f, 64f, 64f);

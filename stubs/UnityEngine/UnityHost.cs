@@ -56,6 +56,9 @@ namespace UnityEngine
             s_levelToLoad = null;
             quitRequested = false;
             frameStep = 1f / 30f;
+            Screen.width = 1024;
+            Screen.height = 768;
+            Screen.fullScreen = false;
             Time.Reset();
             Input.Reset();
             Application.s_loadedLevelName = string.Empty;

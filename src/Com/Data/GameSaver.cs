@@ -52,7 +52,6 @@ namespace Com.Data
             bytes = AESEncryption.AESDecrypt(bytes, GameRootManager.IN.ROOT_CODE);
             MemoryStream stream = new MemoryStream(bytes);
 
-            UnityEngine.Debug.Log(Encoding.UTF8.GetString(stream.ToArray()));
             try
             {
                 XmlSerializer serializer = new XmlSerializer(typeof(GameSaveFile));
@@ -86,12 +85,11 @@ namespace Com.Data
 
             byte[] bytes = File.ReadAllBytes(file);
 
-            bytes = AESEncryption.AESDecrypt(bytes, GameRootManager.IN.ROOT_CODE);
-
-            MemoryStream stream = new MemoryStream(bytes);
+            MemoryStream stream = new MemoryStream();
 
             try
             {
+                stream = new MemoryStream(AESEncryption.AESDecrypt(bytes, GameRootManager.IN.ROOT_CODE));
                 XmlSerializer serializer = new XmlSerializer(typeof(GameSaveFile));
                 saveFile = serializer.Deserialize(XmlReader.Create(stream)) as GameSaveFile;
                 stream.Close();
