@@ -366,9 +366,9 @@ public class PlayerStore : MonoBehaviour
             clients[i].Dispose();
         clientList.Clear();
 
-        RuntimeGame.inst.player.store.employeeManager.ClearCandidate();
-        RuntimeGame.inst.player.store.employeeManager.ClearClerk();
-        RuntimeGame.inst.player.store.employeeManager.ClearFiredClerk();
+        employeeManager.ClearCandidate();
+        employeeManager.ClearClerk();
+        employeeManager.ClearFiredClerk();
         for (int i = 0; i < widgetsManager.widgets.Count; i++)
             widgetsManager.widgets[i].decorateObject.Dispose();
         widgetsManager.widgets.Clear();

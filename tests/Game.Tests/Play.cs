@@ -51,12 +51,16 @@ public static class Play
         return RuntimeGame.inst;
     }
 
-    // The click on the active object of that name, as its UIButtonMessage hands it on.
+    // The click on the active object of that name, as its UIButtonMessage hands it on; a button
+    // whose collider is off takes no click.
     public static GameObject Press(string name)
     {
         GameObject go = PlayerHost.FindActive(name);
         Assert.True(go != null, "no active object named " + name);
-        go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+        if (go.collider == null || go.collider.enabled)
+        {
+            go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+        }
         UnityHost.RunFrame();
         return go;
     }

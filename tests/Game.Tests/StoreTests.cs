@@ -9,6 +9,7 @@ public class StoreTests
     {
         RuntimeGame game = Play.Game();
         Player player = game.player;
+        player.happy = 300;
         Play.Press("仓库");
         Assert.True(game.buyMenuUI.isActive);
         Assert.Equal(0f, Timer.timeScale);
@@ -32,7 +33,6 @@ public class StoreTests
         Assert.Single(player.store.data.productStorage.data);
 
         // An upgrade costs the next level's price and asks its popularity.
-        player.happy = 300;
         money = player.money;
         float price = iceCream.productSetting.productLevel[1].upgradePrice;
         Play.Press("入货_升级");
@@ -177,7 +177,10 @@ public class StoreTests
         Assert.Equal(0, chips.level);
         Assert.Equal(money, player.money);
 
+        // With the popularity, the reopened warehouse offers the upgrade.
         player.happy = 10000;
+        Play.Press("入货_叉");
+        Play.Press("仓库");
         Play.Press("入货_升级");
         Play.Press("入货_升级");
         Assert.Equal(2, chips.level);
