@@ -39,4 +39,66 @@ public static class SceneKit
         label.text = text;
         return label;
     }
+
+    // A panel's object under parent with its script, z pixels in front.
+    public static T Panel<T>(Transform parent, string name, float z) where T : Component
+    {
+        GameObject go = Make(parent, name);
+        go.AddComponent<UIPanel>();
+        go.transform.localPosition = new Vector3(0f, 0f, z);
+        return go.AddComponent<T>();
+    }
+
+    // A widget is as big as its scale, in pixels.
+    public static void Place(Component widget, float x, float y, float width, float height)
+    {
+        widget.transform.localPosition = new Vector3(x, y, 0f);
+        widget.transform.localScale = new Vector3(width, height, 1f);
+    }
+
+    public static UISprite Sprite(Transform parent, string name, float x, float y, float width, float height)
+    {
+        UISprite sprite = Make<UISprite>(parent, name);
+        sprite.spriteName = name;
+        Place(sprite, x, y, width, height);
+        return sprite;
+    }
+
+    public static UISprite Button(Transform parent, string name, MonoBehaviour target, string functionName, float x, float y, float width, float height)
+    {
+        UISprite sprite = Button(parent, name, target, functionName);
+        Place(sprite, x, y, width, height);
+        return sprite;
+    }
+
+    public static UITexture Texture(Transform parent, string name, float x, float y, float width, float height)
+    {
+        UITexture texture = Make<UITexture>(parent, name);
+        texture.material = new Material(Shader.Find("Unlit/Transparent Colored"));
+        Place(texture, x, y, width, height);
+        return texture;
+    }
+
+    public static UITTFLabel Label(Transform parent, string name, string text, float x, float y)
+    {
+        UITTFLabel label = Label(parent, name, text);
+        label.transform.localPosition = new Vector3(x, y, 0f);
+        return label;
+    }
+
+    // The scale UIRoot keeps on its object: one pixel of the screen's height per unit of its children.
+    public static Vector3 UIRootScale()
+    {
+        float size = 2f / Mathf.Max(2, Screen.height);
+        return new Vector3(size, size, size);
+    }
+
+    // The interface lives on the NGUI layer, which the UI cameras see.
+    public static void SetUILayer(GameObject go)
+    {
+        foreach (Transform t in go.GetComponentsInChildren<Transform>(true))
+        {
+            t.gameObject.layer = (int)GameLayerMask.NGUI;
+        }
+    }
 }

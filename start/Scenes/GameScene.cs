@@ -202,8 +202,9 @@ public static partial class Scenes
         Camera camera = SceneKit.Make<Camera>(root.transform, "Camera");
         camera.orthographic = true;
         camera.orthographicSize = 1f;
-        camera.nearClipPlane = -2f;
-        camera.farClipPlane = 2f;
+        // Deep enough for the pause menu, which GameSettingUI puts 1000 pixels in front.
+        camera.nearClipPlane = -10f;
+        camera.farClipPlane = 10f;
         camera.cullingMask = 1 << (int)GameLayerMask.NGUI;
         camera.gameObject.AddComponent<UICamera>();
         game.UICamera = camera;
@@ -224,16 +225,16 @@ public static partial class Scenes
         BuildEndingUI(cam, game);
 
         // The fade mask covers everything and starts clear; it takes no clicks.
-        game.SP_BlackMask = GameSprite(cam, "黑幕", 0f, 0f, 4096f, 4096f);
+        game.SP_BlackMask = SceneKit.Sprite(cam, "黑幕", 0f, 0f, 4096f, 4096f);
         game.SP_BlackMask.cachedTransform.localPosition = new Vector3(0f, 0f, GameMaskZ);
         game.SP_BlackMask.color = new Color(0f, 0f, 0f, 0f);
 
         GameObject holder = SceneKit.Make(cam, "表情");
-        UISprite phiz = GameSprite(holder.transform, "人物表情", 0f, 0f, 48f, 48f);
+        UISprite phiz = SceneKit.Sprite(holder.transform, "人物表情", 0f, 0f, 48f, 48f);
         phiz.enabled = false;
 
-        GameSetUILayer(root);
-        root.transform.localScale = GameUIRootScale();
+        SceneKit.SetUILayer(root);
+        root.transform.localScale = SceneKit.UIRootScale();
         return phiz;
     }
 
@@ -254,23 +255,23 @@ public static partial class Scenes
 
         GameObject topLeft = SceneKit.Make(t, "TopLeft");
         Transform tl = topLeft.transform;
-        menu.dayLabel = GameLabel(tl, "天数", string.Empty, -440f, 350f);
-        menu.timeLabel = GameLabel(tl, "时间", string.Empty, -340f, 350f);
-        menu.moneyLabel = GameLabel(tl, "金钱", string.Empty, -400f, 310f);
-        menu.happyLabel = GameLabel(tl, "人气", string.Empty, -400f, 270f);
+        menu.dayLabel = SceneKit.Label(tl, "天数", string.Empty, -440f, 350f);
+        menu.timeLabel = SceneKit.Label(tl, "时间", string.Empty, -340f, 350f);
+        menu.moneyLabel = SceneKit.Label(tl, "金钱", string.Empty, -400f, 310f);
+        menu.happyLabel = SceneKit.Label(tl, "人气", string.Empty, -400f, 270f);
         HappyBarUIHelper happyBar = SceneKit.Make<HappyBarUIHelper>(tl, "人气条");
-        happyBar.SP_Bar = GameSprite(happyBar.transform, "人气条_进度", -300f, 270f, 200f, 16f);
+        happyBar.SP_Bar = SceneKit.Sprite(happyBar.transform, "人气条_进度", -300f, 270f, 200f, 16f);
         menu.happyBarUIHelper = happyBar;
 
         GameObject bottomLeft = SceneKit.Make(t, "BottomLeft");
         menu.Transform_BottomLeft = bottomLeft.transform;
-        menu.clearLabel = GameLabel(bottomLeft.transform, "清洁", string.Empty, -440f, -350f);
-        menu.redHeartLabel = GameLabel(bottomLeft.transform, "红心", string.Empty, -360f, -350f);
+        menu.clearLabel = SceneKit.Label(bottomLeft.transform, "清洁", string.Empty, -440f, -350f);
+        menu.redHeartLabel = SceneKit.Label(bottomLeft.transform, "红心", string.Empty, -360f, -350f);
 
         GameObject toolbar = SceneKit.Make(t, "Toolbar");
         menu.Anchor_Toolbar = toolbar.AddComponent<UIAnchor>();
         Transform tb = toolbar.transform;
-        menu.SP_Background = GameSprite(tb, "工具栏_底板", 0f, -340f, 900f, 100f);
+        menu.SP_Background = SceneKit.Sprite(tb, "工具栏_底板", 0f, -340f, 900f, 100f);
         // StoreAdvertEffect lights SP_Toolbar[3] as the advert button.
         string[] names = { "仓库", "任务", "地图", "广告", "装备", "装潢", "员工" };
         menu.SP_Toolbar = new UISprite[names.Length];
@@ -279,12 +280,12 @@ public static partial class Scenes
             menu.SP_Toolbar[i] = GameSimplyButton(tb, names[i], menu, "OnToolbarButtonClick", -360f + i * 120f, -340f, 100f, 80f);
         }
         // The mission button's badge while an award waits; MenuUI places it on the button.
-        menu.SP_advertTipLogo = GameSprite(tb, "任务_提示", 0f, -300f, 32f, 32f);
+        menu.SP_advertTipLogo = SceneKit.Sprite(tb, "任务_提示", 0f, -300f, 32f, 32f);
         menu.SP_advertTipLogo.gameObject.SetActive(false);
 
-        menu.SP_MenuLogo = GameSprite(t, "菜单标志", -400f, -320f, 120f, 120f);
+        menu.SP_MenuLogo = SceneKit.Sprite(t, "菜单标志", -400f, -320f, 120f, 120f);
         menu.SP_MenuLogo.gameObject.SetActive(false);
-        menu.SP_advertTipMenuLogo = GameSprite(t, "菜单标志_提示", -360f, -280f, 32f, 32f);
+        menu.SP_advertTipMenuLogo = SceneKit.Sprite(t, "菜单标志_提示", -360f, -280f, 32f, 32f);
         menu.SP_advertTipMenuLogo.gameObject.SetActive(false);
     }
 
@@ -295,7 +296,7 @@ public static partial class Scenes
         speed.SP_SpeedButton = new UISprite[speed.speeds.Length];
         for (int i = 0; i < speed.speeds.Length; i++)
         {
-            speed.SP_SpeedButton[i] = GameButton(speed.transform, "速度_" + speed.speeds[i], speed, "OnSpeedButtonClick", 280f + i * 50f, 340f, 44f, 44f);
+            speed.SP_SpeedButton[i] = SceneKit.Button(speed.transform, "速度_" + speed.speeds[i], speed, "OnSpeedButtonClick", 280f + i * 50f, 340f, 44f, 44f);
         }
         game.gameSpeedUI = speed;
     }
@@ -413,29 +414,6 @@ public static partial class Scenes
     // ---- Interface helpers of the game scene. A widget is as big as its scale, in pixels, so
     // widgets hold no children; containers are plain objects.
 
-    static Vector3 GameUIRootScale()
-    {
-        float size = 2f / Mathf.Max(2, Screen.height);
-        return new Vector3(size, size, size);
-    }
-
-    static void GameSetUILayer(GameObject go)
-    {
-        foreach (Transform t in go.GetComponentsInChildren<Transform>(true))
-        {
-            t.gameObject.layer = (int)GameLayerMask.NGUI;
-        }
-    }
-
-    // A panel's object under parent with its script, z pixels in front of the toolbar.
-    static T GamePanel<T>(Transform parent, string name, float z) where T : Component
-    {
-        GameObject go = SceneKit.Make(parent, name);
-        go.AddComponent<UIPanel>();
-        go.transform.localPosition = new Vector3(0f, 0f, z);
-        return go.AddComponent<T>();
-    }
-
     // A plain container object at a local position.
     static Transform GameGroup(Transform parent, string name, float x, float y)
     {
@@ -444,33 +422,11 @@ public static partial class Scenes
         return go.transform;
     }
 
-    static void GamePlace(Component widget, float x, float y, float width, float height)
-    {
-        widget.transform.localPosition = new Vector3(x, y, 0f);
-        widget.transform.localScale = new Vector3(width, height, 1f);
-    }
-
-    static UISprite GameSprite(Transform parent, string name, float x, float y, float width, float height)
-    {
-        UISprite sprite = SceneKit.Make<UISprite>(parent, name);
-        sprite.spriteName = name;
-        GamePlace(sprite, x, y, width, height);
-        return sprite;
-    }
-
-    // A button: its click calls target.functionName(button).
-    static UISprite GameButton(Transform parent, string name, MonoBehaviour target, string functionName, float x, float y, float width, float height)
-    {
-        UISprite sprite = SceneKit.Button(parent, name, target, functionName);
-        GamePlace(sprite, x, y, width, height);
-        return sprite;
-    }
-
     // A button with the hover and press feedback of UISimplyButton, whose sprite names the
     // editor's "Auto Find Sprite Name" filled in.
     static UISprite GameSimplyButton(Transform parent, string name, MonoBehaviour target, string functionName, float x, float y, float width, float height)
     {
-        UISprite sprite = GameButton(parent, name, target, functionName, x, y, width, height);
+        UISprite sprite = SceneKit.Button(parent, name, target, functionName, x, y, width, height);
         GameSimply(sprite);
         return sprite;
     }
@@ -497,21 +453,6 @@ public static partial class Scenes
         message.trigger = trigger;
     }
 
-    static UITTFLabel GameLabel(Transform parent, string name, string text, float x, float y)
-    {
-        UITTFLabel label = SceneKit.Label(parent, name, text);
-        label.transform.localPosition = new Vector3(x, y, 0f);
-        return label;
-    }
-
-    static UITexture GameUITexture(Transform parent, string name, float x, float y, float width, float height)
-    {
-        UITexture texture = SceneKit.Make<UITexture>(parent, name);
-        texture.material = new Material(Shader.Find("Unlit/Transparent Colored"));
-        GamePlace(texture, x, y, width, height);
-        return texture;
-    }
-
     // A portrait's place (ClerkInfoChecker copies its local position, rotation, scale and layer
     // onto each clerk model put under a slot).
     static ClerkInfo GameClerkInfo(Transform parent, string name)
@@ -527,7 +468,7 @@ public static partial class Scenes
         UISprite[] sprites = new UISprite[count];
         for (int i = 0; i < count; i++)
         {
-            sprites[i] = GameSprite(parent, prefix + i, x + i * dx, y + i * dy, width, height);
+            sprites[i] = SceneKit.Sprite(parent, prefix + i, x + i * dx, y + i * dy, width, height);
         }
         return sprites;
     }
@@ -537,7 +478,7 @@ public static partial class Scenes
         UISprite[] sprites = new UISprite[count];
         for (int i = 0; i < count; i++)
         {
-            sprites[i] = GameButton(parent, prefix + i, target, functionName, x + i * dx, y + i * dy, width, height);
+            sprites[i] = SceneKit.Button(parent, prefix + i, target, functionName, x + i * dx, y + i * dy, width, height);
         }
         return sprites;
     }
@@ -547,7 +488,7 @@ public static partial class Scenes
         UITTFLabel[] labels = new UITTFLabel[count];
         for (int i = 0; i < count; i++)
         {
-            labels[i] = GameLabel(parent, prefix + i, string.Empty, x + i * dx, y + i * dy);
+            labels[i] = SceneKit.Label(parent, prefix + i, string.Empty, x + i * dx, y + i * dy);
         }
         return labels;
     }

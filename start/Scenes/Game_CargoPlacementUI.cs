@@ -16,25 +16,25 @@ public static partial class Scenes
         ui.panel = panel;
         Transform t = panel.transform;
 
-        GameSprite(t, "上货_底板", 0f, -200f, 1000f, 360f);
+        SceneKit.Sprite(t, "上货_底板", 0f, -200f, 1000f, 360f);
         for (int i = 1; i <= 8; i++)
         {
-            GameButton(t, "货物类别_" + i, ui, "OnCargoPlacementUI_DepotClass", -420f + (i - 1) * 100f, -40f, 90f, 40f);
+            SceneKit.Button(t, "货物类别_" + i, ui, "OnCargoPlacementUI_DepotClass", -420f + (i - 1) * 100f, -40f, 90f, 40f);
         }
 
         ui.SP_DepotUnitBG = GameSprites(t, "上货_仓库底_", 5, -300f, -120f, 120f, 0f, 110f, 110f);
         ui.SP_DepotUnit = new UISprite[5];
         for (int i = 0; i < 5; i++)
         {
-            UISprite unit = GameButton(t, "上货_仓库_" + i, ui, "OnCargoPlacementUI_OnDepotObjectClick", -300f + i * 120f, -120f, 100f, 100f);
+            UISprite unit = SceneKit.Button(t, "上货_仓库_" + i, ui, "OnCargoPlacementUI_OnDepotObjectClick", -300f + i * 120f, -120f, 100f, 100f);
             GameMessage(unit, ui, "OnCargoPlacementUI_OnDepotObjectOver", UIButtonMessage.Trigger.OnMouseOver);
             GameMessage(unit, ui, "OnCargoPlacementUI_OnDepotObjectOut", UIButtonMessage.Trigger.OnMouseOut);
             ui.SP_DepotUnit[i] = GameProductSprite(unit);
         }
-        GameButton(t, "上货_仓库箭头_左", ui, "OnCargoPlacementUI_DepotArrow", -400f, -120f, 48f, 80f);
-        GameButton(t, "上货_仓库箭头_右", ui, "OnCargoPlacementUI_DepotArrow", 340f, -120f, 48f, 80f);
-        ui.TL_StorageProductPage = GameLabel(t, "上货_仓库页码", string.Empty, 420f, -120f);
-        ui.TL_StorageProductTotalPage = GameLabel(t, "上货_仓库总页数", string.Empty, 450f, -120f);
+        SceneKit.Button(t, "上货_仓库箭头_左", ui, "OnCargoPlacementUI_DepotArrow", -400f, -120f, 48f, 80f);
+        SceneKit.Button(t, "上货_仓库箭头_右", ui, "OnCargoPlacementUI_DepotArrow", 340f, -120f, 48f, 80f);
+        ui.TL_StorageProductPage = SceneKit.Label(t, "上货_仓库页码", string.Empty, 420f, -120f);
+        ui.TL_StorageProductTotalPage = SceneKit.Label(t, "上货_仓库总页数", string.Empty, 450f, -120f);
 
         ui.SP_ProductSlotBG = GameSprites(t, "上货_货架底_", 3, -200f, -280f, 160f, 0f, 140f, 120f);
         ui.SP_ProductSlot = new UISprite[3];
@@ -43,28 +43,28 @@ public static partial class Scenes
         for (int i = 0; i < 3; i++)
         {
             float x = -200f + i * 160f;
-            ui.SP_ProductSlot[i] = GameProductSprite(GameButton(t, "上货_货架_" + i, ui, "OnCargoPlacementUI_OnProductClick", x, -280f, 100f, 100f));
-            ui.SP_ProductCountBG[i] = GameSprite(t, "上货_数量底_" + i, x, -340f, 120f, 24f);
+            ui.SP_ProductSlot[i] = GameProductSprite(SceneKit.Button(t, "上货_货架_" + i, ui, "OnCargoPlacementUI_OnProductClick", x, -280f, 100f, 100f));
+            ui.SP_ProductCountBG[i] = SceneKit.Sprite(t, "上货_数量底_" + i, x, -340f, 120f, 24f);
             // The number on the shelf, the shelf's limit, and the slash between them.
-            ui.TL_ProductCount[i * 3] = GameLabel(t, "上货_数量_" + i, string.Empty, x - 30f, -340f);
-            ui.TL_ProductCount[i * 3 + 1] = GameLabel(t, "上货_上限_" + i, string.Empty, x + 30f, -340f);
-            ui.TL_ProductCount[i * 3 + 2] = GameLabel(t, "上货_斜线_" + i, "/", x, -340f);
+            ui.TL_ProductCount[i * 3] = SceneKit.Label(t, "上货_数量_" + i, string.Empty, x - 30f, -340f);
+            ui.TL_ProductCount[i * 3 + 1] = SceneKit.Label(t, "上货_上限_" + i, string.Empty, x + 30f, -340f);
+            ui.TL_ProductCount[i * 3 + 2] = SceneKit.Label(t, "上货_斜线_" + i, "/", x, -340f);
         }
-        GameButton(t, "上货_货架箭头_上", ui, "OnCargoPlacementUI_OnProductPageArrow", -300f, -280f, 48f, 80f);
-        GameButton(t, "上货_货架箭头_下", ui, "OnCargoPlacementUI_OnProductPageArrow", 300f, -280f, 48f, 80f);
-        ui.TL_ShlefProductClassCount = GameLabel(t, "上货_货架种类", string.Empty, 380f, -240f);
-        ui.TL_ProductPageNumber = GameLabel(t, "上货_货架页码", string.Empty, 380f, -320f);
+        SceneKit.Button(t, "上货_货架箭头_上", ui, "OnCargoPlacementUI_OnProductPageArrow", -300f, -280f, 48f, 80f);
+        SceneKit.Button(t, "上货_货架箭头_下", ui, "OnCargoPlacementUI_OnProductPageArrow", 300f, -280f, 48f, 80f);
+        ui.TL_ShlefProductClassCount = SceneKit.Label(t, "上货_货架种类", string.Empty, 380f, -240f);
+        ui.TL_ProductPageNumber = SceneKit.Label(t, "上货_货架页码", string.Empty, 380f, -320f);
         GameSimplyButton(t, "上货_勾", ui, "OnCargoPlacementUI_OnToolButton", 440f, -40f, 64f, 64f);
         GameSimplyButton(t, "上货_叉", ui, "OnCargoPlacementUI_OnToolButton", 360f, -40f, 64f, 64f);
 
         // The comment of the storage product under the mouse.
         ui.Panel_Comment = SceneKit.Make<UIPanel>(t, "Panel_货品说明");
         Transform c = ui.Panel_Comment.transform;
-        GameSprite(c, "货品说明_底板", 0f, 80f, 300f, 160f);
-        ui.Label_CommentName = GameLabel(c, "货品说明_名称", string.Empty, 0f, 140f);
-        ui.Label_Money = GameLabel(c, "货品说明_价格", string.Empty, 0f, 110f);
-        ui.Label_Level = GameLabel(c, "货品说明_等级", string.Empty, 0f, 80f);
-        ui.Label_Comment = GameLabel(c, "货品说明_说明", string.Empty, 0f, 50f);
-        ui.Label_ShelfComment = GameLabel(c, "货品说明_货架", string.Empty, 0f, 20f);
+        SceneKit.Sprite(c, "货品说明_底板", 0f, 80f, 300f, 160f);
+        ui.Label_CommentName = SceneKit.Label(c, "货品说明_名称", string.Empty, 0f, 140f);
+        ui.Label_Money = SceneKit.Label(c, "货品说明_价格", string.Empty, 0f, 110f);
+        ui.Label_Level = SceneKit.Label(c, "货品说明_等级", string.Empty, 0f, 80f);
+        ui.Label_Comment = SceneKit.Label(c, "货品说明_说明", string.Empty, 0f, 50f);
+        ui.Label_ShelfComment = SceneKit.Label(c, "货品说明_货架", string.Empty, 0f, 20f);
     }
 }

@@ -7,22 +7,22 @@ public static partial class Scenes
 {
     static void BuildPracticeMenuUI(Transform parent, RuntimeGame game)
     {
-        PracticeMenuUI ui = GamePanel<PracticeMenuUI>(parent, "PracticeMenuUI", 0f);
+        PracticeMenuUI ui = SceneKit.Panel<PracticeMenuUI>(parent, "PracticeMenuUI", 0f);
         Transform t = ui.transform;
-        ui.SP_Title = GameSprite(t, "初次游戏_开店第一步", 0f, 330f, 400f, 60f);
-        ui.TL_Money = GameLabel(t, "练习_金钱", string.Empty, -400f, 310f);
+        ui.SP_Title = SceneKit.Sprite(t, "初次游戏_开店第一步", 0f, 330f, 400f, 60f);
+        ui.TL_Money = SceneKit.Label(t, "练习_金钱", string.Empty, -400f, 310f);
         ui.SP_Button = new UISprite[]
         {
-            GameButton(t, "初次游戏_下一步", ui, "OnButtonClick", 440f, 280f, 64f, 64f),
-            GameButton(t, "初次游戏_上一步", ui, "OnButtonClick", 370f, 280f, 64f, 64f),
+            SceneKit.Button(t, "初次游戏_下一步", ui, "OnButtonClick", 440f, 280f, 64f, 64f),
+            SceneKit.Button(t, "初次游戏_上一步", ui, "OnButtonClick", 370f, 280f, 64f, 64f),
         };
 
         GameObject request = SceneKit.Make(t, "初次游戏_完成询问");
         ui.requestRoot = request;
         ui.SP_RequestButton = new UISprite[]
         {
-            GameButton(request.transform, "初次游戏_完成_勾", ui, "OnRequestButton", -80f, 0f, 96f, 96f),
-            GameButton(request.transform, "初次游戏_完成_叉", ui, "OnRequestButton", 80f, 0f, 96f, 96f),
+            SceneKit.Button(request.transform, "初次游戏_完成_勾", ui, "OnRequestButton", -80f, 0f, 96f, 96f),
+            SceneKit.Button(request.transform, "初次游戏_完成_叉", ui, "OnRequestButton", 80f, 0f, 96f, 96f),
         };
         request.SetActive(false);
         game.practiceMenuUI = ui;

@@ -20,12 +20,12 @@ public static partial class Scenes
         ui.panel = panel;
         Transform t = panel.transform;
 
-        GameButton(t, "货架类别_地板_0", ui, "OnDecorateEdit_Class", -420f, -200f, 100f, 50f);
-        GameButton(t, "货架类别_门窗_1", ui, "OnDecorateEdit_Class", -420f, -250f, 100f, 50f);
-        GameButton(t, "货架类别_饰品_2", ui, "OnDecorateEdit_Class", -420f, -300f, 100f, 50f);
-        GameButton(t, "货架类别_货架_3", ui, "OnDecorateEdit_Class", -420f, -350f, 100f, 50f);
-        GameButton(t, "装潢_箭头_左", ui, "OnDecorateEdit_UnitArrow", -340f, -280f, 48f, 80f);
-        GameButton(t, "装潢_箭头_右", ui, "OnDecorateEdit_UnitArrow", 400f, -280f, 48f, 80f);
+        SceneKit.Button(t, "货架类别_地板_0", ui, "OnDecorateEdit_Class", -420f, -200f, 100f, 50f);
+        SceneKit.Button(t, "货架类别_门窗_1", ui, "OnDecorateEdit_Class", -420f, -250f, 100f, 50f);
+        SceneKit.Button(t, "货架类别_饰品_2", ui, "OnDecorateEdit_Class", -420f, -300f, 100f, 50f);
+        SceneKit.Button(t, "货架类别_货架_3", ui, "OnDecorateEdit_Class", -420f, -350f, 100f, 50f);
+        SceneKit.Button(t, "装潢_箭头_左", ui, "OnDecorateEdit_UnitArrow", -340f, -280f, 48f, 80f);
+        SceneKit.Button(t, "装潢_箭头_右", ui, "OnDecorateEdit_UnitArrow", 400f, -280f, 48f, 80f);
 
         SelectMenuUI.DecorateUnitSlotUI slots = ui.decorateSlotUI;
         slots.SP_Block = new UISprite[5];
@@ -36,18 +36,18 @@ public static partial class Scenes
         for (int i = 0; i < 5; i++)
         {
             float x = -240f + i * 140f;
-            UISprite block = GameButton(t, "装潢_格子_" + i, ui, "OnDecorateEdit_Unit", x, -280f, 130f, 130f);
+            UISprite block = SceneKit.Button(t, "装潢_格子_" + i, ui, "OnDecorateEdit_Unit", x, -280f, 130f, 130f);
             GameMessage(block, ui, "OnDecorateEdit_UnitOver", UIButtonMessage.Trigger.OnMouseOver);
             GameMessage(block, ui, "OnDecorateEdit_UnitOut", UIButtonMessage.Trigger.OnMouseOut);
             slots.SP_Block[i] = block;
             slots.BoxCC[i] = block.collider as BoxCollider;
-            slots.SP_SlotTexture[i] = GameSprite(t, "装潢_图片_" + i, x, -280f, 120f, 120f);
-            slots.TL_slotPlacement[i] = GameLabel(t, "装潢_格数_" + i, string.Empty, x + 50f, -330f);
-            ui.SP_DecorateSize[i] = GameSprite(t, "装潢_大小_" + i, x - 50f, -230f, 32f, 32f);
+            slots.SP_SlotTexture[i] = SceneKit.Sprite(t, "装潢_图片_" + i, x, -280f, 120f, 120f);
+            slots.TL_slotPlacement[i] = SceneKit.Label(t, "装潢_格数_" + i, string.Empty, x + 50f, -330f);
+            ui.SP_DecorateSize[i] = SceneKit.Sprite(t, "装潢_大小_" + i, x - 50f, -230f, 32f, 32f);
         }
         // Current page (two digits) and page count (two digits).
         ui.SP_page = GameSprites(t, "装潢_页码_", 4, 300f, -190f, 20f, 0f, 18f, 24f);
-        ui.SP_Quit = GameButton(t, "装潢_叉", ui, "OnQuitButtonClick", 460f, -190f, 64f, 64f);
+        ui.SP_Quit = SceneKit.Button(t, "装潢_叉", ui, "OnQuitButtonClick", 460f, -190f, 64f, 64f);
 
         ui.shelfCommentHelper = GameShelfCommentHelper(t);
         ui.expansionCommentHelper = GameExpansionCommentHelper(t);
@@ -58,7 +58,7 @@ public static partial class Scenes
         SelectMenuUI.DecorateEditUI edit = ui.decorateEditUI;
         edit.panel = SceneKit.Make<UIPanel>(root, "Panel_装潢编辑");
         Transform e = edit.panel.transform;
-        edit.background = GameSprite(e, "装潢界面_白条", 0f, 100f, 1000f, 100f);
+        edit.background = SceneKit.Sprite(e, "装潢界面_白条", 0f, 100f, 1000f, 100f);
         edit.leftRotate = GameSimplyButton(e, "装潢_左转", ui, "OnDecorateEdit_EditTool", -400f, 100f, 80f, 80f);
         edit.rightRotate = GameSimplyButton(e, "装潢_右转", ui, "OnDecorateEdit_EditTool", -200f, 100f, 80f, 80f);
         edit.sell = GameSimplyButton(e, "装潢_卖出", ui, "OnDecorateEdit_EditTool", 0f, 100f, 80f, 80f);
@@ -67,7 +67,7 @@ public static partial class Scenes
 
         // Where the goods of a clicked shelf are edited (CargoPlacementUI).
         edit.loadPanel = SceneKit.Make<UIPanel>(root, "Panel_上货");
-        GameSprite(edit.loadPanel.transform, "上货_标志", 0f, 0f, 64f, 64f);
+        SceneKit.Sprite(edit.loadPanel.transform, "上货_标志", 0f, 0f, 64f, 64f);
         edit.loadPanel.gameObject.SetActive(false);
 
         game.selectMenuUI = ui;
@@ -86,12 +86,12 @@ public static partial class Scenes
     {
         ShelfCommentHelper helper = SceneKit.Make<ShelfCommentHelper>(parent, "ShelfCommentHelper");
         Transform r = GameHelperRoot(helper, "货架说明");
-        GameSprite(r, "货架说明_底板", 0f, 80f, 300f, 160f);
-        helper.TL_Name = GameLabel(r, "货架说明_名称", string.Empty, 0f, 140f);
-        helper.TL_Price = GameLabel(r, "货架说明_价格", string.Empty, 0f, 110f);
-        helper.TL_ProductTypeLimit = GameLabel(r, "货架说明_种类", string.Empty, -60f, 80f);
-        helper.TL_LimitOfProduct = GameLabel(r, "货架说明_数量", string.Empty, 60f, 80f);
-        helper.TL_Comment = GameLabel(r, "货架说明_说明", string.Empty, 0f, 40f);
+        SceneKit.Sprite(r, "货架说明_底板", 0f, 80f, 300f, 160f);
+        helper.TL_Name = SceneKit.Label(r, "货架说明_名称", string.Empty, 0f, 140f);
+        helper.TL_Price = SceneKit.Label(r, "货架说明_价格", string.Empty, 0f, 110f);
+        helper.TL_ProductTypeLimit = SceneKit.Label(r, "货架说明_种类", string.Empty, -60f, 80f);
+        helper.TL_LimitOfProduct = SceneKit.Label(r, "货架说明_数量", string.Empty, 60f, 80f);
+        helper.TL_Comment = SceneKit.Label(r, "货架说明_说明", string.Empty, 0f, 40f);
         return helper;
     }
 
@@ -99,10 +99,10 @@ public static partial class Scenes
     {
         ExpansionCommentHelper helper = SceneKit.Make<ExpansionCommentHelper>(parent, "ExpansionCommentHelper");
         Transform r = GameHelperRoot(helper, "扩建说明");
-        GameSprite(r, "扩建说明_底板", 0f, 80f, 300f, 120f);
-        helper.TL_Name = GameLabel(r, "扩建说明_名称", string.Empty, 0f, 120f);
-        helper.TL_Price = GameLabel(r, "扩建说明_价格", string.Empty, 0f, 90f);
-        helper.TL_Comment = GameLabel(r, "扩建说明_说明", string.Empty, 0f, 50f);
+        SceneKit.Sprite(r, "扩建说明_底板", 0f, 80f, 300f, 120f);
+        helper.TL_Name = SceneKit.Label(r, "扩建说明_名称", string.Empty, 0f, 120f);
+        helper.TL_Price = SceneKit.Label(r, "扩建说明_价格", string.Empty, 0f, 90f);
+        helper.TL_Comment = SceneKit.Label(r, "扩建说明_说明", string.Empty, 0f, 50f);
         return helper;
     }
 
@@ -110,10 +110,10 @@ public static partial class Scenes
     {
         DecorateCommentHelper helper = SceneKit.Make<DecorateCommentHelper>(parent, "DecorateCommentHelper");
         Transform r = GameHelperRoot(helper, "饰品说明");
-        GameSprite(r, "饰品说明_底板", 0f, 80f, 300f, 120f);
-        helper.TL_Name = GameLabel(r, "饰品说明_名称", string.Empty, 0f, 120f);
-        helper.TL_Price = GameLabel(r, "饰品说明_价格", string.Empty, 0f, 90f);
-        helper.TL_Comment = GameLabel(r, "饰品说明_说明", string.Empty, 0f, 50f);
+        SceneKit.Sprite(r, "饰品说明_底板", 0f, 80f, 300f, 120f);
+        helper.TL_Name = SceneKit.Label(r, "饰品说明_名称", string.Empty, 0f, 120f);
+        helper.TL_Price = SceneKit.Label(r, "饰品说明_价格", string.Empty, 0f, 90f);
+        helper.TL_Comment = SceneKit.Label(r, "饰品说明_说明", string.Empty, 0f, 50f);
         return helper;
     }
 
@@ -122,13 +122,13 @@ public static partial class Scenes
     {
         ExpansionRequestHelper helper = SceneKit.Make<ExpansionRequestHelper>(parent, "ExpansionRequestHelper");
         Transform r = GameHelperRoot(helper, "购买询问");
-        GameSprite(r, "购买询问_底板", 0f, 100f, 300f, 160f);
-        helper.TL_Name = GameLabel(r, "购买询问_名称", string.Empty, 0f, 150f);
-        helper.TL_Price = GameLabel(r, "购买询问_价格", string.Empty, 0f, 120f);
+        SceneKit.Sprite(r, "购买询问_底板", 0f, 100f, 300f, 160f);
+        helper.TL_Name = SceneKit.Label(r, "购买询问_名称", string.Empty, 0f, 150f);
+        helper.TL_Price = SceneKit.Label(r, "购买询问_价格", string.Empty, 0f, 120f);
         helper.SP_Button = new UISprite[]
         {
-            GameButton(r, "购买询问_勾", helper, "OnRequestButtonClick", -60f, 60f, 64f, 64f),
-            GameButton(r, "购买询问_叉", helper, "OnRequestButtonClick", 60f, 60f, 64f, 64f),
+            SceneKit.Button(r, "购买询问_勾", helper, "OnRequestButtonClick", -60f, 60f, 64f, 64f),
+            SceneKit.Button(r, "购买询问_叉", helper, "OnRequestButtonClick", 60f, 60f, 64f, 64f),
         };
         return helper;
     }

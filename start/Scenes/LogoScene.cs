@@ -15,8 +15,8 @@ public static partial class Scenes
         root.AddComponent<UIRoot>();
         Camera camera = MenuUICamera(root.transform, 0f);
         UIPanel detectPanel = SceneKit.Make<UIPanel>(camera.transform, "Panel");
-        MenuSetUILayer(root);
-        root.transform.localScale = MenuUIRootScale();
+        SceneKit.SetUILayer(root);
+        root.transform.localScale = SceneKit.UIRootScale();
 
         MovieTexture movie = new MovieTexture();
         movie.name = "logo";
@@ -51,19 +51,4 @@ public static partial class Scenes
         return camera;
     }
 
-    // The scale UIRoot keeps on its object: one pixel of the screen's height per unit of its children.
-    static Vector3 MenuUIRootScale()
-    {
-        float size = 2f / Mathf.Max(2, Screen.height);
-        return new Vector3(size, size, size);
-    }
-
-    // The interface lives on the NGUI layer, which the UI cameras see.
-    static void MenuSetUILayer(GameObject go)
-    {
-        foreach (Transform t in go.GetComponentsInChildren<Transform>(true))
-        {
-            t.gameObject.layer = (int)GameLayerMask.NGUI;
-        }
-    }
 }
