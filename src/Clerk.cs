@@ -489,25 +489,32 @@ public class Clerk
     /// </summary>
     void UpdatePhiz()
     {
-        if (cachePhizSprite == null)
+        ClerkAIFeature ai = cacheAI.data;
+        ShowPhiz(cachePhizSprite, cacheTransform, ai.phizType != ClerkAI.PhizType.None && ai.phizTime > 0, ai.phizType.ToString());
+    }
+
+    /// <summary>
+    /// The emotion sprite of a clerk or customer, on the interface above the body's head, or hidden.
+    /// </summary>
+    public static void ShowPhiz(UISprite phiz, Transform body, bool isShow, string phizType)
+    {
+        if (phiz == null)
         {
             return;
         }
-        ClerkAIFeature ai = cacheAI.data;
-        bool isShow = ai.phizType != ClerkAI.PhizType.None && ai.phizTime > 0;
         Camera worldCamera = RuntimeGame.inst.mainCamera;
         Camera uiCamera = RuntimeGame.inst.UICamera;
         if (!isShow || worldCamera == null || uiCamera == null)
         {
-            cachePhizSprite.enabled = false;
+            phiz.enabled = false;
             return;
         }
-        cachePhizSprite.enabled = true;
-        cachePhizSprite.spriteName = "表情_" + ai.phizType;
-        Vector3 pos = worldCamera.WorldToScreenPoint(cacheTransform.position + Vector3.up * 1.2f);
+        phiz.enabled = true;
+        phiz.spriteName = "表情_" + phizType;
+        Vector3 pos = worldCamera.WorldToScreenPoint(body.position + Vector3.up * 1.2f);
         pos = uiCamera.ScreenToWorldPoint(pos);
-        pos.z = cachePhizSprite.cachedTransform.position.z;
-        cachePhizSprite.cachedTransform.position = pos;
+        pos.z = phiz.cachedTransform.position.z;
+        phiz.cachedTransform.position = pos;
     }
 
     #endregion 模型

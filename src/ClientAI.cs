@@ -727,24 +727,7 @@ public class ClientAI
     /// </summary>
     void UpdatePhiz()
     {
-        if (cachePhizSprite == null)
-        {
-            return;
-        }
-        bool isShow = data.phizType != PhizType.None && data.phizTime > 0;
-        Camera worldCamera = RuntimeGame.inst.mainCamera;
-        Camera uiCamera = RuntimeGame.inst.UICamera;
-        if (!isShow || worldCamera == null || uiCamera == null)
-        {
-            cachePhizSprite.enabled = false;
-            return;
-        }
-        cachePhizSprite.enabled = true;
-        cachePhizSprite.spriteName = "表情_" + data.phizType;
-        Vector3 pos = worldCamera.WorldToScreenPoint(cacheTransform.position + Vector3.up * 1.2f);
-        pos = uiCamera.ScreenToWorldPoint(pos);
-        pos.z = cachePhizSprite.cachedTransform.position.z;
-        cachePhizSprite.cachedTransform.position = pos;
+        Clerk.ShowPhiz(cachePhizSprite, cacheTransform, data.phizType != PhizType.None && data.phizTime > 0, data.phizType.ToString());
     }
 
     #endregion 模型
