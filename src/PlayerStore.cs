@@ -667,7 +667,7 @@ public class PlayerStore : MonoBehaviour
             for (int j = 0; j < globalPoint.Count; j++)
             {
                 DecorateModelPoint point = globalPoint[j];
-                // Only world-type points inside the grid become walls. Points outside the grid are
+                // Only block points inside the grid become walls. Points outside the grid are
                 // skipped instead of indexing past the array.
                 if (point.type != DecorateModelPointType.Block)
                     continue;
