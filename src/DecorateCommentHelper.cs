@@ -29,7 +29,11 @@ public class DecorateCommentHelper : UIMono
         Vector3 pos = worldPos;
         pos.z = root.transform.position.z;
         root.transform.position = pos;
+        Fill(setting);
+    }
 
+    protected virtual void Fill(DecorateSettingData setting)
+    {
         TL_Name.text = setting.decorateName;
         TL_Price.moneyValue = setting.price;
         TL_Comment.text = string.Format("<color=#3f1b02>{0}</color>\n<color=#148e9d>{1}</color>", setting.decorateComment, setting.decorateEffect);
