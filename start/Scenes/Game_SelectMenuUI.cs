@@ -50,8 +50,8 @@ public static partial class Scenes
         ui.SP_Quit = SceneKit.Button(t, "装潢_叉", ui, "OnQuitButtonClick", 460f, -190f, 64f, 64f);
 
         ui.shelfCommentHelper = GameShelfCommentHelper(t);
-        ui.expansionCommentHelper = GameExpansionCommentHelper(t);
-        ui.decorateCommentHelper = GameDecorateCommentHelper(t);
+        ui.expansionCommentHelper = GameCommentHelper<ExpansionCommentHelper>(t, "扩建说明");
+        ui.decorateCommentHelper = GameCommentHelper<DecorateCommentHelper>(t, "饰品说明");
         ui.expansionRequestHelper = GameExpansionRequestHelper(t);
 
         // The tools over the item being placed or edited.
@@ -95,25 +95,15 @@ public static partial class Scenes
         return helper;
     }
 
-    static ExpansionCommentHelper GameExpansionCommentHelper(Transform parent)
+    // The tooltip of an expansion, a finish or an ornament: name, price and comment.
+    static T GameCommentHelper<T>(Transform parent, string name) where T : DecorateCommentHelper
     {
-        ExpansionCommentHelper helper = SceneKit.Make<ExpansionCommentHelper>(parent, "ExpansionCommentHelper");
-        Transform r = GameHelperRoot(helper, "扩建说明");
-        SceneKit.Sprite(r, "扩建说明_底板", 0f, 80f, 300f, 120f);
-        helper.TL_Name = SceneKit.Label(r, "扩建说明_名称", string.Empty, 0f, 120f);
-        helper.TL_Price = SceneKit.Label(r, "扩建说明_价格", string.Empty, 0f, 90f);
-        helper.TL_Comment = SceneKit.Label(r, "扩建说明_说明", string.Empty, 0f, 50f);
-        return helper;
-    }
-
-    static DecorateCommentHelper GameDecorateCommentHelper(Transform parent)
-    {
-        DecorateCommentHelper helper = SceneKit.Make<DecorateCommentHelper>(parent, "DecorateCommentHelper");
-        Transform r = GameHelperRoot(helper, "饰品说明");
-        SceneKit.Sprite(r, "饰品说明_底板", 0f, 80f, 300f, 120f);
-        helper.TL_Name = SceneKit.Label(r, "饰品说明_名称", string.Empty, 0f, 120f);
-        helper.TL_Price = SceneKit.Label(r, "饰品说明_价格", string.Empty, 0f, 90f);
-        helper.TL_Comment = SceneKit.Label(r, "饰品说明_说明", string.Empty, 0f, 50f);
+        T helper = SceneKit.Make<T>(parent, typeof(T).Name);
+        Transform r = GameHelperRoot(helper, name);
+        SceneKit.Sprite(r, name + "_底板", 0f, 80f, 300f, 120f);
+        helper.TL_Name = SceneKit.Label(r, name + "_名称", string.Empty, 0f, 120f);
+        helper.TL_Price = SceneKit.Label(r, name + "_价格", string.Empty, 0f, 90f);
+        helper.TL_Comment = SceneKit.Label(r, name + "_说明", string.Empty, 0f, 50f);
         return helper;
     }
 
