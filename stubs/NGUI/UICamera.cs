@@ -1,7 +1,7 @@
 // Stand-in for NGUI 2.x's UICamera: delivers the mouse to the object under it. Each frame it casts a
 // ray from Input.mousePosition through the event cameras (highest depth first) against colliders on
 // their layers, and sends OnHover(bool), OnPress(bool), OnClick() and OnSelect(bool) to the objects
-// hit. The host side (player, tests) calls Click, Hover and Type.
+// hit. The host side (player, tests) calls Click and Type.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -147,19 +147,6 @@ public class UICamera : MonoBehaviour
         s_hovered = go;
         Send(old, "OnHover", false);
         Send(go, "OnHover", true);
-    }
-
-    // Host side: the mouse moves onto (isOver) or off the object.
-    public static void Hover(GameObject go, bool isOver)
-    {
-        if (isOver)
-        {
-            SetHovered(go);
-        }
-        else if (s_hovered == go)
-        {
-            SetHovered(null);
-        }
     }
 
     // Host side: a left click on the object, as the mouse would make it. The object needs an

@@ -61,7 +61,7 @@ namespace UnityEngine
         public float volume = 1f;
         public int priority = 128;
 
-        // From Play() until Stop() or until the clip's length has passed in real time (audio ignores timeScale).
+        // From Play() until the clip's length has passed in real time (audio ignores timeScale).
         public bool isPlaying
         {
             get
@@ -78,11 +78,6 @@ namespace UnityEngine
         {
             m_playing = true;
             m_startTime = Time.realtimeSinceStartup;
-        }
-
-        public void Stop()
-        {
-            m_playing = false;
         }
 
         // As Unity: a temporary "One shot audio" object that plays the clip and goes away.

@@ -17,48 +17,6 @@ namespace UnityEngine
         // Normalised viewport on the screen.
         public Rect rect = new Rect(0f, 0f, 1f, 1f);
 
-        // The first enabled camera tagged "MainCamera", else the first enabled camera.
-        public static Camera main
-        {
-            get
-            {
-                Camera[] all = allCameras;
-                foreach (Camera c in all)
-                {
-                    if (c.gameObject.tag == "MainCamera")
-                    {
-                        return c;
-                    }
-                }
-                return all.Length > 0 ? all[0] : null;
-            }
-        }
-
-        // Enabled cameras on active objects.
-        static Camera[] allCameras
-        {
-            get
-            {
-                System.Collections.Generic.List<Camera> list = new System.Collections.Generic.List<Camera>();
-                foreach (GameObject go in GameObject.s_scene)
-                {
-                    if (!go.activeInHierarchy)
-                    {
-                        continue;
-                    }
-                    foreach (Component c in go.m_components)
-                    {
-                        Camera cam = c as Camera;
-                        if (cam != null && cam.enabled && !cam.m_destroyed)
-                        {
-                            list.Add(cam);
-                        }
-                    }
-                }
-                return list.ToArray();
-            }
-        }
-
         // Width over height of the viewport.
         public float aspect
         {

@@ -6,11 +6,6 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0,
-        Backspace = 8,
-        Return = 13,
-        Escape = 27,
-        Space = 32,
         Minus = 45,
         Equals = 61,
         F = 102,

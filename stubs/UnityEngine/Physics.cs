@@ -53,11 +53,6 @@ namespace UnityEngine
         public Vector3 point;
         public float distance;
 
-        public Collider collider
-        {
-            get { return m_collider; }
-        }
-
         public Transform transform
         {
             get { return m_collider != null ? m_collider.transform : null; }

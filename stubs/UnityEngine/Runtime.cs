@@ -8,16 +8,10 @@ namespace UnityEngine
 {
     public static class Time
     {
-        static float s_time;
         static float s_deltaTime;
         static float s_realtime;
 
         public static float timeScale = 1f;
-
-        public static float time
-        {
-            get { return s_time; }
-        }
 
         public static float deltaTime
         {
@@ -32,13 +26,12 @@ namespace UnityEngine
         internal static void Advance(float step)
         {
             s_deltaTime = step * timeScale;
-            s_time += s_deltaTime;
             s_realtime += step;
         }
 
         internal static void Reset()
         {
-            s_time = s_deltaTime = s_realtime = 0;
+            s_deltaTime = s_realtime = 0;
             timeScale = 1f;
         }
     }
@@ -66,11 +59,6 @@ namespace UnityEngine
         public static void LoadLevel(string name)
         {
             UnityHost.RequestLoad(name);
-        }
-
-        public static void LoadLevel(int index)
-        {
-            UnityHost.RequestLoad(UnityHost.SceneName(index));
         }
 
         public static void Quit()
@@ -133,11 +121,6 @@ namespace UnityEngine
     {
         byte[] m_bytes;
 
-        public TextAsset()
-        {
-            m_bytes = new byte[0];
-        }
-
         internal TextAsset(byte[] bytes)
         {
             m_bytes = bytes;
@@ -146,11 +129,6 @@ namespace UnityEngine
         public string text
         {
             get { return new System.Text.UTF8Encoding(false).GetString(m_bytes).TrimStart('\uFEFF'); }
-        }
-
-        public byte[] bytes
-        {
-            get { return m_bytes; }
         }
     }
 
@@ -268,8 +246,7 @@ namespace UnityEngine
 
     public enum CursorMode
     {
-        Auto,
-        ForceSoftware
+        ForceSoftware = 1
     }
 
     public static class Cursor

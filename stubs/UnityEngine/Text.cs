@@ -47,11 +47,6 @@ namespace UnityEngine
         public Material material;
         public FontTextureRebuildCallback textureRebuildCallback;
 
-        public Font()
-            : this(string.Empty)
-        {
-        }
-
         public Font(string name)
         {
             this.name = name;

@@ -144,11 +144,6 @@ namespace UnityEngine
             s_levelToLoad = name;
         }
 
-        internal static string SceneName(int index)
-        {
-            return index >= 0 && index < s_sceneNames.Count ? s_sceneNames[index] : null;
-        }
-
         // Loads a scene now: what is not kept goes, the builder runs, then OnLevelWasLoaded.
         public static void LoadLevelNow(string name)
         {

@@ -1,5 +1,4 @@
 // Stand-in for Unity's Bounds: an axis-aligned box given by its center and size.
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -28,11 +27,6 @@ namespace UnityEngine
             return point.x >= lo.x && point.x <= hi.x
                 && point.y >= lo.y && point.y <= hi.y
                 && point.z >= lo.z && point.z <= hi.z;
-        }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "Center: {0}, Extents: {1}", mCenter, mExtents);
         }
     }
 }

@@ -31,10 +31,5 @@ namespace UnityEngine
         {
             return (byte)Mathf.RoundToInt(Mathf.Clamp01(f) * 255f);
         }
-
-        public override string ToString()
-        {
-            return string.Format("RGBA({0}, {1}, {2}, {3})", r, g, b, a);
-        }
     }
 }

@@ -20,10 +20,5 @@ namespace UnityEngine
         {
             return mOrigin + mDirection * distance;
         }
-
-        public override string ToString()
-        {
-            return string.Format("Origin: {0}, Dir: {1}", mOrigin, mDirection);
-        }
     }
 }

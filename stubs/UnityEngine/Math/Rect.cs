@@ -1,5 +1,4 @@
 // Stand-in for Unity's Rect: a 2D rectangle from (x, y) with width and height.
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -23,10 +22,5 @@ namespace UnityEngine
         public float xMax { get { return x + width; } }
         public float yMax { get { return y + height; } }
         public Vector2 center { get { return new Vector2(x + width * 0.5f, y + height * 0.5f); } }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
-        }
     }
 }

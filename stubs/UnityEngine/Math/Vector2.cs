@@ -1,5 +1,4 @@
 // Stand-in for Unity's Vector2: a 2D vector of floats; public fields x, y so XmlSerializer saves it.
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -36,11 +35,6 @@ namespace UnityEngine
         public static implicit operator Vector3(Vector2 v)
         {
             return new Vector3(v.x, v.y, 0f);
-        }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1})", x, y);
         }
     }
 }

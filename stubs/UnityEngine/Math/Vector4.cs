@@ -1,5 +1,4 @@
 // Stand-in for Unity's Vector4: four floats (NGUI keeps a panel's clip range in one).
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -16,11 +15,6 @@ namespace UnityEngine
             this.y = y;
             this.z = z;
             this.w = w;
-        }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
         }
     }
 }
