@@ -47,10 +47,19 @@ public class DecorateTests
     }
 
     // A new game with a 四層貨架 (two cells wide, four kinds of goods) bought in the 装潢 menu and
-    // placed at (6,4); the menu holds the next copy.
-    static StoreWidgetManager.Widget BuyShelf()
+    // placed at (6,4); the menu holds the next copy. As the player has it, the game may run at the
+    // screen size the logo scene sets (Play skips that scene) with the mouse resting mid-screen,
+    // away from the edges that pan the camera.
+    static StoreWidgetManager.Widget BuyShelf(bool playerScreen = false)
     {
-        Play.Game();
+        Play.MainMenu();
+        if (playerScreen)
+        {
+            Screen.SetResolution(Screen.currentResolution.width, Screen.currentResolution.height, true);
+            Input.mousePosition = new Vector3(Screen.width / 2, Screen.height / 2, 0f);
+        }
+        UnityHost.LoadLevelNow(PlayerHost.GameScene);
+        UnityHost.RunFrames(2);
         Play.Press("装潢");
         Play.Press("装潢_格子_2");
         ClickCell(6, 4);
@@ -86,7 +95,7 @@ public class DecorateTests
     [Fact]
     public void ShelfIsPlacedRotatedMovedAndSoldWithTheMapFollowing()
     {
-        StoreWidgetManager.Widget shelf = BuyShelf();
+        StoreWidgetManager.Widget shelf = BuyShelf(true);
         RuntimeGame game = RuntimeGame.inst;
         // The menu hands a copy to place next; a right click drops it.
         ClickCell(6, 4, 1);
@@ -118,6 +127,17 @@ public class DecorateTests
         Assert.Empty(shelf.cacheStore.widgetsManager.widgets);
         Assert.Equal(money, game.player.money);
         Assert.False(Wall(9, 5) || Wall(9, 4));
+
+        // While an item is held the menu slides down out of the way, so a near cell of the floor
+        // takes the press instead of the slot that stood over it.
+        Play.Press("装潢_箭头_右");
+        Play.Press("装潢_格子_4");
+        Play.Seconds(3f);
+        ClickCell(4, 7);
+        Play.Press("装潢_确定");
+        shelf = Assert.Single(game.player.store.widgetsManager.widgets);
+        Assert.Equal("雙邊貨架", shelf.decorateProduct.setting.decorateName);
+        Assert.Equal(new Point(4, 7), new Point(shelf.decorateObject.x, shelf.decorateObject.y));
     }
 
     [Fact]
