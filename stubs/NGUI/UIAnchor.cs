@@ -1,6 +1,7 @@
-// Stand-in for NGUI 2.x's UIAnchor: each frame while enabled it keeps its object where the scene
-// placed it, shifted by relativeOffset (a fraction of the screen size) as seen through the camera
-// that draws its layer (the UI camera).
+// Stand-in for NGUI 2.x's UIAnchor on its default side, the centre: each frame while enabled it
+// puts its object at the centre of the view of the camera that draws its layer (the UI camera),
+// shifted by relativeOffset (a fraction of the screen size). The scene places every anchored
+// object there, so an offset of zero leaves it where it was placed.
 using UnityEngine;
 
 public class UIAnchor : MonoBehaviour
@@ -8,11 +9,9 @@ public class UIAnchor : MonoBehaviour
     public Vector2 relativeOffset = Vector2.zero;
 
     Camera mCamera;
-    Vector3 mPlaced;
 
     void Start()
     {
-        mPlaced = transform.localPosition;
         foreach (Camera cam in Object.FindObjectsOfType(typeof(Camera)))
         {
             if ((cam.cullingMask & (1 << gameObject.layer)) != 0)
@@ -30,11 +29,10 @@ public class UIAnchor : MonoBehaviour
             return;
         }
         Transform t = transform;
-        Vector3 placed = t.parent != null ? t.parent.TransformPoint(mPlaced) : mPlaced;
-        Vector3 screen = mCamera.WorldToScreenPoint(placed);
         Rect rect = mCamera.pixelRect;
-        screen.x += relativeOffset.x * rect.width;
-        screen.y += relativeOffset.y * rect.height;
+        Vector3 screen = mCamera.WorldToScreenPoint(t.position);
+        screen.x = rect.x + rect.width * (0.5f + relativeOffset.x);
+        screen.y = rect.y + rect.height * (0.5f + relativeOffset.y);
         t.position = mCamera.ScreenToWorldPoint(screen);
     }
 }

@@ -78,16 +78,16 @@ public class GameSceneTests
         Assert.IsType<EmployeeManagerUI>(game.activeMenuUI);
 
         // The last step asks whether to finish; only the back button is live.
-        Play.Press("初次游戏_下一步");
+        PlayerHost.Click("初次游戏_下一步");
         Play.Seconds(1.5f);
         Assert.Equal("初次游戏_开店完成", practice.SP_Title.spriteName);
         Assert.True(game.activeMenuUI == null && practice.requestRoot.activeSelf && !practice.SP_Button[0].collider.enabled);
         Assert.Equal("初次游戏_开店第四步", Step(game, "初次游戏_完成_叉"));
         Assert.False(practice.requestRoot.activeSelf);
-        Play.Press("初次游戏_下一步");
+        PlayerHost.Click("初次游戏_下一步");
         Play.Seconds(1.5f);
 
-        Play.Press("初次游戏_完成_勾");
+        PlayerHost.Click("初次游戏_完成_勾");
         Assert.False(RuntimeGame.gameStartParam.isPracticeMode || practice.gameObject.activeSelf);
         Assert.NotNull(PlayerHost.FindActive("TopLeft"));
     }
@@ -282,7 +282,7 @@ public class GameSceneTests
     {
         if (button != null)
         {
-            Play.Press(button);
+            PlayerHost.Click(button);
         }
         Play.Seconds(1.5f);
         if (PlayerHost.FindActive("说明_叉") != null)
