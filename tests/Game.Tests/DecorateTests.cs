@@ -47,19 +47,11 @@ public class DecorateTests
     }
 
     // A new game with a 四層貨架 (two cells wide, four kinds of goods) bought in the 装潢 menu and
-    // placed at (6,4); the menu holds the next copy. As the player has it, the game may run at the
-    // screen size the logo scene sets (Play skips that scene) with the mouse resting mid-screen,
-    // away from the edges that pan the camera.
+    // placed at (6,4); the menu holds the next copy. The game runs on the player's screen if asked
+    // (Play.Game).
     static StoreWidgetManager.Widget BuyShelf(bool playerScreen = false)
     {
-        Play.MainMenu();
-        if (playerScreen)
-        {
-            Screen.SetResolution(Screen.currentResolution.width, Screen.currentResolution.height, true);
-            Input.mousePosition = new Vector3(Screen.width / 2, Screen.height / 2, 0f);
-        }
-        UnityHost.LoadLevelNow(PlayerHost.GameScene);
-        UnityHost.RunFrames(2);
+        Play.Game(playerScreen);
         Play.Press("装潢");
         Play.Press("装潢_格子_2");
         ClickCell(6, 4);

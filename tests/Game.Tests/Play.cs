@@ -43,9 +43,16 @@ public static class Play
     }
 
     // A new game in the game scene, as the main menu starts one (not the tutorial).
-    public static RuntimeGame Game()
+    // With playerScreen, at the screen size the logo scene sets for the player (Play skips that
+    // scene) and with the mouse resting mid-screen, away from the edges that pan the camera.
+    public static RuntimeGame Game(bool playerScreen = false)
     {
         MainMenu();
+        if (playerScreen)
+        {
+            Screen.SetResolution(Screen.currentResolution.width, Screen.currentResolution.height, true);
+            Input.mousePosition = new Vector3(Screen.width / 2, Screen.height / 2, 0f);
+        }
         UnityHost.LoadLevelNow(PlayerHost.GameScene);
         UnityHost.RunFrames(2);
         return RuntimeGame.inst;
