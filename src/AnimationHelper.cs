@@ -82,7 +82,7 @@ public class AnimationHelper
     {
         if (cacheAnimation[currentAnimation].wrapMode == WrapMode.ClampForever)
             return cacheAnimation[currentAnimation].time >= cacheAnimation[currentAnimation].length;
-        return cacheAnimation.IsPlaying(currentAnimation);
+        return !cacheAnimation.IsPlaying(currentAnimation);
     }
     public void PlayAnimation(string name, WrapMode wrap)
     {

@@ -230,6 +230,10 @@ public class CachePool : MonoBehaviour
             cacheData.total = cacheData.pool;
         }
 
+        //Callback
+        if (cacheData.OnReturn != null)
+            cacheData.OnReturn(target);
+
         // Going over max only warns; the object is still kept.
         if (cacheData.pool > cacheData.max)
             Debug.LogWarning(path + " 物体数量超出物体池容量");

@@ -29,8 +29,9 @@ public class CombineUtility
 					int destIndex = y * width + x;
 					
 					// Example: with width 256 and a source 128 wide, x 100 reads source column 50.
-					int srcX = Mathf.RoundToInt((float)x / (float)width * (float)texture.width);
-					int srcY = Mathf.RoundToInt((float)y / (float)height * (float)texture.height);
+					// Rounding up at the far edge is held to the last column and row.
+					int srcX = Mathf.Min(Mathf.RoundToInt((float)x / (float)width * (float)texture.width), texture.width - 1);
+					int srcY = Mathf.Min(Mathf.RoundToInt((float)y / (float)height * (float)texture.height), texture.height - 1);
 					int srcIndex = srcY * texture.width + srcX;
 					
 					cs[destIndex] += tcs[srcIndex];

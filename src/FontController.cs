@@ -117,7 +117,7 @@ public class FontController : MonoBehaviour
 						Gizmos.color = Color.magenta;
 						if (textMesh.anchor == TextAnchor.UpperLeft) {
 				float maxWidth = width *transform.lossyScale.x;
-								float maxHeight = height *transform.lossyScale.x;
+								float maxHeight = height *transform.lossyScale.y;
 								Gizmos.DrawLine (transform.position, transform.position + transform.right * maxWidth);
 								Gizmos.DrawLine (transform.position - transform.up * maxHeight, transform.position - transform.up * maxHeight + transform.right * maxWidth);
 								Gizmos.DrawLine (transform.position, transform.position - transform.up * maxHeight);

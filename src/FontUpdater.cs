@@ -120,16 +120,12 @@ public static class FontUpdater
 
       if (data != null)
       {
-        // A label's first call only registers it and returns zero; the stored origin comes back
-        // only on later calls.
+        // A label's first call also registers it.
         if (data.label.Contains(label) == false)
         {
           data.label.Add(label);
         }
-        else
-        {
-          return data.origin;
-        }
+        return data.origin;
       }
 
     }
@@ -157,19 +153,15 @@ public static class FontUpdater
       {
         //更新
         var data = mFontDatas[i];
-        var charString = string.Empty;
         var size = 30;
         for (int j = 0; j < data.label.Count; j++)
         {
           var label = data.label[j];
           size = label.fontSize;
           label.MarkAsChanged();
-          // All label texts of one font are joined so a single request covers every character they
-          // show.
-          charString += label.text;
+          // Each label's text is requested at the label's own size, the size its glyphs are made at.
+          data.font.RequestCharactersInTexture(label.text, size);
         }
-
-        data.font.RequestCharactersInTexture(charString);
       }
 
       mIsUpdated = true;

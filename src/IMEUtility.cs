@@ -39,6 +39,9 @@ public class IMEUtility : MonoBehaviour
     static extern IntPtr ImmGetContext(IntPtr hwnd);
 
     [DllImport("imm32.dll")]
+    static extern bool ImmReleaseContext(IntPtr hwnd, IntPtr hIMC);
+
+    [DllImport("imm32.dll")]
     static extern bool ImmGetOpenStatus(IntPtr hwnd);
 
     [DllImport("imm32.dll", CharSet = CharSet.Unicode)]
@@ -80,6 +83,7 @@ public class IMEUtility : MonoBehaviour
         {
             IntPtr candListPtr = Marshal.AllocHGlobal((int)size);
             size = ImmGetCandidateList(conText, 0, candListPtr, size);
+            ImmReleaseContext(hwnd, conText);
 
             CandidateList candList = (CandidateList) Marshal.PtrToStructure(candListPtr, typeof (CandidateList));
 
@@ -94,7 +98,7 @@ public class IMEUtility : MonoBehaviour
                     // Offsets start at byte 24, after the six uints. Each one is relative to the
                     // buffer start and points to a null-terminated UTF-16 string.
                     int offset = Marshal.ReadInt32(candListPtr, 24 + (4 * i));
-                    IntPtr strPtr = (IntPtr) (candListPtr.ToInt32() + offset);
+                    IntPtr strPtr = (IntPtr) (candListPtr.ToInt64() + offset);
                     string str = Marshal.PtrToStringUni(strPtr);
 
                     candidateList[i] = str;
@@ -114,6 +118,7 @@ public class IMEUtility : MonoBehaviour
             }
         }
 
+        ImmReleaseContext(hwnd, conText);
         return false;
     }
 
@@ -218,9 +223,8 @@ public class IMEUtility : MonoBehaviour
         {
             content.text = compositionString;
             mData.Add(compositionString, mCandidateStyle.CalcSize(content));
-            Vector2 size = mData[compositionString];
-            if (mMaxStringWidth < size.x) mMaxStringWidth = size.x;
         }
+        if (mMaxStringWidth < mData[compositionString].x) mMaxStringWidth = mData[compositionString].x;
         for (int i = 0; i < num; i++)
         {
             string str = candidateList[i];

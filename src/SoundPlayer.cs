@@ -159,8 +159,8 @@ public class SoundPlayer : Singleton<SoundPlayer>
     private void LoadAllSound()
     {
         // Row order of the table "声音" sets soundClips order. ".wav" is stripped because
-        // Resources.Load takes paths without extension. A row whose clip is missing is skipped, so
-        // later clips move down one index.
+        // Resources.Load takes paths without extension. A row whose clip is missing keeps its slot
+        // empty, so later clips keep their index.
         GlobalData.inst.Goto("声音");
         for (int i = 0, imax = GlobalData.inst.unit.rowNum; i < imax; i++)
         {
@@ -174,7 +174,6 @@ public class SoundPlayer : Singleton<SoundPlayer>
             if (!clip)
             {
                 Debug.Log(string.Format("声音{0}无法找到", path));
-                continue;
             }
             soundClips.Add(clip); 
         }
@@ -194,8 +193,9 @@ public class SoundPlayer : Singleton<SoundPlayer>
     {
         int ID = (int)type;
 
-        // Does nothing without an instance; an ID at or beyond soundClips.Count throws.
-        if (Singleton<SoundPlayer>.IN != null)
+        // Does nothing without an instance or for a row whose clip is missing; an ID at or beyond
+        // soundClips.Count throws.
+        if (Singleton<SoundPlayer>.IN != null && Singleton<SoundPlayer>.IN.soundClips[ID] != null)
         {
             float volume = Singleton<SoundPlayer>.IN.isSound ? Singleton<SoundPlayer>.IN.soundVolume : 0;
 
@@ -222,6 +222,9 @@ public class SoundPlayer : Singleton<SoundPlayer>
         {
             musicList[i].state = MusicState.Stoping;
         }
+        // Forgets the last request, so the same music asked for again starts anew.
+        mMusicType = null;
+        mMusicScene = null;
     }
 
 	private void PlayNextMusic(string type,string scene)
@@ -244,11 +247,11 @@ public class SoundPlayer : Singleton<SoundPlayer>
 
             if (type0.StartsWith(type) && scene0.StartsWith(scene))
             {
-                // Row index i is the music id; a row already in musicList, playing or fading, is
-                // not started again.
+                // Row index i is the music id; a row already playing is not started again, while one
+                // fading out is started anew.
                 Music music = musicList.Find((o) =>
                 {
-                    return o.id == i;
+                    return o.id == i && o.state == MusicState.Playing;
                 });
                 if (music == null)
                 {
@@ -256,10 +259,10 @@ public class SoundPlayer : Singleton<SoundPlayer>
 
                     for (int j = 0; j < musicList.Count; j++)
                     {
-                        // Any listed track with a higher PRORITY, even one fading out, blocks the
-                        // new music and ends the whole scan; an equal priority lets the new one
-                        // replace it.
-                        if (musicList[j].prority > prority)//已有音乐的prority值比新的大 则直接返回
+                        // A playing track with a higher PRORITY blocks the new music and ends the
+                        // whole scan; one fading out does not, and an equal priority lets the new
+                        // one replace it.
+                        if (musicList[j].state == MusicState.Playing && musicList[j].prority > prority)//已有音乐的prority值比新的大 则直接返回
                         {
                             return;
                         }                         

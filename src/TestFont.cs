@@ -71,7 +71,7 @@ public class TestFont : MonoBehaviour
 
 				font.RequestCharactersInTexture (data[i] + string.Empty, defauleSize);
 				CharacterInfo dInfo;
-				if (font.GetCharacterInfo (data [i], out dInfo)) {
+				if (font.GetCharacterInfo (data [i], out dInfo, defauleSize)) {
 	
 					float defaultSize = defauleSize;
 					float currentSize = size;

@@ -129,6 +129,17 @@ public class TextField : MonoBehaviour
     }
 
     /// <summary>
+    /// A disabled or destroyed field leaves the font's rebuild callback; Update sets it again.
+    /// </summary>
+    void OnDisable()
+    {
+        if (font != null && font.textureRebuildCallback == BuildMesh)
+        {
+            font.textureRebuildCallback = null;
+        }
+    }
+
+    /// <summary>
     /// Creates only the pieces that are missing, so it is safe to run on every enable.
     /// </summary>
     void InitComponent()
@@ -180,6 +191,11 @@ public class TextField : MonoBehaviour
 
         mHtml_Size = new List<int>();
         mHtml_Size.Add(size);
+
+        // The character requests below can rebuild the font texture, whose callback would run
+        // this method again in the middle of the pass, so it is off until the pass ends. New UVs
+        // are taken by the next frame's rebuild.
+        font.textureRebuildCallback = null;
 
         GetOriginY(font);
 
@@ -345,7 +361,7 @@ public class TextField : MonoBehaviour
                 isNewLine = true;
             }
             // Closes the previous line into mArea, then opens a new one. The line's height is
-            // added only when the next line starts, or at the last character.
+            // added only when the next line starts, or after the last character.
             if (isNewLine)
             {
                 if (mArea.x < currentW)
@@ -413,17 +429,18 @@ public class TextField : MonoBehaviour
             {
                 isNewLine = true;
             }
+        }
 
-            // The final line's width and height are counted only here, since no later character
-            // triggers the new-line step. Empty input leaves mArea at zero and no lines.
-            if (i == input.Length - 1)//last char
+        // The final line's width and height are counted only here, since no later character
+        // triggers the new-line step, also when the text ends in a tag. Empty input leaves mArea
+        // at zero and no lines.
+        if (currentLine != null)//last line
+        {
+            if (mArea.x < currentW)
             {
-                if (mArea.x < currentW)
-                {
-                    mArea.x = currentW;
-                }
-                mArea.y += currentLine.maxSize + currentLine.lineSpacing;
+                mArea.x = currentW;
             }
+            mArea.y += currentLine.maxSize + currentLine.lineSpacing;
         }
 
 
@@ -637,6 +654,7 @@ public class TextField : MonoBehaviour
         // Read after every character request, because those requests can rebuild the atlas
         // texture.
         mMaterial.mainTexture = font.material.mainTexture;
+        font.textureRebuildCallback = BuildMesh;
     }
 
     /// <summary>

@@ -155,6 +155,33 @@ public class SettingsSoundTests
         Assert.Single(sound.musicList);
     }
 
+    [Fact]
+    public void StoppedOrFadingMusicMakesWayForTheMusicAskedForNext()
+    {
+        // Stopped, the main menu music plays again when it is asked for again.
+        Play.MainMenu();
+        SoundPlayer.StopMusic();
+        Play.Seconds(1.5f);
+        Assert.Empty(Singleton<SoundPlayer>.IN.musicList);
+        SoundPlayer.PlayMusic("Main", "ALL");
+        Assert.Equal("main.wav", Playing());
+
+        // Back from the settings menu before the store music has faded out, the store music plays.
+        Play.Game();
+        Play.Seconds(1.5f);
+        Play.Press("系统设定");
+        Play.Press("Button_回到游戏");
+        Play.Seconds(1.5f);
+        Assert.Equal("store.wav", Playing());
+
+        // A stopped track of higher priority, while it fades out, lets the next music start.
+        Singleton<SoundPlayer>.IN.musicList[0].prority = 2;
+        SoundPlayer.StopMusic();
+        Play.Press("系统设定");
+        Play.Seconds(1.5f);
+        Assert.Equal("mission.wav", Playing());
+    }
+
     // The name of the one track playing, not fading out.
     static string Playing()
     {
