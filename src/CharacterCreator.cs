@@ -303,7 +303,7 @@ public class CharacterCreator : MonoBehaviour
         // The shadow is parented to the character so it follows it. Its renderer stays off until
         // the end.
         sd.transform.parent = ai.cacheTransform;
-        ai.cacheTransform.localPosition = Vector3.zero;
+        sd.transform.localPosition = Vector3.zero;
         this.temp = go;
 
         SpatialAStarAgent agent = new SpatialAStarAgent();
@@ -534,7 +534,7 @@ public class CharacterCreator : MonoBehaviour
         sd.renderer.enabled = false;
         ai.cacheShadow = sd;
         sd.transform.parent = ai.cacheTransform;
-        ai.cacheTransform.localPosition = Vector3.zero;
+        sd.transform.localPosition = Vector3.zero;
         // Unlike a customer, a new clerk's shadow starts inactive.
         ai.cacheShadow.SetActive(false);
 
@@ -695,7 +695,7 @@ public class CharacterCreator : MonoBehaviour
         Animation ani = go.gameObject.AddComponent<Animation>();
         if (md.replaceClips == null || md.replaceClips.Length == 0)
         {
-            SetAnimation(ani, "顾客_待机", "待机");
+            SetAnimation(ani, "店员_待机", "待机");
         }
         else
         {

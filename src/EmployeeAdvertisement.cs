@@ -23,19 +23,19 @@ public class EmployeeAdvertisement
 		int num = GlobalData.inst.unit.rowNum;
 		for(int i=0;i<num;i++)
 		{
-			string cmpName = GlobalData.inst.GetValue(0,"廣告名");
+			string cmpName = GlobalData.inst.GetValue(i,"廣告名");
 			if (cmpName==name)
 			{
 				this.name = cmpName;
-				updateInterval = GlobalData.inst.GetIntValue(0,"游戏时间");
+				updateInterval = GlobalData.inst.GetIntValue(i,"游戏时间");
 				// Indices 0 to 2 hold the level 1 to 3 chances, and index 3 holds the 店長 chance.
 				percentEmplyee = new float[4];
-				percentEmplyee[0] = GlobalData.inst.GetFloatValue(0,"等级1几率");
-				percentEmplyee[1] = GlobalData.inst.GetFloatValue(0,"等级2几率");
-				percentEmplyee[2] = GlobalData.inst.GetFloatValue(0,"等级3几率");
-				percentEmplyee[3] = GlobalData.inst.GetFloatValue(0,"店長几率");
-				price = GlobalData.inst.GetIntValue(0,"廣告費");
-				comment = GlobalData.inst.GetValue(0,"廣告文字說明");
+				percentEmplyee[0] = GlobalData.inst.GetFloatValue(i,"等级1几率");
+				percentEmplyee[1] = GlobalData.inst.GetFloatValue(i,"等级2几率");
+				percentEmplyee[2] = GlobalData.inst.GetFloatValue(i,"等级3几率");
+				percentEmplyee[3] = GlobalData.inst.GetFloatValue(i,"店長几率");
+				price = GlobalData.inst.GetIntValue(i,"廣告費");
+				comment = GlobalData.inst.GetValue(i,"廣告文字說明");
 				return;
 			}
 		}

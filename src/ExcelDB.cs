@@ -22,10 +22,16 @@ public static class ExcelDB
         DataTable table = new DataTable(tableName);
 
         connection.Open();
-        OdbcDataReader reader = command.ExecuteReader();
-        table.Load(reader);
-        reader.Close();
-        connection.Close();
+        try
+        {
+            OdbcDataReader reader = command.ExecuteReader();
+            table.Load(reader);
+            reader.Close();
+        }
+        finally
+        {
+            connection.Close();
+        }
 
         return table;
     }
@@ -132,9 +138,25 @@ public static class ExcelDB
                         if ((table.Rows[r][0] + string.Empty).Trim() == property[1])
                         {
                             value = table.Rows[r][i];
-                            // Only int, float and DateTime are parsed; other field types get the
-                            // raw cell object. There is no catch here, so a bad cell throws out of
-                            // the whole call.
+                            // int, float, double and DateTime are parsed, bool follows Table's
+                            // rule and string takes the cell's text. There is no catch here, so a
+                            // bad cell throws out of the whole call.
+                            if (field.FieldType == typeof(bool))
+                            {
+                                string v = value.ToString().ToUpper();
+                                value = v.Contains("TRUE") || v.Contains("1") || v.Contains("是");
+                            }
+
+                            if (field.FieldType == typeof(string))
+                            {
+                                value = value.ToString();
+                            }
+
+                            if (field.FieldType == typeof(double))
+                            {
+                                value = double.Parse(value.ToString());
+                            }
+
                             if (field.FieldType == typeof(int))
                             {
                                 value = int.Parse(value.ToString());

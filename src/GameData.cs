@@ -40,11 +40,18 @@ public class GameData
         XmlReaderSettings settings = new XmlReaderSettings();
         // With no resolver, external DTDs and entities are not fetched.
         settings.XmlResolver = null;
-        XmlReader reader = XmlReader.Create(isr, settings);
-        //反序列化对象  
-        GameData ss1 = xs.Deserialize(reader) as GameData;
-        //关闭流  
-        isr.Dispose();
+        GameData ss1;
+        try
+        {
+            XmlReader reader = XmlReader.Create(isr, settings);
+            //反序列化对象  
+            ss1 = xs.Deserialize(reader) as GameData;
+        }
+        finally
+        {
+            //关闭流  
+            isr.Dispose();
+        }
         return ss1;
     }
 

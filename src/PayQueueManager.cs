@@ -472,11 +472,13 @@ public class PayQueueManager
                     state.weight = 1;
                     queue.clerk.cacheAnimation.Sample();
 
-                    // The claim stays with this client, so the next call starts another cycle.
+                    // A full cycle completes the checkout and frees the claim for the next client.
                     if (queue.data.checkoutData.time >= waitTime)
                     {
                         queue.data.checkoutData.time = 0.0f;
-                        return false;
+                        queue.data.checkoutData.isCheckOuting = false;
+                        queue.data.checkoutData.ai = null;
+                        return true;
                     }
                 }
             }

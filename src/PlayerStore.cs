@@ -76,7 +76,7 @@ public class PlayerStore : MonoBehaviour
         }
         else
         {
-            outsideAstar.FindBuiltInCachePath(isOutside);
+            insideAstar.FindBuiltInCachePath(isOutside);
         }
     }
     [CallFunction("FindObjectReference", "Find Object Reference")]

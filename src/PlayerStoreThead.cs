@@ -120,11 +120,16 @@ public class PlayerStoreThead {
                             astar = insideAStar;
                         }
 
+                        // A failed search completes with no path. A handler that throws is
+                        // not run again and does not end the thread.
+                        List<Point> mapath = null;
                         try {
-                            var mapath = astar.ConvertPath(astar.Search(new Point(action.sx, action.sy), new Point(action.tx, action.ty), null));
+                            mapath = astar.ConvertPath(astar.Search(new Point(action.sx, action.sy), new Point(action.tx, action.ty), null));
+                        } catch (Exception) {
+                        }
+                        try {
                             action.Complete(action, mapath);
                         } catch (Exception) {
-                            action.Complete(action, null);
                         }
                         // Set after the callback. Completed entries leave the queue only on the
                         // next AddPathFindAction.

@@ -268,8 +268,8 @@ public class StoreAward {
     }
 
     /// <summary>
-    /// Also needs an existing visual. The pivot and position arrays are shared with the argument,
-    /// not copied.
+    /// Also needs an existing visual. The pivot, position and buildRange arrays are shared with the
+    /// argument, not copied.
     /// </summary>
     public void Load(StoreAwardSaveData data) {
         this.data = new StoreAwardSaveData() {
@@ -279,6 +279,7 @@ public class StoreAward {
             size = data.size,
             pivot = data.pivot,
             position = data.position,
+            buildRange = data.buildRange,
         };
         mPosition = new Vector3(data.position[0], data.position[1], data.position[2]);
         cacheRenderer.material.color = new Color(0.5f, 0.5f, 0.5f, data.alpha);

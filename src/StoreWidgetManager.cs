@@ -31,8 +31,8 @@ public class StoreWidgetManager : object {
         static int mInstanceCount = 0;
         public void InitOnCreate(PlayerStore store, int decorateSettingUID, DecorateDirection direction, params float[] colorArr) {
             isPay = false;
-            // The counter is static and not saved, so numbering restarts at 1 each run and is
-            // shared by every widget created with this method.
+            // The counter is static and not saved: it restarts each run, is shared by every widget
+            // created with this method, and InitOnLoad moves it past the loaded UIDs.
             UID = ++mInstanceCount;
             cacheStore = store;
             decorateUID = decorateSettingUID;
@@ -54,6 +54,7 @@ public class StoreWidgetManager : object {
             cacheStore = store;
             isPay = feature.isPay;
             UID = feature.UID;
+            mInstanceCount = Mathf.Max(mInstanceCount, UID);
             decorateUID = feature.decorateProductIdentifier;
             WidgetShelf = feature.WidgetShelf;
             // cacheStore is not serialized, so each loaded slot is bound to the store again here;

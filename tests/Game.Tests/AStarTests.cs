@@ -67,6 +67,25 @@ public class AStarTests
         Assert.Null(path);
     }
 
+    // The store's path thread answers each request, also after a handler that throws.
+    [Fact]
+    public void StoreThreadAnswersTheNextRequestAfterAHandlerThrows()
+    {
+        PlayerStore store = Play.Game().player.store;
+        PlayerStoreThead thread = new PlayerStoreThead(store);
+        thread.Play();
+        List<Point> found = null;
+        thread.AddPathFindAction(new Point(5, 3), new Point(6, 5), false, (action, path) => { throw new System.InvalidOperationException(); });
+        thread.AddPathFindAction(new Point(5, 3), new Point(6, 5), false, (action, path) => found = path);
+        for (int i = 0; i < 60 && found == null; i++)
+        {
+            System.Threading.Thread.Sleep(50);
+        }
+        thread.Stop();
+        Assert.NotNull(found);
+        Assert.Equal(new Point(6, 5), found[found.Count - 1]);
+    }
+
     // --- AStarManager node points, grid <-> world, built-in cache ---
 
     [Fact]

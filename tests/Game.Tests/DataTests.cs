@@ -143,6 +143,13 @@ public class DataTests
         Assert.Equal(35, rows[2].basePrice);
         Assert.True(rows[5].high);
         Assert.Equal(120, rows[5].basePrice);
+
+        // Read sideways (a record per column), a bool field takes its labelled row by the same rule.
+        DataTable sheet = ExcelReader.Load(Xls, "货品");
+        List<ProductRow> columns = ExcelDB.VertTable<ProductRow>(Xls, "货品", "high=" + sheet.Rows[1][0]);
+        Assert.Equal(sheet.Columns.Count - 1, columns.Count);
+        Assert.True(columns[sheet.Columns.IndexOf("高级品") - 1].high);
+        Assert.False(columns[sheet.Columns.IndexOf("基础价格") - 1].high);
     }
 
     [Fact]

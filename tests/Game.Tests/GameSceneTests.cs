@@ -155,6 +155,16 @@ public class GameSceneTests
         Assert.Equal(isClean ? 0 : 100, p.happy);
         Play.Seconds(1.2f);
         Assert.Equal(flying.Count - 1, awards.Count);
+
+        // An award loaded from another's data is built again after a stay in the background.
+        StoreAward loaded = new StoreAward();
+        loaded.store = home;
+        loaded.Config(StoreAward.StoreAwardType.Heart);
+        loaded.RunInBackground(false);
+        loaded.Load(awards[0].Save());
+        loaded.RunInBackground(true);
+        loaded.RunInBackground(false);
+        Assert.True(loaded.cacheGameObject.activeSelf);
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Text;
 using System.Xml.Serialization;
 using Com.Core;
@@ -23,7 +24,8 @@ public class SaveTests
         Assert.Equal("是否新建存檔？", Play.Find<UITTFLabel>("存档_询问").text);
         Play.Press("存档_确定");
 
-        byte[] bytes = File.ReadAllBytes(Path.Combine(Play.dataPath, "Save", "save1.sav"));
+        string file = Path.Combine(Play.dataPath, "Save", "save1.sav");
+        byte[] bytes = File.ReadAllBytes(file);
         Assert.DoesNotContain("GameSaveFile", Encoding.UTF8.GetString(bytes));
         GameSaveFile save = Decrypt(bytes, GameRootManager.IN.ROOT_CODE);
         Assert.Equal(player.money, save.money);
@@ -34,6 +36,10 @@ public class SaveTests
         Assert.Equal(ClerkAI.POST_CASHIER, Assert.Single(saved.clerks).clerkFeature.post);
         Assert.Equal(new[] { 1011, 1012 }, saved.widgets.ConvertAll(w => w.decorateProductIdentifier).ToArray());
         Assert.Equal(8, saved.widgets[1].WidgetShelf.data[0].number);
+        GameSaveFilePreview header;
+        Assert.True(GameSaver.LoadPreviewFromFile(file, out header));
+        Assert.Equal("阿明", header.name);
+        Assert.Equal(save.createTime, header.createTime);
 
         // The slot shows the player's name, the date of the save and the preview shot.
         Assert.Equal("阿明", Play.Find<UITTFLabel>("存档_名称_1").text);
@@ -87,6 +93,8 @@ public class SaveTests
         Play.Press("主菜单_读取存档");
         Play.Seconds(1);
         Assert.Equal("阿明", Play.Find<UITTFLabel>("存档_名称_0").text);
+        // A new run numbers its widgets from 1 again.
+        typeof(StoreWidgetManager.Widget).GetField("mInstanceCount", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
         Play.Press("存档_栏_0");
         Play.Press("存档_确定");
         Play.Seconds(1);
@@ -110,6 +118,9 @@ public class SaveTests
         // The restored game runs on: a frame later the cashier and the store are still in place.
         Play.Seconds(2);
         Assert.Single(store.employeeManager.clerks);
+
+        // A widget bought after the load takes a number none of the loaded ones has.
+        Assert.True(Place(store, 1011, 2, 6).UID > shelf.UID);
     }
 
     [Fact]

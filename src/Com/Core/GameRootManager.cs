@@ -135,14 +135,11 @@ namespace Com.Core
                         OnMaskOn();
                     }
                 }
-                // The reset runs after OnMaskComplete, so a MaskOn started inside that callback is
-                // cleared at once.
+                // The reset runs before OnMaskComplete, so a MaskOn started inside that callback
+                // keeps its fade.
                 if (mMaskTime > mMaskDuration)
                 {
-                    if (OnMaskComplete != null)
-                    {
-                        OnMaskComplete();
-                    }
+                    System.Action onComplete = OnMaskComplete;
                     mMaskTime = 0;
                     mMaskDuration = 0;
                     isMaskOn = false;
@@ -150,6 +147,10 @@ namespace Com.Core
                     OnMaskComplete = null;
                     SP_Loading.enabled = false;
                     SP_Blackmask.gameObject.SetActive(false);
+                    if (onComplete != null)
+                    {
+                        onComplete();
+                    }
                 }
             }
         }

@@ -108,13 +108,14 @@ namespace Com.Data
         {
             if (File.Exists(file))
             {
-                // The file is parsed as plain UTF-8 XML with no decryption step, and only the user
-                // name and create time are kept.
+                // The file is decrypted as SaveToFile wrote it, and only the user name and create
+                // time are kept.
                 FileStream stream = new FileStream(file, FileMode.Open);
                 try
                 {
                     XmlSerializer serializer = new XmlSerializer(typeof(GameSaveFile));
-                    GameSaveFile cache = serializer.Deserialize(new StreamReader(stream, Encoding.UTF8)) as GameSaveFile;
+                    byte[] bytes = AESEncryption.AESDecrypt(new BinaryReader(stream).ReadBytes((int)stream.Length), GameRootManager.IN.ROOT_CODE);
+                    GameSaveFile cache = serializer.Deserialize(new MemoryStream(bytes)) as GameSaveFile;
 
                     preview = new GameSaveFilePreview();
                     preview.name = cache.user.name;

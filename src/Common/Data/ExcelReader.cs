@@ -23,13 +23,18 @@ namespace Common.Data
 			OdbcCommand olecmd = new OdbcCommand(sql, olecon); //创建查询命令
 
 			DataTable dataTable = new DataTable("YourData");
-			OdbcDataReader reader = olecmd.ExecuteReader();
+			try
+			{
+				OdbcDataReader reader = olecmd.ExecuteReader();
 			
-			dataTable.Load(reader);
+				dataTable.Load(reader);
 			
-			reader.Close();
-		
-			olecon.Close();
+				reader.Close();
+			}
+			finally
+			{
+				olecon.Close();
+			}
 			return dataTable;
 		}
 	}

@@ -70,10 +70,10 @@ namespace Com.Data.Xml
             for (int i = 0; i < nodeList.Count; i++)
             {
                 XMLDataGroup group = new XMLDataGroup();
-                XmlNodeList grandchild = nodeList[i].ChildNodes;
+                // Only element children are values; a comment between them is skipped.
+                XmlNodeList grandchild = nodeList[i].SelectNodes("*");
                 for (int j = 0; j < grandchild.Count; j++)
                 {
-                    // A non-element child such as a comment gives null here and throws.
                     XmlElement ele = grandchild[j] as XmlElement;
                     group.content.Add(ele.InnerText);
                 }
