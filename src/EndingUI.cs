@@ -89,7 +89,9 @@ public class EndingUI : Activator {
                         InActive();
                     };
                 } else {
-                    // After a loss the screen is masked, then the main-menu scene is loaded.
+                    // After a loss the screen is masked, then the main-menu scene is loaded. The
+                    // flag is cleared first here too, so further clicks request no more masks.
+                    isAnimationComplete = false;
                     Singleton<Com.Core.GameRootManager>.IN.MaskOn(() => {
                         isAnimationComplete = true;
                         InActive();

@@ -256,13 +256,13 @@ public class EquipMenuUI : Activator
                     else if (equipmentItem.setting.equipPropertyType == "速度") { slot = 2; }
 
                     bool buttonEable = false;
-                    // The buy button is enabled only when a clerk is shown and that clerk's slot
-                    // for this item is still empty.
+                    // The buy button is enabled only when a clerk is shown, that clerk's slot
+                    // for this item is still empty, and the player has the price.
                     if (MClerks.Count > 0 && mPage - 1 >= 0 && mPage - 1 < MClerks.Count)
                     {
                         Clerk currentClerk = MClerks[mPage - 1].clerk;
 
-                        if (currentClerk.GetEuipItem(slot) == null)
+                        if (currentClerk.GetEuipItem(slot) == null && money >= equipmentItem.setting.price)
                         {
                             buttonEable = true;
                         }
@@ -434,9 +434,9 @@ public class EquipMenuUI : Activator
                 else if (equipment.setting.equipPropertyType == "親和力") { slot = 1; }
                 else if (equipment.setting.equipPropertyType == "速度") { slot = 2; }
 
-                // Repeats the slot check from UpdateEquipmentUI, so a filled slot is never
-                // overwritten.
-                if (employee.clerk.GetEuipItem(slot) == null)
+                // Repeats the slot and money checks from UpdateEquipmentUI, so a filled slot is
+                // never overwritten and an item is never bought short of its price.
+                if (employee.clerk.GetEuipItem(slot) == null && RuntimeGame.inst.player.money >= equipment.setting.price)
                 {
                     RuntimeGame.inst.player.money -= equipment.setting.price;
                     // Equip runs before the refreshes so the buy buttons and clerk view show the

@@ -354,6 +354,7 @@ public class GameDocumentUI : MonoBehaviour
 					}
 					else
 					{
+						Destroy(data);
 						mPreview[i] = null;
 					}
                 }

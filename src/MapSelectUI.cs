@@ -148,12 +148,12 @@ public class MapSelectUI : MonoBehaviour {
 
                 SP_StoreLookTexture.gameObject.SetActive(true);
                 // Same index-below-3 rule as UpdateTexture; the enlarged view uses the "-白边"
-                // variant.
-                if (index < 3)
+                // variant. A sprite with no store setting keeps the enlarged view as it was.
+                if (index >= 0 && index < 3)
                 {
                     SP_StoreLookTexture.spriteName = "八大区域_" + (store.ID) + "-白边";
                 }
-                else
+                else if (store != null)
                 {
                     SP_StoreLookTexture.spriteName = "八大区域_" + (store.ID) + "-无效";
                 }
@@ -181,11 +181,10 @@ public class MapSelectUI : MonoBehaviour {
                 {
                     TL_StoreName.text = store.displayName;
                     TL_StoreBuilding.text = string.Format("地區建築：<size=22><color=#002073>{0}</color></size>",store.building);
-                    // "###" groups thousands and prints nothing for zero. For example, 1234567 →
-                    // "1,234,567" and 0 → "".
-                    TL_Population.text = String.Format("附近人口：<size=22><color=#284180>{0:###,###,###,###,###}</color></size>", store.population);
-                    TL_ConsumptivePower.text = String.Format("消費能力：<size=22><color=#284180>{0:###,###,###,###}</color></size>", store.consumptivePower);
-                    TL_Money.text = String.Format("費用：<size=22><color=#284180>${0:###,###,###,###}</color></size>", store.money);
+                    // "#,0" groups thousands. For example, 1234567 → "1,234,567" and 0 → "0".
+                    TL_Population.text = String.Format("附近人口：<size=22><color=#284180>{0:#,0}</color></size>", store.population);
+                    TL_ConsumptivePower.text = String.Format("消費能力：<size=22><color=#284180>{0:#,0}</color></size>", store.consumptivePower);
+                    TL_Money.text = String.Format("費用：<size=22><color=#284180>${0:#,0}</color></size>", store.money);
                     TL_Condition.text = string.Format("開發條件：\n<size=22><color=#284180>{0}</color></size>", store.condition);
                 }
                 else
@@ -214,8 +213,8 @@ public class MapSelectUI : MonoBehaviour {
             return false;
         });
 
-        // FindIndex returns -1 when no ID matches, which also falls into the enabled branch.
-        if (index < 3)
+        // FindIndex returns -1 when no ID matches; such a sprite has no store to enter.
+        if (index >= 0 && index < 3)
         {
             SP_StoreEnterButton.color = Color.white;
             SP_StoreEnterButton.collider.enabled = true;

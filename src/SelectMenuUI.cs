@@ -177,11 +177,12 @@ public class SelectMenuUI : Activator
     public void Clear()
     {
         // In Edit the item is on the floor but not confirmed, so it is taken off the floor, its
-        // cargo is cleared and it is destroyed.
+        // cargo is cleared and it is destroyed; a paid one is refunded first, as a sale.
         if (mMode == DecoratePlaceMode.Edit)
         {
             if (mDragWidget != null)
             {
+                SellDrawWidget();
                 RemoveDecorateFromFloor(mDragWidget);
                 CargoPlacementUI.ClearShelf(mDragWidget.WidgetShelf, true);
                 mDragWidget.decorateObject.Dispose();
@@ -207,6 +208,13 @@ public class SelectMenuUI : Activator
 
             mBlockTime = 0;
             decorateSlotUI.ActiveDecorateUnit();
+        }
+
+        // In Replace the paid item held up goes back to the cell it came from, as a right click
+        // returns it.
+        if (mMode == DecoratePlaceMode.Replace)
+        {
+            SetDragDecorateOnFloor(mDragDecoratePosition, true);
         }
         
         mMode = DecoratePlaceMode.Wait;

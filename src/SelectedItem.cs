@@ -10,7 +10,7 @@ public class SelectedItem : MonoBehaviour
 
     void Start()
     {
-
+        camera = transform.FindChild("ObjectCamera").camera;
     }
 
     void Update()
@@ -24,8 +24,8 @@ public class SelectedItem : MonoBehaviour
     }
 
     /// <summary>
-    /// camera is only assigned here, from the child named "ObjectCamera"; Show and Hide dereference
-    /// it.
+    /// camera is assigned here and in Start, from the child named "ObjectCamera"; Show and Hide
+    /// dereference it.
     /// </summary>
     void OnDrawGizmos()
     {

@@ -244,8 +244,8 @@ public class StoreAdvertMenuUI : Activator
     }
 
     /// <summary>
-    /// Buying applies the effect for its duration, deducts the price, reports the advert to
-    /// missions, then redraws the slots.
+    /// Buying, when the player has the price, applies the effect for its duration, deducts the
+    /// price, reports the advert to missions, then redraws the slots.
     /// </summary>
     void OnOKButtonClick(GameObject go)
     {
@@ -254,7 +254,7 @@ public class StoreAdvertMenuUI : Activator
             if (go == SP_AdvertButtonBG[i].gameObject)
             {
                 int slotIndex = (mPage - 1) * 3 + i;
-                if (slotIndex < setting.Count)
+                if (slotIndex < setting.Count && RuntimeGame.inst.player.money >= setting[slotIndex].price)
                 {
                     AdvertSetting asetting = setting[slotIndex];
                     mStore.data.advertEffect.SetEffect(asetting.name, asetting.effect, asetting.time);

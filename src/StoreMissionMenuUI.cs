@@ -240,8 +240,8 @@ public class StoreMissionMenuUI : Activator
                         EaseMotion.Start<UIWidgetMotion>(0.5f, null, 0.5f)
                             .colorMove(TL_AwardText, new Color(0.2f, 0f, 0f, 1f), new Color(0.2f, 0f, 0f, 0f));
                         // Redrawing the page switches the slot to the claimed state straight away.
-                        GotoPage(mPage);
                         RuntimeGame.inst.player.storeMission.UpdateMission();
+                        GotoPage(mPage);
                         RuntimeGame.inst.menuUI.ShowMenuLogo(this);
                     }
                 }

@@ -90,6 +90,8 @@ public class UISimplyButton : MonoBehaviour
         {
             if (isPressed)
             {
+                // Hover leaves the sprite alone until the dip animation ends.
+                mIsClick = true;
                 if (!string.IsNullOrEmpty(clickName))
                 {
                     SP_Sprite.spriteName = clickName;

@@ -116,8 +116,8 @@ public class UISimplyScrollView : MonoBehaviour
             SP_thumb.cachedTransform.localPosition = localPosition;
             // Example: min -50, max 50, thumb at 0 gives percent 0.5. The label offset scales by
             // the same percent.
-            percent = 1 - Mathf.Abs(((localPosition.y - min) / (max - min)));
-            label.cachedTransform.localPosition = new Vector3(0, (label.area.y - root.clipRange.w) * percent, 0);
+            percent = Mathf.Abs(((localPosition.y - min) / (max - min)));
+            label.cachedTransform.localPosition = new Vector3(0, (label.area.y - root.clipRange.w) * (1 - percent), 0);
         }
     }
 

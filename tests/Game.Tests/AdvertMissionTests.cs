@@ -14,6 +14,12 @@ public class AdvertMissionTests
         Assert.Equal("門口 DM", Play.Find<UITTFLabel>("广告_名称_0").text);
         Assert.Equal("？", Play.Find<UITTFLabel>("广告_名称_1").text);
         float money = player.money;
+        // Short of its price the advert is not bought.
+        player.money = 4999f;
+        Play.Press("广告_投广告_0");
+        Assert.Equal(4999f, player.money);
+        Assert.Empty(store.data.advertEffect.effects);
+        player.money = money;
         Play.Press("广告_投广告_0");
         Assert.Equal(money - 5000f, player.money);
         Assert.Equal(0.1f, store.data.advertEffect.effectValue, 3);
@@ -54,8 +60,19 @@ public class AdvertMissionTests
         Play.Press("广告_叉");
         Assert.True(PlayerHost.FindActive("任务_提示") != null);
 
-        // 門口 DM (the 19th) waits on page 5 with its award button lit; 派發傳單 after it opens.
+        // A comment's thumb dragged to its lowest point stays there when its percent is applied.
         Play.Press("任务");
+        UISimplyScrollView comment = game.storeMissionUI.SV_Comment[0];
+        comment.SP_thumb.gameObject.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+        Input.mousePosition = UICamera.mainCamera.WorldToScreenPoint(comment.SP_thumb.cachedTransform.parent.TransformPoint(new Vector3(190f, comment.min - 10f, 0f)));
+        Input.SetMouseButton(0, true);
+        UnityHost.RunFrame();
+        Input.SetMouseButton(0, false);
+        UnityHost.RunFrame();
+        comment.UpdatePrecent();
+        Assert.Equal(comment.min, comment.SP_thumb.cachedTransform.localPosition.y, 3);
+
+        // 門口 DM (the 19th) waits on page 5 with its award button lit; 派發傳單 after it opens.
         for (int i = 0; i < 4; i++)
         {
             Play.Press("任务_翻页_右");

@@ -132,6 +132,34 @@ public class DecorateTests
         Assert.Equal(new Point(4, 7), new Point(shelf.decorateObject.x, shelf.decorateObject.y));
     }
 
+    // A change of group cancels what is held: a paid shelf picked up goes back to its cell, one
+    // dropped elsewhere and not confirmed is sold back.
+    [Fact]
+    public void AGroupChangePutsBackAHeldShelfAndRefundsAnUnconfirmedMove()
+    {
+        StoreWidgetManager.Widget shelf = BuyShelf();
+        RuntimeGame game = RuntimeGame.inst;
+        ClickCell(6, 4, 1);
+        float money = game.player.money;
+
+        ClickAt(shelf.decorateObject.cacheBBC.bounds.center);
+        Play.Press("装潢_移动");
+        Assert.Equal(SelectMenuUI.DecoratePlaceMode.Replace, game.selectMenuUI.mMode);
+        Play.Press("货架类别_货架_3");
+        Assert.Single(shelf.cacheStore.widgetsManager.widgets);
+        Assert.Equal(new Point(6, 4), new Point(shelf.decorateObject.x, shelf.decorateObject.y));
+        Assert.True(Wall(6, 4) && Wall(7, 4));
+        Assert.Equal(money, game.player.money);
+
+        ClickAt(shelf.decorateObject.cacheBBC.bounds.center);
+        Play.Press("装潢_移动");
+        ClickCell(9, 5);
+        Play.Press("货架类别_货架_3");
+        Assert.Empty(shelf.cacheStore.widgetsManager.widgets);
+        Assert.False(Wall(9, 5));
+        Assert.Equal(money + 5000, game.player.money);
+    }
+
     [Fact]
     public void ShelfIsRefusedOverAnotherOffTheFloorAndOnTheDoor()
     {

@@ -37,6 +37,10 @@ public class StaffTests
         Assert.True(ui.SP_NoEmployeeLogo[1].gameObject.activeSelf);
         Assert.Equal("收銀員", ui.clerkViewUI.TL_SlotName[0].text);
         Assert.Equal(money, game.player.money);
+
+        // A clerk the creator builds whole waits off screen until it is placed.
+        Clerk spare = CharacterCreator.IN.NewClerk(game.player.store, "店员_0", true);
+        Assert.Equal(-1000f, spare.cacheTransform.position.y);
     }
 
     // J13: an advert is paid for and draws three new candidates.
@@ -75,6 +79,12 @@ public class StaffTests
         Assert.False(advert.uiPanel.enabled);
         Play.Press("招聘广告_确定");
         Assert.Equal(money - 5000f, game.player.money);
+
+        // The advert's settings are found by its name on any row of the sheet.
+        EmployeeAdvertisement settings = new EmployeeAdvertisement();
+        settings.GetUpdateInfomation("報紙");
+        Assert.Equal("報紙", settings.name);
+        Assert.Equal(5000f, settings.price);
     }
 
     // Each advert draws with its own sheet row's odds; with the 江南大叔 award the 網絡獵頭 advert
@@ -245,6 +255,14 @@ public class StaffTests
         Assert.NotNull(staff.clerks[1].clerk.GetEuipItem(2));
         Assert.Null(staff.clerks[0].clerk.GetEuipItem(2));
         Assert.Equal(money - 1000f, game.player.money);
+
+        // Short of the price, the button is off and a click buys nothing.
+        Play.Press("装备_叉");
+        game.player.money = 999f;
+        Play.Press("装备");
+        Assert.False(ui.SP_ShopEquipBuyButton[0].collider.enabled);
+        Play.Press("装备_购买_0");
+        Assert.Equal(999f, game.player.money);
     }
 
     static Clerk[] Candidates(EmployeeManager staff)
