@@ -25,7 +25,7 @@ public class TestMotion : MonoBehaviour {
         // GetKeyDown is true only on the frame of the press, so each key press acts once.
         if(Input.GetKeyDown(KeyCode.F1))
         {
-            EaseMotion.Pause<TransformMotion>(transform, 3);
+            EaseMotion.Pause<TransformMotion>(transform, (int)TransformMotion.Flag.localEulerAngles);
         }
 
         if(Input.GetKeyDown(KeyCode.F2))
