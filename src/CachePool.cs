@@ -82,7 +82,7 @@ public class CachePool : MonoBehaviour
     public static T Spawn<T>(string path) where T : UnityEngine.Object
     {
     	if (string.IsNullOrEmpty(path))
-    		return (T)null;
+    		return null;
     	
     	// path must contain '/': with none, IndexOf gives -1 and Substring throws. Only the first
     	// '/' splits, e.g. "pkg/item": index 3, name length 8 - 3 - 1 = 4, "item".
@@ -102,7 +102,7 @@ public class CachePool : MonoBehaviour
 		if (cachePackage == null)
         {
             Debug.LogWarning("不存在Package " + package);
-            return (T)null;
+            return null;
         }
 		
 		CacheObject cacheData = cachePackage.cacheDatas.Find(
@@ -116,7 +116,7 @@ public class CachePool : MonoBehaviour
 		if (cacheData == null)
         {
             Debug.LogWarning("不存在CacheObject " + name);
-            return (T)null;
+            return null;
         }
 		
 		// Reuse takes the oldest returned object; this branch does not check max.
@@ -158,7 +158,7 @@ public class CachePool : MonoBehaviour
 		}
 		else
             Debug.LogWarning("到达物体池上限 " + name);
-		return (T)null;
+		return null;
     }
 
     public static void Return(string path, UnityEngine.Object target)
@@ -204,7 +204,7 @@ public class CachePool : MonoBehaviour
         }
 		
 		// A second Return of the same object is ignored, so it cannot be handed out twice.
-		if (cacheData.poolData.Contains((UnityEngine.Object)target))
+		if (cacheData.poolData.Contains(target))
         {
             Debug.LogWarning("已经存在返回物体 " + target.name);
             return;

@@ -187,7 +187,7 @@ public class TextField : MonoBehaviour
         mHtml_Colors.Add((((int)(color.r * 255)) << 16) + (((int)(color.g * 255)) << 8) + (((int)(color.b * 255))));
 
         mHtml_FontStyle = new List<int>();
-        mHtml_FontStyle.Add((int)0);
+        mHtml_FontStyle.Add(0);
 
         mHtml_Size = new List<int>();
         mHtml_Size.Add(size);
@@ -201,7 +201,7 @@ public class TextField : MonoBehaviour
 
         // mFontSize is 1 here, so this equals -mOriginY. Multiplied by size below, it gives the
         // reference offset at the base size.
-        float fixFator = -mOriginY / (float)mFontSize;
+        float fixFator = -mOriginY / mFontSize;
 
         // Clearing first lets the new vertex array be shorter than the old triangle indices
         // without the mesh rejecting it.

@@ -36,7 +36,7 @@ namespace Com
 				sp1.y = Screen.height - sp1.y;
 				var sp2 = mainCamera.WorldToScreenPoint (b.max);
 				sp2.y = Screen.height - sp2.y;
-				var sz = (Vector2)new Vector3 (sp2.x - sp1.x, sp1.y - sp2.y);
+				var sz = new Vector2 (sp2.x - sp1.x, sp1.y - sp2.y);
 				// center-to-max is half the box, so it is doubled to get the full size.
 				sz *= 2;
 
