@@ -195,11 +195,11 @@ public class SoundPlayer : Singleton<SoundPlayer>
 
         // Does nothing without an instance or for a row whose clip is missing; an ID at or beyond
         // soundClips.Count throws.
-        if (Singleton<SoundPlayer>.IN != null && Singleton<SoundPlayer>.IN.soundClips[ID] != null)
+        if (IN != null && IN.soundClips[ID] != null)
         {
-            float volume = Singleton<SoundPlayer>.IN.isSound ? Singleton<SoundPlayer>.IN.soundVolume : 0;
+            float volume = IN.isSound ? IN.soundVolume : 0;
 
-            AudioSource.PlayClipAtPoint(Singleton<SoundPlayer>.IN.soundClips[ID], Vector3.zero, volume);
+            AudioSource.PlayClipAtPoint(IN.soundClips[ID], Vector3.zero, volume);
         }
     }
 
@@ -207,13 +207,13 @@ public class SoundPlayer : Singleton<SoundPlayer>
 
     public static void PlayMusic(string type,string scene)
     {
-        Singleton<SoundPlayer>.IN.PlayNextMusic(type, scene);
+        IN.PlayNextMusic(type, scene);
     }
 
 
     public static void StopMusic()
     {
-        Singleton<SoundPlayer>.IN.StopAllMusic();
+        IN.StopAllMusic();
     }
 
     private void StopAllMusic()
