@@ -164,11 +164,11 @@ public class SoundPlayer : Singleton<SoundPlayer>
         GlobalData.inst.Goto("声音");
         for (int i = 0, imax = GlobalData.inst.unit.rowNum; i < imax; i++)
         {
-            string dir = GlobalData.inst.GetValue(i, "所用音效名稱");
-            dir = dir.Replace(".wav", string.Empty);
+            string fileName = GlobalData.inst.GetValue(i, "所用音效名稱");
+            fileName = fileName.Replace(".wav", string.Empty);
 
 
-            string path = "Sounds/" + dir;
+            string path = "Sounds/" + fileName;
 
             AudioClip clip = Resources.Load(path) as AudioClip;
             if (!clip)
@@ -242,10 +242,10 @@ public class SoundPlayer : Singleton<SoundPlayer>
         GlobalData.inst.Goto("音乐");
         for (int i = 0, imax = GlobalData.inst.unit.rowNum; i < imax; i++)
         {
-            string type0 = GlobalData.inst.GetValue(i, "TYPE");
-            string scene0 = GlobalData.inst.GetValue(i, "SCENE");
+            string rowType = GlobalData.inst.GetValue(i, "TYPE");
+            string rowScene = GlobalData.inst.GetValue(i, "SCENE");
 
-            if (type0.StartsWith(type) && scene0.StartsWith(scene))
+            if (rowType.StartsWith(type) && rowScene.StartsWith(scene))
             {
                 // Row index i is the music id; a row already playing is not started again, while one
                 // fading out is started anew.
@@ -273,8 +273,8 @@ public class SoundPlayer : Singleton<SoundPlayer>
                     music = new Music();
                     music.id = i;
                     music.prority = prority;
-                    music.type = type0;
-                    music.scene = scene0;
+                    music.type = rowType;
+                    music.scene = rowScene;
                     music.name = name;
 
                     AudioClip clip = Resources.Load("Music/" + name.Replace(".wav", string.Empty)) as AudioClip;
