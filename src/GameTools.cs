@@ -34,7 +34,7 @@ public static class GameTools
         RuntimeGame.inst.player.storeMission.maxStoreWidgetLevel = 2;
         int level = RuntimeGame.inst.player.storeMission.maxStoreWidgetLevel;
         Player player = RuntimeGame.inst.player;
-        DecorateStorage dormitory = player.decorateStorage;
+        DecorateStorage decorateStorage = player.decorateStorage;
         // For each decoration already owned in group 3, adds the "普通" variants of the same name up
         // to the level cap. UIDs already present are skipped.
         List<DecorateStorage.DecorateProduct> storeObjs = player.decorateStorage.groups[3].units;
@@ -49,9 +49,9 @@ public static class GameTools
                 if (setting.decorateName == obj.setting.decorateName
                     && setting.modelType == "普通"
                     && setting.decorateLevel <= level
-                    && !dormitory.Contains(3, setting.UID))
+                    && !decorateStorage.Contains(3, setting.UID))
                 {
-                    dormitory.AddDecorateProduct(3, setting.UID);
+                    decorateStorage.AddDecorateProduct(3, setting.UID);
                 }
             }
         }
@@ -62,8 +62,8 @@ public static class GameTools
     public static void UnlockDecorateProduct(string name)
     {
         int level = RuntimeGame.inst.player.storeMission.maxStoreWidgetLevel;
-        bool unlockStandard = RuntimeGame.inst.player.storeMission.isSpecialStoreWidgetAvailable;
-        DecorateStorage dormitory = RuntimeGame.inst.player.decorateStorage;
+        bool specialAvailable = RuntimeGame.inst.player.storeMission.isSpecialStoreWidgetAvailable;
+        DecorateStorage decorateStorage = RuntimeGame.inst.player.decorateStorage;
         List<DecorateSettingData> decorateSettings = RuntimeGame.inst.gameData.SETTING_Decorate;
 
         for (int i = 0; i < decorateSettings.Count; i++)
@@ -71,14 +71,14 @@ public static class GameTools
             var setting = decorateSettings[i];
             if (setting.decorateName == name)
             {
-                // Equivalent to: unlockStandard or modelType "普通". Until special widgets are
+                // Equivalent to: specialAvailable or modelType "普通". Until special widgets are
                 // unlocked, only "普通" models are added; after that any model of this name, still
                 // capped by level.
-                if ((!unlockStandard && setting.modelType == "普通") || unlockStandard)
+                if ((!specialAvailable && setting.modelType == "普通") || specialAvailable)
                 {
-                    if (setting.decorateLevel <= level && !dormitory.Contains(3, setting.UID))
+                    if (setting.decorateLevel <= level && !decorateStorage.Contains(3, setting.UID))
                     {
-                        dormitory.AddDecorateProduct(3, setting.UID);
+                        decorateStorage.AddDecorateProduct(3, setting.UID);
                     }
                 }
             }
@@ -90,7 +90,7 @@ public static class GameTools
     {
         RuntimeGame.inst.player.storeMission.isSpecialStoreWidgetAvailable = true;
         Player player = RuntimeGame.inst.player;
-        DecorateStorage dormitory = player.decorateStorage;
+        DecorateStorage decorateStorage = player.decorateStorage;
         List<DecorateStorage.DecorateProduct> storeObjs = player.decorateStorage.groups[3].units;
         List<DecorateSettingData> decorateSettings = RuntimeGame.inst.gameData.SETTING_Decorate;
 
@@ -105,9 +105,9 @@ public static class GameTools
                 if (obj.setting.decorateName == setting.decorateName
                     && setting.decorateClass == "貨架"
                     && setting.modelType != "普通"
-                    && !dormitory.Contains(3, setting.UID))
+                    && !decorateStorage.Contains(3, setting.UID))
                 {
-                    dormitory.AddDecorateProduct(3, setting.UID);
+                    decorateStorage.AddDecorateProduct(3, setting.UID);
                 }
             }
         }
@@ -118,10 +118,10 @@ public static class GameTools
     public static void SortDecorateGroup(int group)
     {
         Player player = RuntimeGame.inst.player;
-        DecorateStorage dormitory = player.decorateStorage;
+        DecorateStorage decorateStorage = player.decorateStorage;
         // Orders by name, then by modelType descending, then by level ascending. String CompareTo
         // here is culture-sensitive.
-        dormitory.groups[group].units.Sort(delegate (DecorateStorage.DecorateProduct x, DecorateStorage.DecorateProduct y)
+        decorateStorage.groups[group].units.Sort(delegate (DecorateStorage.DecorateProduct x, DecorateStorage.DecorateProduct y)
         {
             if (x.setting.decorateName == y.setting.decorateName)
             {
