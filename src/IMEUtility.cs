@@ -66,10 +66,10 @@ public class IMEUtility : MonoBehaviour
 
     public static bool IfShowCandidateList()
     {
-        IntPtr conText = ImmGetContext(hwnd);
+        IntPtr imeContext = ImmGetContext(hwnd);
 
         // Clearing the lists here does not stop the query below from running.
-        if (!ImmGetOpenStatus(conText))
+        if (!ImmGetOpenStatus(imeContext))
         {
             candidateList = new string[] { };
             candidateString = string.Empty;
@@ -77,13 +77,13 @@ public class IMEUtility : MonoBehaviour
         }
 
         // A zero-length call returns the needed byte size; 0 means there is no candidate list.
-        uint size = ImmGetCandidateList(conText, 0, IntPtr.Zero, 0);
+        uint size = ImmGetCandidateList(imeContext, 0, IntPtr.Zero, 0);
 
         if (size > 0)
         {
             IntPtr candListPtr = Marshal.AllocHGlobal((int)size);
-            size = ImmGetCandidateList(conText, 0, candListPtr, size);
-            ImmReleaseContext(hwnd, conText);
+            size = ImmGetCandidateList(imeContext, 0, candListPtr, size);
+            ImmReleaseContext(hwnd, imeContext);
 
             CandidateList candList = (CandidateList) Marshal.PtrToStructure(candListPtr, typeof (CandidateList));
 
@@ -118,7 +118,7 @@ public class IMEUtility : MonoBehaviour
             }
         }
 
-        ImmReleaseContext(hwnd, conText);
+        ImmReleaseContext(hwnd, imeContext);
         return false;
     }
 
@@ -135,13 +135,13 @@ public class IMEUtility : MonoBehaviour
         compositionString = "SampleComposition";
         candidateList = new string[] {"我的發的發的說法", "的身份的是非得失", "的過分的風格", "二二二五", "得瑟熱熱熱"};
 
-        int num = candidateList.Length;
+        int count = candidateList.Length;
         float width = 0;
         float height = 0;
 
         // Slot 0 is the composition line, slot 1 the separator and the rest the candidates. Width
         // is the widest entry and height is the sum.
-        Vector2[] sizes = new Vector2[num + 2];
+        Vector2[] sizes = new Vector2[count + 2];
 
         sizes[0] = GUI.skin.label.CalcSize(new GUIContent(compositionString));
         sizes[0].x += GUI.skin.label.margin.left + GUI.skin.label.margin.right;
@@ -150,7 +150,7 @@ public class IMEUtility : MonoBehaviour
         sizes[1] = GUI.skin.box.CalcSize(new GUIContent());
         sizes[1].x += GUI.skin.box.margin.left + GUI.skin.box.margin.right;
         sizes[1].y += GUI.skin.box.margin.top + GUI.skin.box.margin.bottom;
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < count; i++)
         {
             sizes[2 + i] = GUI.skin.textField.CalcSize(new GUIContent((i + 1) + ". " + candidateList[i]));
             sizes[2 + i].x += GUI.skin.textField.margin.left + GUI.skin.textField.margin.right;
@@ -173,7 +173,7 @@ public class IMEUtility : MonoBehaviour
         GUILayout.Label(compositionString, inputStringStyle);
         GUILayout.Label(string.Empty, separateLineStyle);
 
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < count; i++)
         {
             GUILayout.Label((i + 1) + ". " + candidateList[i], candidateStyle);
         }
@@ -183,7 +183,7 @@ public class IMEUtility : MonoBehaviour
 
     private static float mLineHeight;
     private static float mLinePadding;
-    private static Dictionary<string, Vector2> mData = new Dictionary<string, Vector2>();
+    private static Dictionary<string, Vector2> mSizeCache = new Dictionary<string, Vector2>();
     private static float mMaxStringWidth;
     private static GUIStyle mBackgroundStyle;
     private static GUIStyle mInputStringStyle;
@@ -215,28 +215,28 @@ public class IMEUtility : MonoBehaviour
         mMaxStringWidth = 0;
         GUIContent content = new GUIContent();
 
-        int num = candidateList.Length;
+        int count = candidateList.Length;
         // Measured sizes are cached by string, and the whole cache is dropped past 20 entries.
-        if (mData.Count > 20) mData.Clear();
+        if (mSizeCache.Count > 20) mSizeCache.Clear();
 
-        if (!mData.ContainsKey(compositionString))
+        if (!mSizeCache.ContainsKey(compositionString))
         {
             content.text = compositionString;
-            mData.Add(compositionString, mCandidateStyle.CalcSize(content));
+            mSizeCache.Add(compositionString, mCandidateStyle.CalcSize(content));
         }
-        if (mMaxStringWidth < mData[compositionString].x) mMaxStringWidth = mData[compositionString].x;
-        for (int i = 0; i < num; i++)
+        if (mMaxStringWidth < mSizeCache[compositionString].x) mMaxStringWidth = mSizeCache[compositionString].x;
+        for (int i = 0; i < count; i++)
         {
             string str = candidateList[i];
             str = (i + 1) + ". " + str;
 
-            if (!mData.ContainsKey(str))
+            if (!mSizeCache.ContainsKey(str))
             {
                 content.text = str;
-                mData.Add(str, mCandidateStyle.CalcSize(content));
+                mSizeCache.Add(str, mCandidateStyle.CalcSize(content));
             }
 
-            Vector2 size = mData[str];
+            Vector2 size = mSizeCache[str];
 
             if (mMaxStringWidth < size.x) mMaxStringWidth = size.x;
         }
@@ -245,14 +245,14 @@ public class IMEUtility : MonoBehaviour
     public static void DrawCandidateWindowGUI()
     {
         Vector2 compositionCursorPos = Input.compositionCursorPos;
-        int num = candidateList.Length;
+        int count = candidateList.Length;
         if (Event.current.type == EventType.Repaint)
         {
             Rect rect = new Rect(
                 compositionCursorPos.x,
                 compositionCursorPos.y,
                 mMaxStringWidth + mBackgroundStyle.border.left + mBackgroundStyle.border.right,
-                mLineHeight * (num + 1) + mLinePadding * (num + 2) + mBackgroundStyle.border.top + mBackgroundStyle.border.bottom
+                mLineHeight * (count + 1) + mLinePadding * (count + 2) + mBackgroundStyle.border.top + mBackgroundStyle.border.bottom
                 );
 
             GUI.Button(rect, string.Empty, mBackgroundStyle);
@@ -264,7 +264,7 @@ public class IMEUtility : MonoBehaviour
                 mLineHeight),
                 compositionString, mInputStringStyle);
 
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < count; i++)
             {
                 string str = candidateList[i];
                 str = (i + 1) + ". " + str;
