@@ -31,26 +31,26 @@ namespace Com
 						return;
 
 				var b = bbc.bounds;
-				var sp1 = mainCamera.WorldToScreenPoint (b.center);
+				var screenCenter = mainCamera.WorldToScreenPoint (b.center);
 				// Screen points have y upward, while GUI rects have y downward from the top.
-				sp1.y = Screen.height - sp1.y;
-				var sp2 = mainCamera.WorldToScreenPoint (b.max);
-				sp2.y = Screen.height - sp2.y;
-				var sz = new Vector2 (sp2.x - sp1.x, sp1.y - sp2.y);
+				screenCenter.y = Screen.height - screenCenter.y;
+				var screenMax = mainCamera.WorldToScreenPoint (b.max);
+				screenMax.y = Screen.height - screenMax.y;
+				var sz = new Vector2 (screenMax.x - screenCenter.x, screenCenter.y - screenMax.y);
 				// center-to-max is half the box, so it is doubled to get the full size.
 				sz *= 2;
 
-				var mRest = new Rect (sp1.x - sz.x * 0.5f, sp1.y - sz.y * 0.5f, sz.x, sz.y);
+				var rect = new Rect (screenCenter.x - sz.x * 0.5f, screenCenter.y - sz.y * 0.5f, sz.x, sz.y);
 
 				// The field is laid out 30 units tall and scaled to fit, e.g. a 60 px box gives
 				// scale 2.
-				var scale = mRest.height / 30;
+				var scale = rect.height / 30;
 
 				var mat = Matrix4x4.identity;
 				mat.SetTRS (new Vector3 (0, 0, 0), Quaternion.identity, new Vector3 (scale, scale, 1));
 				GUI.matrix = mat;
 				GUI.color = Color.white;
-				var str = GUI.TextField (new Rect (mRest.x / scale, mRest.y / scale, mRest.width / scale, 30), label.text, style);
+				var str = GUI.TextField (new Rect (rect.x / scale, rect.y / scale, rect.width / scale, 30), label.text, style);
 				GUI.matrix = Matrix4x4.identity;
 
 		//限制长度
@@ -69,13 +69,13 @@ namespace Com
 				var length = 0;
 
 				for (int i = 0; i < data.Length; i++) {
-						var result = Encoding.UTF8.GetByteCount (new char[]{data [i]});
+						var byteCount = Encoding.UTF8.GetByteCount (new char[]{data [i]});
 						// Three-byte UTF-8 characters count as 2; with limit 4, "ab" plus one such
 						// character just fits.
-						if (result == 3) {
-								result = 2;
+						if (byteCount == 3) {
+								byteCount = 2;
 						}
-						length += result;
+						length += byteCount;
 
 						if (length <= limit) {
 								newData += data [i];
@@ -85,9 +85,7 @@ namespace Com
 				}
 
 
-				data = newData;
-
-				return data;
+				return newData;
 		}
 	}
 }
