@@ -128,9 +128,9 @@ public class AnimationHelper
 
         if (cacheAnimation)
         {
-            Vector3 interPosition = cacheTransform.position;
+            Vector3 currentPosition = cacheTransform.position;
             
-            if ((interPosition - lastPosition).sqrMagnitude > 0)
+            if ((currentPosition - lastPosition).sqrMagnitude > 0)
             {
                 cacheAnimation.CrossFade(RUN, 0.1f, PlayMode.StopAll);
                 cacheAnimation.wrapMode = WrapMode.Loop;
@@ -140,7 +140,7 @@ public class AnimationHelper
                 cacheAnimation.CrossFade(IDLE, 0.1f, PlayMode.StopAll);
                 cacheAnimation.wrapMode = WrapMode.Loop;
             }
-            lastPosition = interPosition;
+            lastPosition = currentPosition;
         }
     }
 }

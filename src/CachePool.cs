@@ -106,9 +106,9 @@ public class CachePool : MonoBehaviour
         }
 		
 		CacheObject cacheData = cachePackage.cacheDatas.Find(
-	                delegate(CacheObject obj1)
+	                delegate(CacheObject obj)
 	                {
-	                    if (obj1.name == name)
+	                    if (obj.name == name)
 	                        return true;
 	                    return false;
 	                }
@@ -190,9 +190,9 @@ public class CachePool : MonoBehaviour
         }
 		
 		CacheObject cacheData = cachePackage.cacheDatas.Find(
-	                delegate(CacheObject obj1)
+	                delegate(CacheObject obj)
 	                {
-	                    if (obj1.name == name)
+	                    if (obj.name == name)
 	                        return true;
 	                    return false;
 	                }

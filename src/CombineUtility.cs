@@ -12,14 +12,14 @@ public class CombineUtility
 	{
 		Texture2D newTexture = new Texture2D(width,height,TextureFormat.ARGB32,true);
 		
-		Color[] cs = new Color[width * height];
+		Color[] colors = new Color[width * height];
 		
 		
 		for(int i = 0;i < textures.Length;i++)
 		{
 			Texture2D texture = textures[i];
 			
-			Color[] tcs = texture.GetPixels();
+			Color[] sourceColors = texture.GetPixels();
 			
 			//遍历
 			for(int y = 0;y < height;y++)
@@ -34,12 +34,12 @@ public class CombineUtility
 					int srcY = Mathf.Min(Mathf.RoundToInt((float)y / (float)height * (float)texture.height), texture.height - 1);
 					int srcIndex = srcY * texture.width + srcX;
 					
-					cs[destIndex] += tcs[srcIndex];
+					colors[destIndex] += sourceColors[srcIndex];
 				}
 			}
 		}
 		
-		newTexture.SetPixels(cs);
+		newTexture.SetPixels(colors);
 		newTexture.Apply();
 		
 		return newTexture;

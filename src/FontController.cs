@@ -58,18 +58,18 @@ public class FontController : MonoBehaviour
 		
 				for (int i = 0; i < inputString.Length; i++) {
 			
-						char lastChar = inputString [i];
+						char currentChar = inputString [i];
 			
 						// From '<' up to '>' the characters are markup. They are kept in the text
 						// but add no width.
-						if (!isRichText && lastChar == '<') {
+						if (!isRichText && currentChar == '<') {
 								isRichText = true;
 						}
 			
 						if (!isRichText) {
 								// An explicit newline starts a new line without inserting another
 								// break.
-								if (lastChar == '\n') {
+								if (currentChar == '\n') {
 										currentWidth = 0f;
 										lineData = string.Empty;
 										height += stepY;
@@ -77,7 +77,7 @@ public class FontController : MonoBehaviour
 								} else if (width >= lineHeight) {
 					
 										CharacterInfo info;
-										if (font.GetCharacterInfo (lastChar, out info)) {
+										if (font.GetCharacterInfo (currentChar, out info)) {
 												// The break goes before the character that would
 												// overflow, so that character starts the next line.
 												if (currentWidth + info.width > width) {
@@ -93,15 +93,15 @@ public class FontController : MonoBehaviour
 								}
 					
 						} else if (isRichText) {
-								richTextKey += lastChar;
-								if (lastChar == '>') {
+								richTextKey += currentChar;
+								if (currentChar == '>') {
 										isRichText = false;
 										richTextKey = string.Empty;
 								}
 						}
 			
-						currentData += lastChar;
-						lineData += lastChar;
+						currentData += currentChar;
+						lineData += currentChar;
 				}
 				textMesh.text = currentData;
 		}
