@@ -76,9 +76,9 @@ public static class FontUpdater
         data = Find(font);
       }
 
-      if (data != null && data.label.Contains(label) == false)
+      if (data != null && data.labels.Contains(label) == false)
       {
-        data.label.Add(label);
+        data.labels.Add(label);
       }
     }
   }
@@ -94,9 +94,9 @@ public static class FontUpdater
 
       if (data != null)
       {
-        if (data.label.Contains(label))
+        if (data.labels.Contains(label))
         {
-          data.label.Remove(label);
+          data.labels.Remove(label);
         }
       }
     }
@@ -121,9 +121,9 @@ public static class FontUpdater
       if (data != null)
       {
         // A label's first call also registers it.
-        if (data.label.Contains(label) == false)
+        if (data.labels.Contains(label) == false)
         {
-          data.label.Add(label);
+          data.labels.Add(label);
         }
         return data.origin;
       }
@@ -154,9 +154,9 @@ public static class FontUpdater
         //更新
         var data = mFontDatas[i];
         var size = 30;
-        for (int j = 0; j < data.label.Count; j++)
+        for (int j = 0; j < data.labels.Count; j++)
         {
-          var label = data.label[j];
+          var label = data.labels[j];
           size = label.fontSize;
           label.MarkAsChanged();
           // Each label's text is requested at the label's own size, the size its glyphs are made at.
@@ -172,6 +172,6 @@ public static class FontUpdater
   {
     public Font font;
     public Vector2 origin;
-    public List<UITTFLabel> label = new List<UITTFLabel>();
+    public List<UITTFLabel> labels = new List<UITTFLabel>();
   }
 }

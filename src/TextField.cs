@@ -242,14 +242,14 @@ public class TextField : MonoBehaviour
                     // "<color=#" plus '>' is 9 characters, so length - 9 is the hex part. For
                     // example "<color=#ff8800>" (15) gives "ff8800". Only exactly 6 digits push a
                     // colour, yet a later "</color>" still pops.
-                    string line = currStr.Substring(currStr.IndexOf("#") + 1, currStr.Length - 9);
-                    if (line.Length == 6)
+                    string hex = currStr.Substring(currStr.IndexOf("#") + 1, currStr.Length - 9);
+                    if (hex.Length == 6)
                     {
                         // Non-hex digits make the conversion throw. The exception is swallowed, so
                         // the tag has no effect.
                         try
                         {
-                            int clr = System.Convert.ToInt32(line, 16);
+                            int clr = System.Convert.ToInt32(hex, 16);
                             mHtml_Colors.Insert(0, clr);
                         }
                         catch (System.Exception)
@@ -268,9 +268,9 @@ public class TextField : MonoBehaviour
                 {
                     // "<size=" plus '>' is 7 characters. For example "<size=24>" gives "24". Tag
                     // sizes are not clamped, unlike the base size.
-                    string line = currStr.Substring(currStr.IndexOf("=") + 1, currStr.Length - 7);
+                    string sizeText = currStr.Substring(currStr.IndexOf("=") + 1, currStr.Length - 7);
                     int lsize;
-                    if (int.TryParse(line, out lsize))
+                    if (int.TryParse(sizeText, out lsize))
                     {
                         mHtml_Size.Insert(0, lsize);
                     }
@@ -352,11 +352,11 @@ public class TextField : MonoBehaviour
             // return it. If that fails, the character takes no space.
             font.RequestCharactersInTexture(ch + string.Empty, currSize, currFontStyle);
             CharacterInfo info;
-            bool ispass = font.GetCharacterInfo(ch, out info, currSize, currFontStyle);
+            bool hasGlyph = font.GetCharacterInfo(ch, out info, currSize, currFontStyle);
 
             // Wrapping happens per character, before the glyph that would overflow. Word
             // boundaries are ignored.
-            if (width != 0 && ispass && currentW + info.width > width)
+            if (width != 0 && hasGlyph && currentW + info.width > width)
             {
                 isNewLine = true;
             }
@@ -381,7 +381,7 @@ public class TextField : MonoBehaviour
                 _lines.Add(currentLine);
                 currentW = 0f;
             }
-            if (ispass)
+            if (hasGlyph)
             {
                 CharData cData = new CharData();
                 cData.name = ch + string.Empty;
