@@ -27,8 +27,8 @@ namespace Com.Data
             saveFile.Dispose();
 
             // MemoryStream.ToArray still returns the buffer after Close.
-            string tempStr = Encoding.UTF8.GetString(stream.ToArray());
-            byte[] encrypted = AESEncryption.AESEncrypt(tempStr, GameRootManager.IN.ROOT_CODE);
+            string xml = Encoding.UTF8.GetString(stream.ToArray());
+            byte[] encrypted = AESEncryption.AESEncrypt(xml, GameRootManager.IN.ROOT_CODE);
 
             if (File.Exists(file))
             {
@@ -55,11 +55,11 @@ namespace Com.Data
             try
             {
                 XmlSerializer serializer = new XmlSerializer(typeof(GameSaveFile));
-                var cache = serializer.Deserialize(stream) as GameSaveFile;
+                var saveFile = serializer.Deserialize(stream) as GameSaveFile;
 
                 // An exception while applying also returns false. Whatever was assigned to the
                 // game before the throw stays in place.
-                LoadSaveDataForGame(cache);
+                LoadSaveDataForGame(saveFile);
                 stream.Close();
             }
             catch (Exception)
@@ -115,12 +115,12 @@ namespace Com.Data
                 {
                     XmlSerializer serializer = new XmlSerializer(typeof(GameSaveFile));
                     byte[] bytes = AESEncryption.AESDecrypt(new BinaryReader(stream).ReadBytes((int)stream.Length), GameRootManager.IN.ROOT_CODE);
-                    GameSaveFile cache = serializer.Deserialize(new MemoryStream(bytes)) as GameSaveFile;
+                    GameSaveFile saveFile = serializer.Deserialize(new MemoryStream(bytes)) as GameSaveFile;
 
                     preview = new GameSaveFilePreview();
-                    preview.name = cache.user.name;
-                    preview.createTime = cache.createTime;
-                    cache = null;
+                    preview.name = saveFile.user.name;
+                    preview.createTime = saveFile.createTime;
+                    saveFile = null;
 
                     stream.Close();
                 }
@@ -185,50 +185,50 @@ namespace Com.Data
             for (int i = 0; i < player.playerStoreData.storeList.Count; i++)
             {
                 PlayerStore store = player.playerStoreData.storeList[i];
-                SavedStore cache = new SavedStore();
-                saveFile.savedStores.Add(cache);
+                SavedStore savedStore = new SavedStore();
+                saveFile.savedStores.Add(savedStore);
 
-                cache.data = store.data; //店铺数据
+                savedStore.data = store.data; //店铺数据
 
                 //存储客人
-                cache.clients = new List<ClientAIFeature>();
+                savedStore.clients = new List<ClientAIFeature>();
                 // clients and clientAgents are parallel lists: index j of each belongs to the same
                 // customer.
-                cache.clientAgents = new List<AStarAgentFeature>();
+                savedStore.clientAgents = new List<AStarAgentFeature>();
                 for (int j = 0; j < store.clientList.Count; j++) //有j个客人
                 {
                     ClientAI ai = store.clientList[j];
-                    cache.clients.Add(ai.data); //AI客人数据
-                    cache.clientAgents.Add(ai.agent.data); //客人行为数据
+                    savedStore.clients.Add(ai.data); //AI客人数据
+                    savedStore.clientAgents.Add(ai.agent.data); //客人行为数据
                 }
 
                 //存储候补
-                cache.candidates = new List<SavedClerk>();
+                savedStore.candidates = new List<SavedClerk>();
                 // Only occupied candidate slots are written. slot keeps the array index, so
                 // loading puts each candidate back in its original slot.
                 for (int c = 0; c < store.employeeManager.candidate.Length; c++)
                 {
-                    var can = store.employeeManager.candidate[c];
-                    if (can != null)
+                    var candidate = store.employeeManager.candidate[c];
+                    if (candidate != null)
                     {
                         SavedClerk clerk = new SavedClerk();
-                        cache.candidates.Add(clerk);
+                        savedStore.candidates.Add(clerk);
                         clerk.slot = c;
-                        clerk.clerkFeature = can.clerk.data;
-                        clerk.agentFeature = can.clerk.agent.data;
-                        clerk.aiFeature = can.clerk.cacheAI.data;
+                        clerk.clerkFeature = candidate.clerk.data;
+                        clerk.agentFeature = candidate.clerk.agent.data;
+                        clerk.aiFeature = candidate.clerk.cacheAI.data;
                     }
                 }
 
                 //存储员工
-                cache.clerks = new List<SavedClerk>();
+                savedStore.clerks = new List<SavedClerk>();
                 for (int n = 0; n < store.employeeManager.clerks.Count; n++)
                 {
                     var clk = store.employeeManager.clerks[n];
                     if (clk != null)
                     {
                         SavedClerk clerk = new SavedClerk();
-                        cache.clerks.Add(clerk);
+                        savedStore.clerks.Add(clerk);
                         // For hired and fired clerks, slot is the position in the list.
                         clerk.slot = n;
                         clerk.clerkFeature = clk.clerk.data;
@@ -237,27 +237,27 @@ namespace Com.Data
                     }
                 }
 
-                cache.firedClerks = new List<SavedClerk>();
+                savedStore.firedClerks = new List<SavedClerk>();
                 for (int c = 0; c < store.employeeManager.firedClerk.Count; c++)
                 {
-                    var can = store.employeeManager.firedClerk[c];
-                    if (can != null)
+                    var fired = store.employeeManager.firedClerk[c];
+                    if (fired != null)
                     {
                         SavedClerk clerk = new SavedClerk();
-                        cache.firedClerks.Add(clerk);
+                        savedStore.firedClerks.Add(clerk);
                         clerk.slot = c;
-                        clerk.clerkFeature = can.clerk.data;
-                        clerk.agentFeature = can.clerk.agent.data;
-                        clerk.aiFeature = can.clerk.cacheAI.data;
+                        clerk.clerkFeature = fired.clerk.data;
+                        clerk.agentFeature = fired.clerk.agent.data;
+                        clerk.aiFeature = fired.clerk.cacheAI.data;
                     }
                 }
 
                 //存储设施
-                cache.widgets = new List<WidgetFeature>();
+                savedStore.widgets = new List<WidgetFeature>();
                 for (int c = 0; c < store.widgetsManager.widgets.Count; c++)
                 {
                     StoreWidgetManager.Widget widget = store.widgetsManager.widgets[c];
-                    cache.widgets.Add(WidgetFeature.CreateFeature(widget));
+                    savedStore.widgets.Add(WidgetFeature.CreateFeature(widget));
                 }
             }
 
@@ -319,17 +319,17 @@ namespace Com.Data
                 store.clientList = new List<ClientAI>();
                 for (int j = 0; j < saveStore.clients.Count; j++)
                 {
-                    ClientAIFeature ff = saveStore.clients[j];
-                    AStarAgentFeature agentFf = saveStore.clientAgents[j];
+                    ClientAIFeature feature = saveStore.clients[j];
+                    AStarAgentFeature agentFeature = saveStore.clientAgents[j];
 
                     //初始化客人模型（AI数据、客人行为数据、模型数据）
                     ClientAI ai = new ClientAI();
-                    ai.Initialize(store, ff.characterSetIndex, ff.status, ff.isMan, ff.meshSkinType, ff.meshMouthType,
-                        ff.meshEyeType, store.settingGroup.characters[ff.characterSetIndex]);
+                    ai.Initialize(store, feature.characterSetIndex, feature.status, feature.isMan, feature.meshSkinType, feature.meshMouthType,
+                        feature.meshEyeType, store.settingGroup.characters[feature.characterSetIndex]);
 
                     //初始化客人模型（AI数据、客人行为数据、模型数据）
                     ai.data.takedProduct.Init(store);
-                    ai.LoadFeature(ff, agentFf);
+                    ai.LoadFeature(feature, agentFeature);
 
                     store.clientList.Add(ai);
                 }
@@ -339,14 +339,14 @@ namespace Com.Data
                 for (int j = 0; j < saveStore.candidates.Count; j++)
                 {
                     SavedClerk sc = saveStore.candidates[j];
-                    ClerkFeature ff = sc.clerkFeature;
-                    Clerk clerk = new Clerk(store, ff.level, ff.status, ff.isMan, ff.skinType, ff.mouthType, ff.eyeType);
+                    ClerkFeature feature = sc.clerkFeature;
+                    Clerk clerk = new Clerk(store, feature.level, feature.status, feature.isMan, feature.skinType, feature.mouthType, feature.eyeType);
                     EmployeeManager.Employee em = new EmployeeManager.Employee();
                     em.employSlot = sc.slot;
                     em.clerk = clerk; //员工
                     clerk.RunInBackground(true);
 
-                    em.clerk.LoadFeature(ff, sc.agentFeature, sc.aiFeature);
+                    em.clerk.LoadFeature(feature, sc.agentFeature, sc.aiFeature);
 
                     store.employeeManager.candidate[sc.slot] = em;
                 }
@@ -356,8 +356,8 @@ namespace Com.Data
                 for (int j = 0; j < saveStore.clerks.Count; j++)
                 {
                     SavedClerk sc = saveStore.clerks[j];
-                    ClerkFeature ff = sc.clerkFeature;
-                    Clerk clerk = new Clerk(store, ff.level, ff.status, ff.isMan, ff.skinType, ff.mouthType, ff.eyeType);
+                    ClerkFeature feature = sc.clerkFeature;
+                    Clerk clerk = new Clerk(store, feature.level, feature.status, feature.isMan, feature.skinType, feature.mouthType, feature.eyeType);
                     // Hired and fired clerks get InitClerkState before LoadFeature; candidates do
                     // not.
                     clerk.InitClerkState();
@@ -366,7 +366,7 @@ namespace Com.Data
                     em.clerk = clerk; //员工
                     clerk.RunInBackground(store.data.isRunInBackground);
 
-                    em.clerk.LoadFeature(ff, sc.agentFeature, sc.aiFeature);
+                    em.clerk.LoadFeature(feature, sc.agentFeature, sc.aiFeature);
                     store.employeeManager.clerks.Add(em);
                 }
 
@@ -374,14 +374,14 @@ namespace Com.Data
                 for (int j = 0; j < saveStore.firedClerks.Count; j++)
                 {
                     SavedClerk sc = saveStore.firedClerks[j];
-                    ClerkFeature ff = sc.clerkFeature;
-                    Clerk clerk = new Clerk(store, ff.level, ff.status, ff.isMan, ff.skinType, ff.mouthType, ff.eyeType);
+                    ClerkFeature feature = sc.clerkFeature;
+                    Clerk clerk = new Clerk(store, feature.level, feature.status, feature.isMan, feature.skinType, feature.mouthType, feature.eyeType);
                     clerk.InitClerkState();
                     EmployeeManager.Employee em = new EmployeeManager.Employee();
                     em.employSlot = sc.slot;
                     em.clerk = clerk; //员工
                     clerk.RunInBackground(store.data.isRunInBackground);
-                    em.clerk.LoadFeature(ff, sc.agentFeature, sc.aiFeature);
+                    em.clerk.LoadFeature(feature, sc.agentFeature, sc.aiFeature);
                     store.employeeManager.firedClerk.Add(em);
                 }
 
@@ -389,13 +389,13 @@ namespace Com.Data
                 store.widgetsManager.widgets = new List<StoreWidgetManager.Widget>();
                 for (int j = 0; j < saveStore.widgets.Count; j++)
                 {
-                    WidgetFeature ff = saveStore.widgets[j];
+                    WidgetFeature feature = saveStore.widgets[j];
                     StoreWidgetManager.Widget widget = new StoreWidgetManager.Widget();
                     // The colours are flattened to six floats: main RGB, then line RGB. Each
                     // colour array needs at least three entries.
-                    widget.InitOnLoad(store, ff, ff.direction, new float[]
+                    widget.InitOnLoad(store, feature, feature.direction, new float[]
                     {
-                        ff.mainColor[0], ff.mainColor[1], ff.mainColor[2], ff.lineColor[0], ff.lineColor[1], ff.lineColor[2]
+                        feature.mainColor[0], feature.mainColor[1], feature.mainColor[2], feature.lineColor[0], feature.lineColor[1], feature.lineColor[2]
                     });
                     widget.decorateObject.UpdateItemPlacement();
                     store.widgetsManager.widgets.Add(widget);
