@@ -20,8 +20,8 @@ public class EmployeeAdvertisement
 	public void GetUpdateInfomation(string name)
 	{
 		GlobalData.inst.Goto("招聘");
-		int num = GlobalData.inst.unit.rowNum;
-		for(int i=0;i<num;i++)
+		int rowCount = GlobalData.inst.unit.rowNum;
+		for(int i=0;i<rowCount;i++)
 		{
 			string cmpName = GlobalData.inst.GetValue(i,"廣告名");
 			if (cmpName==name)

@@ -40,19 +40,19 @@ public class GameData
         XmlReaderSettings settings = new XmlReaderSettings();
         // With no resolver, external DTDs and entities are not fetched.
         settings.XmlResolver = null;
-        GameData ss1;
+        GameData gameData;
         try
         {
             XmlReader reader = XmlReader.Create(isr, settings);
             //反序列化对象  
-            ss1 = xs.Deserialize(reader) as GameData;
+            gameData = xs.Deserialize(reader) as GameData;
         }
         finally
         {
             //关闭流  
             isr.Dispose();
         }
-        return ss1;
+        return gameData;
     }
 
     /// <summary>
@@ -171,15 +171,15 @@ public class GameData
     public void LoadAllMissionSetting()
     {
         GlobalData.inst.Goto("任务");
-        GameMission store = RuntimeGame.inst.player.storeMission;
+        GameMission storeMission = RuntimeGame.inst.player.storeMission;
         int number = GlobalData.inst.unit.rowNum;
         // Unlike the products, every row is read. Each mission is added before its fields are
         // parsed, so a parse error leaves a partly filled mission in the list.
-        store.missions.Clear();
+        storeMission.missions.Clear();
         for (int i = 0; i < number; i++)
         {
             GameMission.Mission mission = new GameMission.Mission();
-            store.missions.Add(mission);
+            storeMission.missions.Add(mission);
             mission.no = GlobalData.inst.GetIntValue(i, "號碼");
             mission.name = GlobalData.inst.GetValue(i, "任務名");
             // The reward cell "滿意值+5" becomes 5.

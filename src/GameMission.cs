@@ -99,17 +99,17 @@ public class GameMission
 		
 		// Both shelf types only have to stand somewhere in the current store, not be the piece
 		// just placed.
-		bool d=false,e=false;
+		bool hasFourSidedShelf=false,hasBaffleShelf=false;
 		PlayerStore store = RuntimeGame.inst.player.store;
 		for(int i=0;i<store.widgetsManager.widgets.Count;i++)
 		{
 			StoreWidgetManager.Widget w=store.widgetsManager.widgets[i];
 			if (w.decorateProduct.setting.decorateName=="四邊貨架")
-				d=true;
+				hasFourSidedShelf=true;
 			if (w.decorateProduct.setting.decorateName=="雙層擋板貨架")
-				e=true;
+				hasBaffleShelf=true;
 		}
-		if (d&&e)
+		if (hasFourSidedShelf&&hasBaffleShelf)
 			CompleteMission("添置促消架");
 		
 		// These are totals over every widget in the current store, not placements counted since

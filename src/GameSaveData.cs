@@ -17,8 +17,8 @@ public class GameSaveData
     {
         // Reads the live player's stores, so RuntimeGame.inst and its player must exist before
         // Save is called.
-        PlayerStoreManager playerStore = RuntimeGame.inst.player.playerStoreData;//保存玩家商店复数个的
-        foreach (PlayerStore store in playerStore.storeList)
+        PlayerStoreManager storeManager = RuntimeGame.inst.player.playerStoreData;//保存玩家商店复数个的
+        foreach (PlayerStore store in storeManager.storeList)
         {
 
         }
