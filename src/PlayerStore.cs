@@ -324,23 +324,23 @@ public class PlayerStore : MonoBehaviour
     {
         for (int i = 0; i < employeeManager.clerks.Count; i++)
         {
-            EmployeeManager.Employee employer = employeeManager.clerks[i];
-            employer.clerk.RunInBackground(true);
+            EmployeeManager.Employee employee = employeeManager.clerks[i];
+            employee.clerk.RunInBackground(true);
             if (!data.isRunInBackground)
-                employer.clerk.RunInBackground(false);
+                employee.clerk.RunInBackground(false);
         }
         for (int i = 0; i < employeeManager.firedClerk.Count; i++)
         {
-            EmployeeManager.Employee employer = employeeManager.firedClerk[i];
-            employer.clerk.RunInBackground(true);
+            EmployeeManager.Employee employee = employeeManager.firedClerk[i];
+            employee.clerk.RunInBackground(true);
             if (!data.isRunInBackground)
-                employer.clerk.RunInBackground(false);
+                employee.clerk.RunInBackground(false);
         }
         for (int i = 0; i < RuntimeGame.inst.player.store.employeeManager.candidate.Length; i++)
         {
-            var employer = RuntimeGame.inst.player.store.employeeManager.candidate[i];
-            if ( employer != null && employer.clerk != null)
-                employer.clerk.RunInBackground(true);
+            var employee = RuntimeGame.inst.player.store.employeeManager.candidate[i];
+            if ( employee != null && employee.clerk != null)
+                employee.clerk.RunInBackground(true);
         }
         RuntimeGame.inst.employeeManagerUI.DisposeInfoClerk();
     }
@@ -467,19 +467,19 @@ public class PlayerStore : MonoBehaviour
                 EmployeeManager.Employee[] clerks = employeeManager.clerks.ToArray();
                 for (int i = 0; i < clerks.Length; i++)
                 {
-                    EmployeeManager.Employee clerk = clerks[i];
+                    EmployeeManager.Employee employee = clerks[i];
                     if ( clerks != null)
                     {
                         // Two unpaid days in a row (see PayAllEmployerMoney) fire the clerk and
                         // raise the mission flag.
-                        if (clerk.clerk.data.payFailCount >= 2)
+                        if (employee.clerk.data.payFailCount >= 2)
                         {
-                            employeeManager.Fire(clerk.clerk);
+                            employeeManager.Fire(employee.clerk);
                             RuntimeGame.inst.player.storeMission.isNoPayClerkMoney = true;
                         }
                         else
                         {
-                            clerk.clerk.Update();
+                            employee.clerk.Update();
                         }
                     }
                 }
@@ -488,10 +488,10 @@ public class PlayerStore : MonoBehaviour
                 EmployeeManager.Employee[] clerks = employeeManager.firedClerk.ToArray();
                 for (int i = 0; i < clerks.Length; i++)
                 {
-                    EmployeeManager.Employee clerk = clerks[i];
+                    EmployeeManager.Employee employee = clerks[i];
                     if (clerks != null)
                     {
-                        clerk.clerk.Update();
+                        employee.clerk.Update();
                     }
                 }
             }
@@ -966,16 +966,16 @@ public class PlayerStore : MonoBehaviour
             clerk = new Clerk(store, level, type, isMan, Random.Range(0, CharacterCreator.IN.TEX_Body.Length), Random.Range(0, CharacterCreator.IN.TEX_Mouth.Length), isMan ? Random.Range(0, CharacterCreator.IN.TEX_Eye_Man.Length) : Random.Range(0, CharacterCreator.IN.TEX_Eye_Women.Length));
         else
             clerk = new Clerk(store, level, type, feature.isMan, feature.skinType, feature.mouthType, feature.eyeType);
-        EmployeeManager.Employee employee1 = new EmployeeManager.Employee();
-        employee1.employSlot = index;
-        employee1.clerk = clerk;
+        EmployeeManager.Employee newEmployee = new EmployeeManager.Employee();
+        newEmployee.employSlot = index;
+        newEmployee.clerk = clerk;
         // Load runs after construction so saved state overrides the values the constructor set up.
         if (feature != null)
-            employee1.clerk.Load( feature );
+            newEmployee.clerk.Load( feature );
         // Every created clerk starts in the background. Callers bring it to the foreground through
         // RunInBackground.
         clerk.RunInBackground(true);
-        return employee1;
+        return newEmployee;
     }
     void PayMoneyPerDay()
     {
@@ -1033,18 +1033,18 @@ public class PlayerStore : MonoBehaviour
     {
         for (int i = 0; i < employeeManager.clerks.Count; i++)
         {
-            EmployeeManager.Employee employer = employeeManager.clerks[i];
+            EmployeeManager.Employee employee = employeeManager.clerks[i];
             // The wage is deducted even when the player cannot cover it, so money can go below
             // zero. Each shortfall counts one failure, and a successful payment resets the count.
-            if (RuntimeGame.inst.player.money < employer.clerk.money)
+            if (RuntimeGame.inst.player.money < employee.clerk.money)
             {
-                employer.clerk.data.payFailCount++;
+                employee.clerk.data.payFailCount++;
             }
             else
             {
-                employer.clerk.data.payFailCount = 0;
+                employee.clerk.data.payFailCount = 0;
             }
-            RuntimeGame.inst.player.money -= employer.clerk.money;
+            RuntimeGame.inst.player.money -= employee.clerk.money;
         }
     }
     public void UpdateQueue()

@@ -604,15 +604,15 @@ public class RuntimeGame : MonoBehaviour
 		var res = Resources.Load("Store/"+ name ) as GameObject;
 		if(res)
 		{
-			var StoreRef = Instantiate(res) as GameObject;
+			var storeObject = Instantiate(res) as GameObject;
 			// Instantiate adds "(Clone)" to the name. Restoring the prefab name keeps the lookups
 			// by store name working.
-			StoreRef.name = res.name;
+			storeObject.name = res.name;
 			
-			var History = StoreRef.GetComponent<PlayerStore>();
-			player.playerStoreData.storeList.Add(History);
+			var store = storeObject.GetComponent<PlayerStore>();
+			player.playerStoreData.storeList.Add(store);
 			// Stores are created inactive and start unavailable.
-			History.gameObject.SetActive(false);
+			store.gameObject.SetActive(false);
 			
 			// 從Excel [地图设定] 把資料給先讀進來
 			GlobalData.inst.Goto("地图设定");
@@ -623,20 +623,20 @@ public class RuntimeGame : MonoBehaviour
 				// matches, the prefab's data stays.
 				if(GlobalData.inst.GetValue(i,"地方名") == name)
 				{
-					History.data.isAvailable = false;
-					History.data.ID = GlobalData.inst.GetValue(i,"ID");
-					History.data.name = GlobalData.inst.GetValue(i,"地方名");
-					History.data.displayName = GlobalData.inst.GetValue(i,"显示名称");
-					History.data.building = GlobalData.inst.GetValue(i,"地區建築");
-					History.data.population = GlobalData.inst.GetIntValue(i,"附近人口");
-					History.data.consumptivePower = GlobalData.inst.GetIntValue(i,"消費能力");
-					History.data.price = GlobalData.inst.GetIntValue(i,"費用");
-					History.data.condition = GlobalData.inst.GetValue(i,"開放條件");
+					store.data.isAvailable = false;
+					store.data.ID = GlobalData.inst.GetValue(i,"ID");
+					store.data.name = GlobalData.inst.GetValue(i,"地方名");
+					store.data.displayName = GlobalData.inst.GetValue(i,"显示名称");
+					store.data.building = GlobalData.inst.GetValue(i,"地區建築");
+					store.data.population = GlobalData.inst.GetIntValue(i,"附近人口");
+					store.data.consumptivePower = GlobalData.inst.GetIntValue(i,"消費能力");
+					store.data.price = GlobalData.inst.GetIntValue(i,"費用");
+					store.data.condition = GlobalData.inst.GetValue(i,"開放條件");
 				}
 			}
 			
 			// InitOnCreate runs only after the table values are filled in.
-			History.InitOnCreate();
+			store.InitOnCreate();
 		}
 		else
 		{
