@@ -221,11 +221,11 @@ public class PayQueueManager
         checkoutQueue = newQueues;
     }
 
-    public bool ContainsCharacter(ClientAI helper)
+    public bool ContainsCharacter(ClientAI client)
     {
         for (int i = 0; i < checkoutQueue.Count; i++)
         {
-            if (checkoutQueue[i].ContainsClient(helper))
+            if (checkoutQueue[i].ContainsClient(client))
             {
                 return true;
             }
@@ -238,14 +238,14 @@ public class PayQueueManager
     /// A client's index in aiQueue is also its index in queuePoint. Returns null when the client is
     /// in no queue.
     /// </summary>
-    public Point GetQueuePosition(ClientAI helper)
+    public Point GetQueuePosition(ClientAI client)
     {
         // 判断是否属于队列中的某一个
         for (int i = 0; i < checkoutQueue.Count; i++)
         {
-            if (checkoutQueue[i].ContainsClient(helper))
+            if (checkoutQueue[i].ContainsClient(client))
             {
-                int index = checkoutQueue[i].aiQueue.IndexOf(helper);
+                int index = checkoutQueue[i].aiQueue.IndexOf(client);
                 MapNode node = checkoutQueue[i].queuePoint[index];
                 return new Point(node.x, node.y);
             }
@@ -260,7 +260,7 @@ public class PayQueueManager
     /// waiting and a 4-spot queue with 3 waiting give spot 3 of the second. Returns null when every
     /// queue is full.
     /// </summary>
-    public Point GetClosestPoint(ClientAI helper)
+    public Point GetClosestPoint(ClientAI client)
     {
         int closest = int.MaxValue;
         Point point = null;
@@ -287,7 +287,7 @@ public class PayQueueManager
     /// The point only selects the queue; the client is appended to aiQueue, not placed at the
     /// matching index.
     /// </summary>
-    public void JoinQueue(ClientAI helper, Point point)
+    public void JoinQueue(ClientAI client, Point point)
     {
         for (int i = 0; i < checkoutQueue.Count; i++)
         {
@@ -296,20 +296,20 @@ public class PayQueueManager
             {
                 if (point.x == queue.queuePoint[j].x && point.y == queue.queuePoint[j].y)
                 {
-                    queue.aiQueue.Add(helper);
+                    queue.aiQueue.Add(client);
                 }
             }
         }
     }
 
-    public void UnJoinQueue(ClientAI helper)
+    public void UnJoinQueue(ClientAI client)
     {
         for (int i = 0; i < checkoutQueue.Count; i++)
         {
             PayQueue queue = checkoutQueue[i];
-            if (queue.aiQueue.Contains(helper))
+            if (queue.aiQueue.Contains(client))
             {
-                queue.aiQueue.Remove(helper);
+                queue.aiQueue.Remove(client);
                 return;
             }
         }
@@ -319,38 +319,38 @@ public class PayQueueManager
     /// Turns the client toward the spot ahead, or toward the register's shelf cell for the head of
     /// the queue. The blend factor is 20 * deltaTime, about 0.33 per frame at 60 fps.
     /// </summary>
-    public void FollowQueue(ClientAI helper)
+    public void FollowQueue(ClientAI client)
     {
         for (int i = 0; i < checkoutQueue.Count; i++)
         {
             PayQueue queue = checkoutQueue[i];
 
-            int index = queue.aiQueue.IndexOf(helper);
+            int index = queue.aiQueue.IndexOf(client);
             if (index != -1)
             {
                 index--;
                 if (index == -1)
                 {
                     ShelfDecorate shelf = queue.Widget.shelfDec;
-                    Vector3 v = helper.agent.LocalToWorld(new Point(shelf.x, shelf.y));
-                    Vector3 forwardTurn = v - helper.cacheTransform.position;
+                    Vector3 v = client.agent.LocalToWorld(new Point(shelf.x, shelf.y));
+                    Vector3 forwardTurn = v - client.cacheTransform.position;
                     forwardTurn.y = 0.0f;
 
                     if (forwardTurn.sqrMagnitude > 0.0f)
                     {
-                        helper.cacheTransform.rotation = Quaternion.Lerp(helper.cacheTransform.rotation, Quaternion.LookRotation(forwardTurn), 20.0f * Timer.deltaTime);
+                        client.cacheTransform.rotation = Quaternion.Lerp(client.cacheTransform.rotation, Quaternion.LookRotation(forwardTurn), 20.0f * Timer.deltaTime);
                     }
                 }
                 else
                 {
                     MapNode node = queue.queuePoint[index];
-                    Vector3 v = helper.agent.LocalToWorld(new Point(node.x, node.y));
-                    Vector3 forwardTurn = v - helper.cacheTransform.position;
+                    Vector3 v = client.agent.LocalToWorld(new Point(node.x, node.y));
+                    Vector3 forwardTurn = v - client.cacheTransform.position;
                     forwardTurn.y = 0.0f;
 
                     if (forwardTurn.sqrMagnitude > 0.0f)
                     {
-                        helper.cacheTransform.rotation = Quaternion.Lerp(helper.cacheTransform.rotation, Quaternion.LookRotation(forwardTurn), 20.0f * Timer.deltaTime);
+                        client.cacheTransform.rotation = Quaternion.Lerp(client.cacheTransform.rotation, Quaternion.LookRotation(forwardTurn), 20.0f * Timer.deltaTime);
                     }
                 }
             }
@@ -422,12 +422,12 @@ public class PayQueueManager
     /// <summary>
     /// Only the head of a queue that has a clerk may pay.
     /// </summary>
-    public bool CanPay(ClientAI helper)
+    public bool CanPay(ClientAI client)
     {
         for (int i = 0; i < checkoutQueue.Count; i++)
         {
             PayQueue queue = checkoutQueue[i];
-            if (queue.ContainsClient(helper) && queue.aiQueue.IndexOf(helper) == 0 && queue.clerk != null)
+            if (queue.ContainsClient(client) && queue.aiQueue.IndexOf(client) == 0 && queue.clerk != null)
             {
                 return true;
             }
@@ -442,21 +442,21 @@ public class PayQueueManager
     /// collectMoneySpeed, so with speed 2 and 1 s elapsed the clip is held at half its length. The
     /// queue needs a clerk.
     /// </summary>
-    public bool IsClerkCheckOutComplete(ClientAI helper)
+    public bool IsClerkCheckOutComplete(ClientAI client)
     {
         for (int i = 0; i < checkoutQueue.Count; i++)
         {
             PayQueue queue = checkoutQueue[i];
-            if (queue.aiQueue.Contains(helper))
+            if (queue.aiQueue.Contains(client))
             {
                 if (queue.data.checkoutData.isCheckOuting == false)
                 {
                     queue.data.checkoutData.isCheckOuting = true;
-                    queue.data.checkoutData.ai = helper;
+                    queue.data.checkoutData.ai = client;
                     queue.data.checkoutData.time = 0.0f;
                     queue.clerk.cacheAnimation["收银"].time = 0.0f;
                 }
-                else if (queue.data.checkoutData.ai == helper)
+                else if (queue.data.checkoutData.ai == client)
                 {
                     if (queue.data.checkoutData.time == 0.0f)
                     {
@@ -601,7 +601,7 @@ public class PayQueueManager
     }
 
     // 计算后续节点
-    public bool FindNextPoint(ref int num ,int maxLength = 8)
+    public bool FindNextPoint(ref int pointCount ,int maxLength = 8)
     {
         // Each call adds at most one new cell per queue, so queues take turns at contested cells.
         for (int i = 0; i < this.checkoutQueue.Count; i++)
@@ -612,18 +612,18 @@ public class PayQueueManager
         }
 
         int addUp = 0;
-        bool noComplete = true;
+        bool isAllComplete = true;
         for (int i = 0; i < this.checkoutQueue.Count; i++)
         {
             addUp += this.checkoutQueue[i].queuePoint.Count;
             if (this.checkoutQueue[i].data.isComplete == false || this.checkoutQueue[i].data.isPlayback == true)
             {
-                noComplete = false;
+                isAllComplete = false;
             }
         }
-        num = addUp;
+        pointCount = addUp;
 
-        if (noComplete)
+        if (isAllComplete)
         {
             return true;
         }
@@ -682,17 +682,17 @@ public class PayQueueManager
                 directions[3] = NodeDirection.Right;
             }
 
-            bool canAdd = true;
+            bool isNothingAdded = true;
             for (int i = 0; i < directions.Length; i++)
             {
                 if (TestPoint(directions[i], queue, node))
                 {
-                    canAdd = false;
+                    isNothingAdded = false;
                     break;
                 }
             }
 
-            if (canAdd)
+            if (isNothingAdded)
             {
                 queue.data.isComplete = true;
             }
@@ -713,7 +713,7 @@ public class PayQueueManager
     /// Takes the neighbour if it is inside the map, not a wall and not in this queue's closeList,
     /// then marks the shared map cell as a wall.
     /// </summary>
-    private bool TestPoint(NodeDirection dir, PayQueue _queue, MapNode node)
+    private bool TestPoint(NodeDirection dir, PayQueue queue, MapNode node)
     {
         int x = node.x;
         int y = node.y;
@@ -726,12 +726,12 @@ public class PayQueueManager
 
                 if (y < this.height)
                 {
-                    if (!map[x, y].isWall && _queue.closeList[x, y].isWall == false)
+                    if (!map[x, y].isWall && queue.closeList[x, y].isWall == false)
                     {
                         MapNode newNode = new MapNode() { x = x, y = y };
                         map[x, y].isWall = true;
 
-                        _queue.queuePoint.Add(newNode);
+                        queue.queuePoint.Add(newNode);
                         return true;
                     }
                 }
@@ -742,12 +742,12 @@ public class PayQueueManager
 
                 if (x < this.width)
                 {
-                    if (!map[x, y].isWall && _queue.closeList[x, y].isWall == false)
+                    if (!map[x, y].isWall && queue.closeList[x, y].isWall == false)
                     {
                         MapNode newNode = new MapNode() { x = x, y = y };
                         map[x, y].isWall = true;
 
-                        _queue.queuePoint.Add(newNode);
+                        queue.queuePoint.Add(newNode);
                         return true;
                     }
                 }
@@ -758,12 +758,12 @@ public class PayQueueManager
 
                 if (x >= 0)
                 {
-                    if (!map[x, y].isWall && _queue.closeList[x, y].isWall == false)
+                    if (!map[x, y].isWall && queue.closeList[x, y].isWall == false)
                     {
                         MapNode newNode = new MapNode() { x = x, y = y };
                         map[x, y].isWall = true;
 
-                        _queue.queuePoint.Add(newNode);
+                        queue.queuePoint.Add(newNode);
                         return true;
                     }
                 }
@@ -774,12 +774,12 @@ public class PayQueueManager
 
                 if (y >= 0)
                 {
-                    if (!map[x, y].isWall && _queue.closeList[x, y].isWall == false)
+                    if (!map[x, y].isWall && queue.closeList[x, y].isWall == false)
                     {
                         MapNode newNode = new MapNode() { x = x, y = y };
                         map[x, y].isWall = true;
 
-                        _queue.queuePoint.Add(newNode);
+                        queue.queuePoint.Add(newNode);
                         return true;
                     }
                 }

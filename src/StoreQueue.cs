@@ -203,7 +203,6 @@ public class CheckOutQueue {
 			}
 		}
 
-		PlayerStore matrix = store;
 		for (int k = 0; k < queueList.Count; k++) {
 			Queue queue = queueList[k];
 			if(queue.widget!=null){
@@ -218,11 +217,11 @@ public class CheckOutQueue {
 				for(int j=0;j<globalPoints.Count;j++){
 					DecorateModelPoint globalPoint = globalPoints[j];
 					if(globalPoint.type == DecorateModelPointType.Stand){
-						if(matrix.insideAstar.aStar.IsWall(globalPoint.point.x,globalPoint.point.y,null))
+						if(store.insideAstar.aStar.IsWall(globalPoint.point.x,globalPoint.point.y,null))
 							continue;
 						// The length limit of 5 caps each queue at five clients, because clients
 						// must stay fewer than path points.
-						List<Point> path = QueueUtility.FindQueue(matrix,new Point(globalPoint.point),5);
+						List<Point> path = QueueUtility.FindQueue(store,new Point(globalPoint.point),5);
 						if(path.Count==5){
 							queue.path = path;
 							break;
@@ -404,8 +403,8 @@ public class CheckOutQueue {
 					if(index==0){
 						if(!client.data.isRunInBackground){
 							ShelfDecorate shelf =queue.widget.shelfDec;
-							Vector3 point0 = client.agent.LocalToWorld(new Point(shelf.x,shelf.y));
-							Vector3 dir = point0 - client.cacheTransform.position;
+							Vector3 lookAt = client.agent.LocalToWorld(new Point(shelf.x,shelf.y));
+							Vector3 dir = lookAt - client.cacheTransform.position;
 							dir.y = 0;
 							if(dir.sqrMagnitude>0){
 								client.agent.worldRotation = Quaternion.Lerp(client.agent.worldRotation,Quaternion.LookRotation(dir),20 * Timer.deltaTime);
@@ -415,9 +414,9 @@ public class CheckOutQueue {
 					}else{
 						// A client behind the front faces the point ahead of it; the front client
 						// faces the register.
-						Point point2 = queue.path[index-1];
-						Vector3 point0 = client.agent.LocalToWorld(point2);
-						Vector3 dir = point0 - client.agent.worldPosition;
+						Point pointAhead = queue.path[index-1];
+						Vector3 lookAt = client.agent.LocalToWorld(pointAhead);
+						Vector3 dir = lookAt - client.agent.worldPosition;
 						dir.y = 0;
 						if(dir.sqrMagnitude>0){
 							client.agent.worldRotation = Quaternion.Lerp(client.agent.worldRotation,Quaternion.LookRotation(dir),20 * Timer.deltaTime);
@@ -581,8 +580,8 @@ public class PayQueue {
 		}
 		data.aiQueue.Clear();
 		for(int i=0;i<aiQueue.Count;i++){
-			int ii = RuntimeGame.inst.player.store.clientList.IndexOf(aiQueue[i]);
-			data.aiQueue.Add(ii);
+			int clientIndex = RuntimeGame.inst.player.store.clientList.IndexOf(aiQueue[i]);
+			data.aiQueue.Add(clientIndex);
 		}
 		data.checkoutData.aiIndex = RuntimeGame.inst.player.store.clientList.IndexOf(data.checkoutData.ai);
 	}
@@ -609,10 +608,10 @@ public class PayQueue {
 
 		aiQueue.Clear();
 		for(int i=0;i<data.aiQueue.Count;i++){
-			int ii = data.aiQueue[i];
+			int clientIndex = data.aiQueue[i];
 			// -1 marks a client that wasn't in the store list at save time; it is skipped.
-			if(ii!=-1){
-				aiQueue.Add(RuntimeGame.inst.player.store.clientList[ii]);
+			if(clientIndex!=-1){
+				aiQueue.Add(RuntimeGame.inst.player.store.clientList[clientIndex]);
 			}else{
 				Debug.LogError(string.Format("找不到顾客对象"));
 			}
