@@ -135,8 +135,7 @@ public class GlobalData : MonoBehaviour
             if (cloumnIndex != -1)
             {
                 // The row is not range-checked here; an out-of-range row throws from the array.
-                string value = mUnit[cloumnIndex, row];
-                return value;
+                return mUnit[cloumnIndex, row];
             }
         }
         return null;

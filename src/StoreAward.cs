@@ -263,7 +263,7 @@ public class StoreAward {
     public StoreAwardSaveData Save() {
         Vector3 pos = cacheTransform.position;
         data.position = new float[] { pos.x, pos.y, pos.z };
-        data.alpha = (float) cacheRenderer.material.color.a;
+        data.alpha = cacheRenderer.material.color.a;
         return data;
     }
 

@@ -83,9 +83,8 @@ public class StoreClerkCloth {
 
     // 返回当前装备的穿衣截图
     public Texture2D LoadPreviewTexture(int type) {
-        int active = type;
         string path = string.Empty;
-        path = "ClerkCloth/nandianyuan-" + active;
+        path = "ClerkCloth/nandianyuan-" + type;
 
         Object obj = Resources.Load(path);
         // Returns a copy so the loaded asset can be unloaded at once. The caller owns the copy.

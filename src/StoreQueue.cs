@@ -371,7 +371,7 @@ public class CheckOutQueue {
 					pos.y += 0.5f;
 					// Green rises with the index: for a 5-point path, point 0 is black and point 4
 					// is 204.
-					Gizmos.color = new Color32(0, Convert.ToByte(255*((float)k/(float)queue.path.Count)), 0, 255);
+					Gizmos.color = new Color32(0, Convert.ToByte(255*((float)k/queue.path.Count)), 0, 255);
 					Gizmos.DrawSphere(pos,0.05f);
 				}
 			}

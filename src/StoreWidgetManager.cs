@@ -41,7 +41,7 @@ public class StoreWidgetManager : object {
             if (decorateProduct.setting.decorateType == "墙壁") {
                 decorateObject = new WallDecorate().Init(product.modelName, store);
             } else {
-                decorateObject = new ShelfDecorate().Init(product.modelName, store) as DecorateObject;
+                decorateObject = new ShelfDecorate().Init(product.modelName, store);
             }
             // This must come after Init, because creating the scene object reads the mainColor and
             // lineColor arrays that Init allocates.
@@ -69,7 +69,7 @@ public class StoreWidgetManager : object {
             if (decorateProduct.setting.decorateType == "墙壁") {
                 decorateObject = new WallDecorate().Init(product.modelName, store);
             } else {
-                decorateObject = new ShelfDecorate().Init(product.modelName, store) as DecorateObject;
+                decorateObject = new ShelfDecorate().Init(product.modelName, store);
             }
             // Saved fields are copied before RunInBackground, so a newly created scene object
             // starts with the saved colors.
@@ -148,7 +148,7 @@ public class StoreWidgetManager : object {
                 if (WidgetShelf.data[i].Product.count == 0) continue;
                 // For example, 3 items on a shelf with a limit of 10 gives 0.3, which counts when
                 // percent is 0.3. A limit of 0 gives Infinity or NaN, which never counts.
-                float ratio = (float)WidgetShelf.data[i].number / (float)decorateProduct.setting.limitOfProduct;
+                float ratio = (float)WidgetShelf.data[i].number / decorateProduct.setting.limitOfProduct;
                 if (ratio <= percent) {
                     return true;
                 }

@@ -96,9 +96,7 @@ public class TakedProduct
 
     public int AddHappy()
     {
-        int addHappy = this.takedCount * addHappyPerProduct;
-
-        return addHappy;
+        return this.takedCount * addHappyPerProduct;
     }
 
     public void ReturnProductToStore()

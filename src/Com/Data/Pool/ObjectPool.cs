@@ -57,7 +57,7 @@ namespace Com.Data.Pool
             }
             
             // Returns null when no pool matches T.
-            return (T)null;
+            return null;
         }
         #endregion
 
