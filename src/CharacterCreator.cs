@@ -295,8 +295,8 @@ public class CharacterCreator : MonoBehaviour
         ai.data.meshEyeType = eyeType;
         ai.data.meshMouthType = mouthType;
         // Customers use a thinner outline, 0.007, than clerks, 0.01.
-        ai.data.outlineSize = 0.007f;
-        ai.SetOutlineSize(0.007f);
+        ai.data.outlineSize = ClientAI.OUTLINE_SIZE;
+        ai.SetOutlineSize(ClientAI.OUTLINE_SIZE);
         GameObject sd = Instantiate(PREFAB_Shadow) as GameObject;
         sd.renderer.enabled = false;
         ai.cacheShadow = sd;

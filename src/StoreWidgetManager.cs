@@ -183,7 +183,7 @@ public class StoreWidgetManager : object {
                         // odd last item is free. The check runs after adding, so power can end
                         // below 10. For example, starting at 12, six items cost 3 and it stops at
                         // 9.
-                        if (power - plusConsum / 2 < 10) {
+                        if (power - plusConsum / 2 < ClerkAI.TIRED_POWER) {
                             power -= plusConsum / 2;
                             remainPower = power;
                             return true;
