@@ -122,13 +122,13 @@ public class PlayerStoreThead {
 
                         // A failed search completes with no path. A handler that throws is
                         // not run again and does not end the thread.
-                        List<Point> mapath = null;
+                        List<Point> path = null;
                         try {
-                            mapath = astar.ConvertPath(astar.Search(new Point(action.sx, action.sy), new Point(action.tx, action.ty), null));
+                            path = astar.ConvertPath(astar.Search(new Point(action.sx, action.sy), new Point(action.tx, action.ty), null));
                         } catch (Exception) {
                         }
                         try {
-                            action.Complete(action, mapath);
+                            action.Complete(action, path);
                         } catch (Exception) {
                         }
                         // Set after the callback. Completed entries leave the queue only on the

@@ -14,18 +14,18 @@ namespace Common.Data
 		{
 			// Needs the ODBC Excel driver for .xls files on the machine that runs this.
 			string connectionStr = "Driver={Microsoft Excel Driver (*.xls)}; DriverId=790; Dbq=" + filetoread + ";";
-			OdbcConnection olecon = new OdbcConnection(connectionStr); //创建连接
-			olecon.Open(); //打开连接
+			OdbcConnection connection = new OdbcConnection(connectionStr); //创建连接
+			connection.Open(); //打开连接
 			// Closing brackets are removed so the sheet name cannot end the bracketed identifier
 			// early, and a null name is replaced first. The $ suffix addresses a worksheet.
 			string sheetName = (tableName ?? string.Empty).Replace("]", string.Empty);
 			string sql = "SELECT * FROM [" + sheetName + "$]"; //查询字符串
-			OdbcCommand olecmd = new OdbcCommand(sql, olecon); //创建查询命令
+			OdbcCommand command = new OdbcCommand(sql, connection); //创建查询命令
 
 			DataTable dataTable = new DataTable("YourData");
 			try
 			{
-				OdbcDataReader reader = olecmd.ExecuteReader();
+				OdbcDataReader reader = command.ExecuteReader();
 			
 				dataTable.Load(reader);
 			
@@ -33,7 +33,7 @@ namespace Common.Data
 			}
 			finally
 			{
-				olecon.Close();
+				connection.Close();
 			}
 			return dataTable;
 		}

@@ -42,10 +42,10 @@ namespace Com.Data.Xml
 
             if (asset)
             {
-                string rowData = asset.text;
+                string text = asset.text;
                 // The text is taken before the asset is unloaded.
                 Resources.UnloadAsset(asset);
-                return ParseXml(rowData);
+                return ParseXml(text);
             }
 
             Debug.LogError("Can't load resource file.");
@@ -60,8 +60,8 @@ namespace Com.Data.Xml
             doc.LoadXml(xml);
 
             // Expects a root element Data. Each child is one record and each grandchild one value.
-            XmlNode tempNode = doc.SelectSingleNode("Data");
-            XmlNodeList nodeList = tempNode.ChildNodes;
+            XmlNode dataNode = doc.SelectSingleNode("Data");
+            XmlNodeList nodeList = dataNode.ChildNodes;
 
             XMLData data = new XMLData();
             data.property = new List<string>();
