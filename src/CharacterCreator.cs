@@ -224,22 +224,22 @@ public class CharacterCreator : MonoBehaviour
                 // The first replacement texture whose name contains "身体" switches to the outfit
                 // shader. The outfit becomes the main texture and the skin moves to _SkinTex.
                 // Without one, the skin texture itself is the main texture.
-                Texture2D mtn = md.replaceTexture.Find(o => o.name.Contains("身体"));
-                if (mtn)
+                Texture2D outfitTex = md.replaceTexture.Find(o => o.name.Contains("身体"));
+                if (outfitTex)
                 {
                     mNew.shader = Shaders[1];
                     mNew.color = Color.white;
-                    mNew.mainTexture = mtn;
+                    mNew.mainTexture = outfitTex;
 
-                    Texture2D headTex = null;
-                    headTex = TEX_Body[skinType];
-                    mNew.SetTexture("_SkinTex", headTex);
+                    Texture2D bodyTex = null;
+                    bodyTex = TEX_Body[skinType];
+                    mNew.SetTexture("_SkinTex", bodyTex);
                 }
                 else
                 {
-                    Texture2D headTex = null;
-                    headTex = TEX_Body[skinType];
-                    mNew.SetTexture("_MainTex", headTex);
+                    Texture2D bodyTex = null;
+                    bodyTex = TEX_Body[skinType];
+                    mNew.SetTexture("_MainTex", bodyTex);
                 }
                 mats[i] = mNew;
             }
@@ -448,22 +448,22 @@ public class CharacterCreator : MonoBehaviour
                 mNew.name = "身体";
                 mNew.mainTexture = mt.mainTexture;
 
-                Texture2D mtn = md.replaceTexture.Find(o => o.name.Contains("身体"));
-                if (mtn)
+                Texture2D outfitTex = md.replaceTexture.Find(o => o.name.Contains("身体"));
+                if (outfitTex)
                 {
                     mNew.shader = Shaders[4];
                     mNew.color = Color.white;
-                    mNew.mainTexture = mtn;
+                    mNew.mainTexture = outfitTex;
 
-                    Texture2D headTex = null;
-                    headTex = TEX_Body[skinType];
-                    mNew.SetTexture("_SkinTex", headTex);
+                    Texture2D bodyTex = null;
+                    bodyTex = TEX_Body[skinType];
+                    mNew.SetTexture("_SkinTex", bodyTex);
                 }
                 else
                 {
-                    Texture2D headTex = null;
-                    headTex = TEX_Body[skinType];
-                    mNew.SetTexture("_MainTex", headTex);
+                    Texture2D bodyTex = null;
+                    bodyTex = TEX_Body[skinType];
+                    mNew.SetTexture("_MainTex", bodyTex);
                 }
                 mats[i] = mNew;
             }
@@ -654,22 +654,22 @@ public class CharacterCreator : MonoBehaviour
                 mNew.name = "身体";
                 mNew.mainTexture = mt.mainTexture;
 
-                Texture2D mtn = md.replaceTexture.Find(o => o.name.Contains("身体"));
-                if (mtn)
+                Texture2D outfitTex = md.replaceTexture.Find(o => o.name.Contains("身体"));
+                if (outfitTex)
                 {
                     mNew.shader = Shaders[4];
                     mNew.color = Color.white;
-                    mNew.mainTexture = mtn;
+                    mNew.mainTexture = outfitTex;
 
-                    Texture2D headTex = null;
-                    headTex = TEX_Body[skinType];
-                    mNew.SetTexture("_SkinTex", headTex);
+                    Texture2D bodyTex = null;
+                    bodyTex = TEX_Body[skinType];
+                    mNew.SetTexture("_SkinTex", bodyTex);
                 }
                 else
                 {
-                    Texture2D headTex = null;
-                    headTex = TEX_Body[skinType];
-                    mNew.SetTexture("_MainTex", headTex);
+                    Texture2D bodyTex = null;
+                    bodyTex = TEX_Body[skinType];
+                    mNew.SetTexture("_MainTex", bodyTex);
                 }
                 mats[i] = mNew;
             }
@@ -842,22 +842,22 @@ public class CharacterCreator : MonoBehaviour
                 mNew.name = "身体";
                 mNew.mainTexture = mt.mainTexture;
 
-                Texture2D mtn = md.replaceTexture.Find(o => o.name.Contains("身体"));
-                if (mtn)
+                Texture2D outfitTex = md.replaceTexture.Find(o => o.name.Contains("身体"));
+                if (outfitTex)
                 {
                     mNew.shader = Shaders[1];
                     mNew.color = Color.white;
-                    mNew.mainTexture = mtn;
+                    mNew.mainTexture = outfitTex;
 
-                    Texture2D headTex = null;
-                    headTex = TEX_Body[skinType];
-                    mNew.SetTexture("_SkinTex", headTex);
+                    Texture2D bodyTex = null;
+                    bodyTex = TEX_Body[skinType];
+                    mNew.SetTexture("_SkinTex", bodyTex);
                 }
                 else
                 {
-                    Texture2D headTex = null;
-                    headTex = TEX_Body[skinType];
-                    mNew.SetTexture("_MainTex", headTex);
+                    Texture2D bodyTex = null;
+                    bodyTex = TEX_Body[skinType];
+                    mNew.SetTexture("_MainTex", bodyTex);
                 }
                 mats[i] = mNew;
             }
@@ -1025,22 +1025,22 @@ public class CharacterCreator : MonoBehaviour
                 mNew.name = "身体";
                 mNew.mainTexture = mt.mainTexture;
 
-                Texture2D mtn = md.replaceTexture.Find(o => o.name.Contains("身体"));
-                if (mtn)
+                Texture2D outfitTex = md.replaceTexture.Find(o => o.name.Contains("身体"));
+                if (outfitTex)
                 {
                     mNew.shader = Shaders[4];
                     mNew.color = Color.white;
-                    mNew.mainTexture = mtn;
+                    mNew.mainTexture = outfitTex;
 
-                    Texture2D headTex = null;
-                    headTex = TEX_Body[skinType];
-                    mNew.SetTexture("_SkinTex", headTex);
+                    Texture2D bodyTex = null;
+                    bodyTex = TEX_Body[skinType];
+                    mNew.SetTexture("_SkinTex", bodyTex);
                 }
                 else
                 {
-                    Texture2D headTex = null;
-                    headTex = TEX_Body[skinType];
-                    mNew.SetTexture("_MainTex", headTex);
+                    Texture2D bodyTex = null;
+                    bodyTex = TEX_Body[skinType];
+                    mNew.SetTexture("_MainTex", bodyTex);
                 }
                 mats[i] = mNew;
             }

@@ -32,7 +32,7 @@ public class CharacterSkin : MonoBehaviour
 	private float mTime;
 	
 	
-	public void ConfiguSkin(string type,int flag)
+	public void ConfiguSkin(string type,int index)
 	{
 		var v = skins.Find(delegate(SkinData obj) {
 
@@ -46,8 +46,8 @@ public class CharacterSkin : MonoBehaviour
 		
 		if(v != null)
 		{
-			v.index = flag;
-			// The index stays within the element list. With three elements, flag 7 becomes 2 and
+			v.index = index;
+			// The index stays within the element list. With three elements, index 7 becomes 2 and
 			// -1 becomes 0.
 			v.index = Mathf.Clamp(v.index,0,v.elements.Count - 1);
 		}else{

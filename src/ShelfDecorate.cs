@@ -409,19 +409,19 @@ public class ShelfDecorate : DecorateObject {
     {
         // The store level selects the usable grid. Level 0 rejects block points with x ≤ 3 or y
         // > 7, and level 1 rejects x ≤ 1 or y > 9. Any other level never reports outside.
-        var nodeSize = store.data.level;
+        var level = store.data.level;
         var gp = globalPoint;
         for (int j = 0; j < gp.Count; ++j)
         {
             var a = gp[j];
             if (a.type == DecorateModelPointType.Block)
             {
-                if (nodeSize == 0)
+                if (level == 0)
                 {
                     if (a.point.x <= 3 || a.point.y > 7)
                         return true;
                 }
-                else if (nodeSize == 1)
+                else if (level == 1)
                 {
                     if (a.point.x <= 1 || a.point.y > 9)
                         return true;

@@ -54,13 +54,13 @@ public class StoreDecorateManager {
         if (go) {
             // Level 1 loads floor_10, level 2 loads floor_12, and any other level loads floor_8,
             // e.g. Decorate/<name>/floor_10.
-            int level = 8;
+            int floorCells = 8;
             if (store.data.level == 1) {
-                level = 10;
+                floorCells = 10;
             } else if (store.data.level == 2) {
-                level = 12;
+                floorCells = 12;
             }
-            Texture2D floorTexture = Resources.Load("Decorate/" + name + "/floor_" + level) as Texture2D;
+            Texture2D floorTexture = Resources.Load("Decorate/" + name + "/floor_" + floorCells) as Texture2D;
             if (floorTexture) {
                 Texture2D tex = go.renderer.material.mainTexture as Texture2D;
                 if (tex) {
@@ -77,7 +77,7 @@ public class StoreDecorateManager {
                 mFloorDecorateName = name;
                 Resources.UnloadAsset(floorTexture);
             } else {
-                Debug.LogError("找不到装饰品" + "Decorate/" + name + "/floor" + level);
+                Debug.LogError("找不到装饰品" + "Decorate/" + name + "/floor" + floorCells);
             }
         }
     }

@@ -162,7 +162,7 @@ public class StoreWidgetManager : object {
         /// <param name="remainPower">返回剩余的行动点数 每补两件货消耗1点行动力</param>
         /// <returns></returns>
         public bool SupplyGoods(int power, out int remainPower) {
-            int plusConsum = 0;
+            int totalSupplied = 0;
             // Each pass adds at most 2 items per slot, so stock spreads evenly across slots. The
             // loop ends when a full pass adds nothing.
             while (true) {
@@ -177,14 +177,14 @@ public class StoreWidgetManager : object {
                         isSupply = true;
                         sp.number += supply;
                         sp.Product.count -= supply;
-                        plusConsum += supply;
+                        totalSupplied += supply;
 
                         // The cost is one power point per two items, using integer division, so an
                         // odd last item is free. The check runs after adding, so power can end
                         // below 10. For example, starting at 12, six items cost 3 and it stops at
                         // 9.
-                        if (power - plusConsum / 2 < ClerkAI.TIRED_POWER) {
-                            power -= plusConsum / 2;
+                        if (power - totalSupplied / 2 < ClerkAI.TIRED_POWER) {
+                            power -= totalSupplied / 2;
                             remainPower = power;
                             return true;
                         }
@@ -195,8 +195,8 @@ public class StoreWidgetManager : object {
 
             // Returns false when shelves are full or storage is empty before power dropped below
             // 10. remainPower is charged the same way in either case.
-            if (plusConsum > 0) {
-                power -= plusConsum / 2;
+            if (totalSupplied > 0) {
+                power -= totalSupplied / 2;
                 remainPower = power;
                 return false;
             } else {
