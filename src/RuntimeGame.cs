@@ -182,7 +182,7 @@ public class RuntimeGame : MonoBehaviour
 		{
 			// One game day is 300 units of gameTime and days count from 1. For example, gameTime
 			// 650 gives floor(2.17) + 1 = day 3.
-			return Mathf.FloorToInt(gameTime / 300f) + 1;
+			return Mathf.FloorToInt(gameTime / ClientSpawner.DAY_TIME) + 1;
 		}
 	}
 	
@@ -195,7 +195,7 @@ public class RuntimeGame : MonoBehaviour
 		{
 			// This is the fraction of the current day, in the range 0 up to but not including 1.
 			// For example, gameTime 450 gives 150 / 300 = 0.5, which is noon.
-			return (gameTime % 300f) / 300f;
+			return (gameTime % ClientSpawner.DAY_TIME) / ClientSpawner.DAY_TIME;
 		}
 	}
 	#endregion
@@ -565,7 +565,7 @@ public class RuntimeGame : MonoBehaviour
 		}
 
 		///|更新UI裡的遊戲時間，這個時間非正確的時間 ， 但模擬時間的效果
-		float DayPoint = (gameTime % 300f) / 300f;// 0.0 ~ (.9999)
+		float DayPoint = (gameTime % ClientSpawner.DAY_TIME) / ClientSpawner.DAY_TIME;// 0.0 ~ (.9999)
 		// Days above 9999 are shown as "????".
 		inst.menuUI.dayLabel.text = (EndPhase <= 9999 ? EndPhase+"":"????")+"";
 		// For example, DayPoint 0.55 gives 13.2 hours, so hr is 13 and min is floor(0.2 × 60) =
