@@ -75,20 +75,20 @@ public class EmployeeAdvertmentUI : MonoBehaviour
         {
             if (a < mAdverts.Length)
             {
-                SP_Button[(a)].spriteName = "员工管理广告_" + mAdverts[(a)] + "_NORMAL";
-                SP_Button[(a)].MakePixelPerfect();
+                SP_Button[a].spriteName = "员工管理广告_" + mAdverts[a] + "_NORMAL";
+                SP_Button[a].MakePixelPerfect();
 
-                SP_Button[(a)].GetComponent<UISimplyButton>().enabled = true;
-                SP_Button[(a)].GetComponent<UISimplyButton>().normalName = "员工管理广告_" + mAdverts[(a)] + "_NORMAL";
-                SP_Button[(a)].GetComponent<UISimplyButton>().hoverName = "员工管理广告_" + mAdverts[(a)] + "_OVER";
-                SP_Button[(a)].GetComponent<UISimplyButton>().clickName = "员工管理广告_" + mAdverts[(a)] + "_PRESS";
+                SP_Button[a].GetComponent<UISimplyButton>().enabled = true;
+                SP_Button[a].GetComponent<UISimplyButton>().normalName = "员工管理广告_" + mAdverts[a] + "_NORMAL";
+                SP_Button[a].GetComponent<UISimplyButton>().hoverName = "员工管理广告_" + mAdverts[a] + "_OVER";
+                SP_Button[a].GetComponent<UISimplyButton>().clickName = "员工管理广告_" + mAdverts[a] + "_PRESS";
 
             }
             else
             {
-                SP_Button[(a)].GetComponent<UISimplyButton>().enabled = false;
-                SP_Button[(a)].spriteName = "员工管理广告_未开启";
-                SP_Button[(a)].MakePixelPerfect();
+                SP_Button[a].GetComponent<UISimplyButton>().enabled = false;
+                SP_Button[a].spriteName = "员工管理广告_未开启";
+                SP_Button[a].MakePixelPerfect();
             }
         }
 

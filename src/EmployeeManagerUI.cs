@@ -582,7 +582,7 @@ public class EmployeeManagerUI : Activator
         // already fits.
         if (!(temp == "副店長" || temp == "店長"))
         {
-            if ((employee.clerk.data.status).StartsWith("店长"))
+            if (employee.clerk.data.status.StartsWith("店长"))
             {
                 ClerkFeature feature = employee.clerk.Save(mCurrentEmploySlotIndex);
                 feature.status = feature.status.Replace("店长", "店员");
@@ -596,7 +596,7 @@ public class EmployeeManagerUI : Activator
         }
         else
         {
-            if ((employee.clerk.data.status).StartsWith("店员"))
+            if (employee.clerk.data.status.StartsWith("店员"))
             {
                 ClerkFeature feature = employee.clerk.Save(mCurrentEmploySlotIndex);
                 feature.status = feature.status.Replace("店员", "店长");

@@ -41,7 +41,7 @@ public class EquipMenuUI : Activator
     /// </summary>
     private int				mPage;
     private int				mTotalPage { get { return mStore.employeeManager.clerks.Count; } }
-    private List<EmployeeManager.Employee> MClerks { get { return (mStore.employeeManager.clerks); } }
+    private List<EmployeeManager.Employee> MClerks { get { return mStore.employeeManager.clerks; } }
     private int				mShopEquipPage;
     /// <summary>
     /// The slot marked for removal, or -1 when no removal prompt is open. Only one slot can be

@@ -25,7 +25,6 @@ public class GameSettingUI : Activator
     private float mSoundVolume;
 
     private enum Flag
-        : int
     {
         Menu = 0,
         SoundMenu = 1,
@@ -59,7 +58,7 @@ public class GameSettingUI : Activator
         {
             SP_Save.color = Color.white;
             SP_Save.collider.enabled = true;
-            TL_SaveText.color = new Color32((byte)80, (byte)00, (byte)00, (byte)255);
+            TL_SaveText.color = new Color32(80, 0, 0, 255);
         }
 
         transform.localPosition = new Vector3(0.0f, 0.0f, -1000.0f);

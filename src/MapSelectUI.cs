@@ -89,11 +89,11 @@ public class MapSelectUI : MonoBehaviour {
         {
             if (i < 3)
             {
-                SP_StoreTexture[i].spriteName = "八大区域_" + (storeSettingData.allStoreSettings[i].ID);
+                SP_StoreTexture[i].spriteName = "八大区域_" + storeSettingData.allStoreSettings[i].ID;
             }
             else
             {
-                SP_StoreTexture[i].spriteName = "八大区域_" + (storeSettingData.allStoreSettings[i].ID) + "-无效";
+                SP_StoreTexture[i].spriteName = "八大区域_" + storeSettingData.allStoreSettings[i].ID + "-无效";
             }
             SP_StoreTexture[i].MakePixelPerfect();
         }
@@ -151,11 +151,11 @@ public class MapSelectUI : MonoBehaviour {
                 // variant. A sprite with no store setting keeps the enlarged view as it was.
                 if (index >= 0 && index < 3)
                 {
-                    SP_StoreLookTexture.spriteName = "八大区域_" + (store.ID) + "-白边";
+                    SP_StoreLookTexture.spriteName = "八大区域_" + store.ID + "-白边";
                 }
                 else if (store != null)
                 {
-                    SP_StoreLookTexture.spriteName = "八大区域_" + (store.ID) + "-无效";
+                    SP_StoreLookTexture.spriteName = "八大区域_" + store.ID + "-无效";
                 }
                 
                 // Enabled here, but UpdateButton at the end may grey it out again.

@@ -72,7 +72,7 @@ public class PanCameraController : MonoBehaviour
 			// Half-extents of the orthographic view, e.g. size 5 at aspect 1.6 gives 8 by 5. If
 			// the store is smaller than the view, the second clamp on an axis wins.
 			Vector3 screenSize = new Vector3(camera.orthographicSize * camera.aspect, camera.orthographicSize, 0);
-			if (localPosition.y + (screenSize).y > boundPosition[0].y)
+			if (localPosition.y + screenSize.y > boundPosition[0].y)
 				localPosition.y = boundPosition[0].y - screenSize.y;
 			if (localPosition.y - screenSize.y < boundPosition[1].y)
 				localPosition.y = boundPosition[1].y + screenSize.y;

@@ -696,7 +696,7 @@ public class SelectMenuUI : Activator
         }
         // An empty group still displays "1 / 1" rather than "1 / 0".
         maxCount = Mathf.Max(1, maxCount);
-        string currentCountString = (currentCount) + string.Empty;
+        string currentCountString = currentCount + string.Empty;
         string maxCountString = maxCount + string.Empty;
         // Each number has two digit sprites. A one-digit current page shows only SP_page[1], and a
         // one-digit page total shows only SP_page[2].

@@ -143,7 +143,7 @@ public class UIPanelManager : MonoBehaviour
                 continue;
             Transform t = layer[i].panel.transform;
             // Depth becomes local z, e.g. depth 3 gives z = 3.
-            t.localPosition = new Vector3(0, 0, (float)layer[i].depth);
+            t.localPosition = new Vector3(0, 0, layer[i].depth);
             sameCount++;
         }
     }

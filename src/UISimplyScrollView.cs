@@ -116,7 +116,7 @@ public class UISimplyScrollView : MonoBehaviour
             SP_thumb.cachedTransform.localPosition = localPosition;
             // Example: min -50, max 50, thumb at 0 gives percent 0.5. The label offset scales by
             // the same percent.
-            percent = Mathf.Abs(((localPosition.y - min) / (max - min)));
+            percent = Mathf.Abs((localPosition.y - min) / (max - min));
             label.cachedTransform.localPosition = new Vector3(0, (label.area.y - root.clipRange.w) * (1 - percent), 0);
         }
     }
