@@ -291,9 +291,6 @@ public class CargoPlacementUI : Activator
     /// <param name="go">Go.</param>
     void OnCargoPlacementUI_OnProductPageArrow(GameObject go)
     {
-        var widgetShelf = targetWidget.WidgetShelf;
-
-
         // Unbounded step; UpdateProductViewUI clamps it to 1..mProductTotalPage.
         if (go.name.Contains ("下")) {
             mProductPage++;
@@ -314,8 +311,7 @@ public class CargoPlacementUI : Activator
         var widgetShelf = targetWidget.WidgetShelf;
         var go_index = int.Parse(go.name[go.name.Length - 1] + string.Empty);
         // 3 slots per page, so page 2, slot 1 gives index 4.
-        var all = (mProductPage - 1) * 3;
-        var p_index = all + go_index;
+        var p_index = (mProductPage - 1) * 3 + go_index;
 
         // Clicks on empty or locked slots do nothing.
         if (p_index < widgetShelf.data.Count) {
@@ -340,7 +336,6 @@ public class CargoPlacementUI : Activator
             return;
         }
 
-        var store = mStore;
         var go_index = int.Parse(go.name[go.name.Length -1] + string.Empty);
         var widgetShelf = targetWidget.WidgetShelf;
 
@@ -373,8 +368,6 @@ public class CargoPlacementUI : Activator
 
     void OnCargoPlacementUI_OnDepotObjectOver(GameObject go) {
         var go_index = int.Parse(go.name[go.name.Length -1] + string.Empty);
-
-        var widgetShelf = targetWidget.WidgetShelf;
 
         int p_index = (mStorageProductPage - 1) * 5 + go_index;
         

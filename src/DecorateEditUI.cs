@@ -140,8 +140,7 @@ public class DecorateEditUI : Activator
 
             // 赋值
             string setName = mEditGourp.name + "/" + product.setting.decorateName + "_" + product.setting.decorateVolume; 
-            GameObject target = CachePool.Spawn<GameObject> (setName); 
-            placement.target = target;
+            placement.target = CachePool.Spawn<GameObject> (setName); 
         }
     }
     void OnDecorateEdit_UnitOver(GameObject gameObject)

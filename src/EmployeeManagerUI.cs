@@ -206,8 +206,6 @@ public class EmployeeManagerUI : Activator
     {
         base.OnUpdate();
 
-        float dt = Timer.appDeltaTime;
-
         EmployeeManager manager = mStore.employeeManager;
 
         if (mClerkInfo_EmployeeViewSlot == null)
@@ -277,7 +275,6 @@ public class EmployeeManagerUI : Activator
 
 
 
-                EmployeeManager.Employee employee = mStore.employeeManager.candidate[index];
                 Clerk clerk = mStore.employeeManager.candidate[index].clerk;
 
                 // The hover sound plays only when the intro portrait is first shown, not on every
@@ -492,8 +489,7 @@ public class EmployeeManagerUI : Activator
             index++;
         }
 
-        PlayerStore store = mStore;
-        EmployeeManager.Employee employee = store.employeeManager.candidate[mCurrentEmploySlotIndex];
+        EmployeeManager.Employee employee = mStore.employeeManager.candidate[mCurrentEmploySlotIndex];
         int level = employee.clerk.data.level;
         if (level < 3)
         {

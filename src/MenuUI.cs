@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 using Com.UI;
 
 /// <summary>
@@ -178,8 +177,6 @@ public class MenuUI : Activator {
     }
     
     #region 增加点击菜单UI后，显示菜单上的标识事件
-    private static Dictionary<string, int> hh ;
-
     /// <summary>
     /// 显示菜单UI的logo
     /// </summary>

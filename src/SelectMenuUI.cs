@@ -744,7 +744,6 @@ public class SelectMenuUI : Activator
 
     void OnDecorateEdit_EditTool(GameObject gameObject)
     {
-        string objectName = gameObject.name;
         DecorateObject[] overlaps;
         if (gameObject == decorateEditUI.leftRotate.gameObject)
         {
@@ -883,7 +882,6 @@ public class SelectMenuUI : Activator
                     DecorateDirection _direction = mDragWidget.decorateObject.direction;
                     mDragWidget.decorateObject.UpdateItemPlacement();
 
-                    string _tmpName = mDragWidget.decorateProduct.modelName;
                     int _tmpUID = mDragWidget.decorateProduct.setting.UID;
 
                     mDragWidget = new StoreWidgetManager.Widget();                   
@@ -1085,7 +1083,6 @@ public class SelectMenuUI : Activator
         if (_idx < mEditGroup.count)
         {
             DecorateStorage.DecorateProduct _product = mEditGroup.active[_idx];
-            string _tmpName = _product.modelName;
 
             SoundPlayer.PlaySound(SoundPlayer.SoundType.Ok);
             if (_product.setting.decorateClass == "貨架")
@@ -1412,11 +1409,7 @@ public class SelectMenuUI : Activator
                 replace.cachedTransform.localPosition = new Vector3(0, 100, 0);
                 OK.cachedTransform.localPosition = new Vector3(200, 100, 0);
             }
-            UIRoot root = RuntimeGame.inst.root;
-            float SW = Screen.width;
             float SH = Screen.height;
-            float CW = root.width;
-            float CH = root.manualHeight;
             panel.gameObject.SetActive(true);
             Rect rect = obj.CalculateGUIPosition();
 
@@ -1444,11 +1437,7 @@ public class SelectMenuUI : Activator
 
         public void ShowLoadPanel(ShelfDecorate placementObject)
         {
-            UIRoot root = RuntimeGame.inst.root;
-            float SW = Screen.width;
             float SH = Screen.height;
-            float CW = root.width;
-            float CH = root.manualHeight;
 
             loadPanel.gameObject.SetActive(true);
             Rect rect = placementObject.CalculateGUIPosition();

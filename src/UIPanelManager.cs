@@ -122,11 +122,8 @@ public class UIPanelManager : MonoBehaviour
         return null;
     }
 
-    static System.Comparison<PanelLayer> cg;
     public void SortPanel()
     {
-        int sameCount = 0;
-
         // List.Sort is unstable, so layers with equal depth may swap order.
         layer.Sort(delegate(PanelLayer x, PanelLayer y)
         {
@@ -144,7 +141,6 @@ public class UIPanelManager : MonoBehaviour
             Transform t = layer[i].panel.transform;
             // Depth becomes local z, e.g. depth 3 gives z = 3.
             t.localPosition = new Vector3(0, 0, layer[i].depth);
-            sameCount++;
         }
     }
 
