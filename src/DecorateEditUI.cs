@@ -80,7 +80,7 @@ public class DecorateEditUI : Activator
         base.Active();
         isActive = true;
         // Opens on group 3 every time and resets the window to the start.
-        mEditGourp = RuntimeGame.inst.player.decorateStorage.groups[3];
+        mEditGourp = RuntimeGame.inst.player.decorateStorage.groups[(int)ModelType.SHELF];
         mGroupUnitIndex = 0;
         HideCommentUI ();
         panel.enabled = true;
