@@ -116,17 +116,17 @@ public class DecorateEditUI : Activator
         }
     }
 
-    void OnDecorateEdit_Class(GameObject gameObject)
+    void OnDecorateEdit_Class(GameObject go)
     {
         // The group index comes from the last digit of the name, so only 0–9.
-        int index = int.Parse(gameObject.name[gameObject.name.Length - 1] + string.Empty);
+        int index = int.Parse(go.name[go.name.Length - 1] + string.Empty);
         mEditGourp = RuntimeGame.inst.player.decorateStorage.groups[index];
         mGroupUnitIndex = 0;
     }
 
-    void OnDecorateEdit_Unit(GameObject gameObject)
+    void OnDecorateEdit_Unit(GameObject go)
     {
-        int index = int.Parse(gameObject.name[gameObject.name.Length - 1] + string.Empty);
+        int index = int.Parse(go.name[go.name.Length - 1] + string.Empty);
         // The slot digit is an offset from the window start, so start 2, slot 4 gives unit 6.
         index = mGroupUnitIndex + index;
         
@@ -143,9 +143,9 @@ public class DecorateEditUI : Activator
             placement.target = CachePool.Spawn<GameObject> (setName); 
         }
     }
-    void OnDecorateEdit_UnitOver(GameObject gameObject)
+    void OnDecorateEdit_UnitOver(GameObject go)
     {
-        int index = int.Parse(gameObject.name[gameObject.name.Length - 1] + string.Empty);
+        int index = int.Parse(go.name[go.name.Length - 1] + string.Empty);
         index = mGroupUnitIndex + index;
 
         if (index >= 0 && index < mEditGourp.units.Count) {
@@ -159,14 +159,14 @@ public class DecorateEditUI : Activator
         }
     }
 
-    void OnDecorateEdit_UnitOut(GameObject gameObject)
+    void OnDecorateEdit_UnitOut(GameObject go)
     {
         HideCommentUI ();
     }
 
-    void OnDecorateEdit_UnitArrow(GameObject gameObject) {
+    void OnDecorateEdit_UnitArrow(GameObject go) {
 
-        if (gameObject.name.Contains("左")) {
+        if (go.name.Contains("左")) {
             mGroupUnitIndex--;
 
             if (mGroupUnitIndex < 0) {

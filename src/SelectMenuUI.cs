@@ -742,10 +742,10 @@ public class SelectMenuUI : Activator
 
     #region Event CallBack
 
-    void OnDecorateEdit_EditTool(GameObject gameObject)
+    void OnDecorateEdit_EditTool(GameObject go)
     {
         DecorateObject[] overlaps;
-        if (gameObject == decorateEditUI.leftRotate.gameObject)
+        if (go == decorateEditUI.leftRotate.gameObject)
         {
             decorateEditUI.Show(mDragWidget.decorateObject);
             for (int i = 0; i < mStore.widgetsManager.widgets.Count; i++)
@@ -788,7 +788,7 @@ public class SelectMenuUI : Activator
 
             SoundPlayer.PlaySound(SoundPlayer.SoundType.StoreMenuRotate);
         }
-        else if (gameObject == decorateEditUI.rightRotate.gameObject)
+        else if (go == decorateEditUI.rightRotate.gameObject)
         {
             decorateEditUI.Show(mDragWidget.decorateObject);
             for (int i = 0; i < mStore.widgetsManager.widgets.Count; i++)
@@ -825,7 +825,7 @@ public class SelectMenuUI : Activator
 
             SoundPlayer.PlaySound(SoundPlayer.SoundType.StoreMenuRotate);
         }
-        else if (gameObject == decorateEditUI.sell.gameObject)
+        else if (go == decorateEditUI.sell.gameObject)
         {
             // The refund is taken before Dispose because it reads decorateProduct. The cargo is
             // cleared with true here, unlike the false used when picking up.
@@ -846,12 +846,12 @@ public class SelectMenuUI : Activator
             decorateEditUI.Hide();
             SoundPlayer.PlaySound(SoundPlayer.SoundType.Ok);
         }
-        else if (gameObject == decorateEditUI.replace.gameObject)
+        else if (go == decorateEditUI.replace.gameObject)
         {
             ReplaceDragItem();
             SoundPlayer.PlaySound(SoundPlayer.SoundType.Ok);
         }
-        else if (gameObject == decorateEditUI.OK.gameObject)
+        else if (go == decorateEditUI.OK.gameObject)
         {
             // Confirm is re-checked here because the OK button can be pressed while the tint is
             // stale. Nothing happens while the item is still blocked.
@@ -967,7 +967,7 @@ public class SelectMenuUI : Activator
         }
     }
 
-    void OnDecorateEdit_Class(GameObject gameObject)
+    void OnDecorateEdit_Class(GameObject go)
     {
         if (CargoPlacementUI.IN.isActive)
         {
@@ -983,7 +983,7 @@ public class SelectMenuUI : Activator
 
         // The group index is the last character of the button name, which must be a single digit
         // matching both DecorateClass and the storage group index.
-        mGroupTypeIndex = int.Parse(gameObject.name[gameObject.name.Length - 1] + string.Empty);
+        mGroupTypeIndex = int.Parse(go.name[go.name.Length - 1] + string.Empty);
 
         if (mGroupTypeIndex == (int)DecorateClass.GROUND)
         {
@@ -1026,7 +1026,7 @@ public class SelectMenuUI : Activator
         SoundPlayer.PlaySound(SoundPlayer.SoundType.Ok);
     }
 
-    void OnDecorateEdit_UnitArrow(GameObject gameObject)
+    void OnDecorateEdit_UnitArrow(GameObject go)
     {
         if (!isActive)
         {
@@ -1042,7 +1042,7 @@ public class SelectMenuUI : Activator
             return;
         }
 
-        string _name = gameObject.name;
+        string _name = go.name;
         // Names containing "左" page back and all others page forward. ScrollTo clamps both ends.
         if (_name.Contains("左"))
         {
@@ -1057,7 +1057,7 @@ public class SelectMenuUI : Activator
         SoundPlayer.PlaySound(SoundPlayer.SoundType.ProductCountChange_PageChange);
     }
 
-    void OnDecorateEdit_Unit(GameObject gameObject)
+    void OnDecorateEdit_Unit(GameObject go)
     {
         if (!isActive || CargoPlacementUI.IN.isActive)
         {
@@ -1067,7 +1067,7 @@ public class SelectMenuUI : Activator
         {
             return;
         }
-        int idx = int.Parse(gameObject.name[gameObject.name.Length - 1] + string.Empty);
+        int idx = int.Parse(go.name[go.name.Length - 1] + string.Empty);
         Clear();
         if (mDragWidget != null)
         {
@@ -1094,7 +1094,7 @@ public class SelectMenuUI : Activator
             }
             else if (_product.setting.decorateClass == "地板")
             {
-                expansionRequestHelper.Play(gameObject.transform.position, _product.setting, delegate()
+                expansionRequestHelper.Play(go.transform.position, _product.setting, delegate()
                 {
                     if (_product.setting.decorateName == "10x10")
                     {
@@ -1133,7 +1133,7 @@ public class SelectMenuUI : Activator
             }
             else if (_product.setting.decorateClass == "饰品")
             {
-                expansionRequestHelper.Play(gameObject.transform.position, _product.setting, delegate()
+                expansionRequestHelper.Play(go.transform.position, _product.setting, delegate()
                 {
                     // These purchases are charged here at once and never go through isPay, so they
                     // cannot be sold back from this menu.
@@ -1174,7 +1174,7 @@ public class SelectMenuUI : Activator
         }
     }
 
-    void OnDecorateEdit_UnitOver(GameObject gameObject)
+    void OnDecorateEdit_UnitOver(GameObject go)
     {
         if (!isActive || CargoPlacementUI.IN.isActive)
         {
@@ -1184,7 +1184,7 @@ public class SelectMenuUI : Activator
         {
             return;
         }
-        int idx = int.Parse(gameObject.name[gameObject.name.Length - 1] + string.Empty);
+        int idx = int.Parse(go.name[go.name.Length - 1] + string.Empty);
 
         int _idx = mGroupViewStartIndex + idx;
         if (_idx < mEditGroup.count)
@@ -1200,7 +1200,7 @@ public class SelectMenuUI : Activator
                         {
                             SoundPlayer.PlaySound(SoundPlayer.SoundType.OverTips);
                         }
-                        shelfCommentHelper.Play(gameObject.transform.position, _product.setting);
+                        shelfCommentHelper.Play(go.transform.position, _product.setting);
                     }
                     break;
                 case "地板":
@@ -1209,7 +1209,7 @@ public class SelectMenuUI : Activator
                         {
                             SoundPlayer.PlaySound(SoundPlayer.SoundType.OverTips);
                         }
-                        expansionCommentHelper.Play(gameObject.transform.position, _product.setting);
+                        expansionCommentHelper.Play(go.transform.position, _product.setting);
                     }
                     break;
                 case "飾品":
@@ -1218,7 +1218,7 @@ public class SelectMenuUI : Activator
                         {
                             SoundPlayer.PlaySound(SoundPlayer.SoundType.OverTips);
                         }
-                        decorateCommentHelper.Play(gameObject.transform.position, _product.setting);
+                        decorateCommentHelper.Play(go.transform.position, _product.setting);
                     }
                     break;
                 case "門窗":
@@ -1227,7 +1227,7 @@ public class SelectMenuUI : Activator
                         {
                             SoundPlayer.PlaySound(SoundPlayer.SoundType.OverTips);
                         }
-                        expansionCommentHelper.Play(gameObject.transform.position, _product.setting);
+                        expansionCommentHelper.Play(go.transform.position, _product.setting);
                     }
                     break;
             }
@@ -1319,7 +1319,7 @@ public class SelectMenuUI : Activator
         }
     }
 
-    void OnDecorateEdit_UnitOut(GameObject gameObject)
+    void OnDecorateEdit_UnitOut(GameObject go)
     {
         if (shelfCommentHelper.isPlaying)
         {
