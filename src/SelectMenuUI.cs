@@ -182,7 +182,7 @@ public class SelectMenuUI : Activator
         {
             if (mDragWidget != null)
             {
-                SellDrawWidget();
+                SellDragWidget();
                 RemoveDecorateFromFloor(mDragWidget);
                 CargoPlacementUI.ClearShelf(mDragWidget.WidgetShelf, true);
                 mDragWidget.decorateObject.Dispose();
@@ -334,7 +334,7 @@ public class SelectMenuUI : Activator
                         // A right click while placing discards the item, with a refund only if it
                         // was paid. Overlapped neighbours are untinted before Dispose, because
                         // SetBlockDecorateColor reads the dragged object's overlaps.
-                        SellDrawWidget();
+                        SellDragWidget();
                         SetBlockDecorateColor(mDirection, 1, 1, 1, 0, 0, 0);
                         mDragWidget.decorateObject.Dispose();
                         mDragWidget = null;
@@ -375,34 +375,34 @@ public class SelectMenuUI : Activator
             Vector3 _invaildPosition;
             WallDecorate _wallDecorate = mDragWidget.wallDec;
             _wallDecorate.SetActive(true);
-            bool _bRotate = false;
+            bool _bOnWall = false;
             // The wall extent depends on store level: 10 at level 1, 12 at level 2, and 8 at any
             // other level. The same value is passed to both wall hit tests.
-            int curBoardingBridge = 8;
+            int wallCells = 8;
             if (mStore.data.level == 1)
             {
-                curBoardingBridge = 10;
+                wallCells = 10;
             }if (mStore.data.level == 2)
             {
-                curBoardingBridge = 12;
+                wallCells = 12;
             }
             // The left wall is tried first and the front wall only if the left one misses. Front
             // indices 8 and 9 count as misses.
-            int _wallLeftIndex = _wallDecorate.HitTestLeftWall(mStore, curBoardingBridge, out _invaildPosition, false);
+            int _wallLeftIndex = _wallDecorate.HitTestLeftWall(mStore, wallCells, out _invaildPosition, false);
             if (_wallLeftIndex != -1)
             {
                 _wallDecorate.SetColor(0, 1, 0, 0, 1, 0);
-                _wallDecorate.SetPosition(mStore, _wallLeftIndex, curBoardingBridge, DecorateDirection.Left);
-                _bRotate = true;
+                _wallDecorate.SetPosition(mStore, _wallLeftIndex, wallCells, DecorateDirection.Left);
+                _bOnWall = true;
             }
             else
             {
-                int _wallFrontIndex = _wallDecorate.HitTestFrontWall(mStore, curBoardingBridge, out _invaildPosition, false);
+                int _wallFrontIndex = _wallDecorate.HitTestFrontWall(mStore, wallCells, out _invaildPosition, false);
                 if(_wallFrontIndex != -1 && _wallFrontIndex != 8 && _wallFrontIndex!=9)
                 {
                     _wallDecorate.SetColor(0, 1, 0, 0, 1, 0);
                     _wallDecorate.SetPosition(mStore, 0, _wallFrontIndex, DecorateDirection.Front);
-                    _bRotate = true;
+                    _bOnWall = true;
                 }
                 else
                 {
@@ -417,17 +417,17 @@ public class SelectMenuUI : Activator
             DecorateObject[] overlaps;
             // A valid wall slot is still refused if the item overlaps another decoration. The
             // early return skips the click commit.
-            bool _bOnDoor = IsCanNotPlaceOnFloor(mDragWidget.decorateObject, out overlaps);
-            if (_bOnDoor)
+            bool _bBlocked = IsCanNotPlaceOnFloor(mDragWidget.decorateObject, out overlaps);
+            if (_bBlocked)
             {
                 _wallDecorate.cacheGameObject.transform.position = _wallDecorate.HitPanel(mStore);
                 _wallDecorate.SetColor(1, 0, 0, 1, 0, 0);
                 return;
             }
 
-            // _bRotate is true only when a wall slot was found, so a click commits only onto a
+            // _bOnWall is true only when a wall slot was found, so a click commits only onto a
             // wall.
-            if (_bRotate && Input.GetMouseButtonDown(0))
+            if (_bOnWall && Input.GetMouseButtonDown(0))
             {
                 mMode = DecoratePlaceMode.Edit;
 
@@ -534,8 +534,8 @@ public class SelectMenuUI : Activator
             // The check runs again after the item has joined the widget list and the A* map has
             // been rebuilt for shelves.
             DecorateObject[] _overlaps;
-            bool _bOnDoor = IsCanNotPlaceOnFloor(mDragWidget.decorateObject, out _overlaps);
-            if (_bOnDoor)
+            bool _bBlocked = IsCanNotPlaceOnFloor(mDragWidget.decorateObject, out _overlaps);
+            if (_bBlocked)
             {
                 for (int i = 0; i < _overlaps.Length; i++)
                 {
@@ -829,7 +829,7 @@ public class SelectMenuUI : Activator
         {
             // The refund is taken before Dispose because it reads decorateProduct. The cargo is
             // cleared with true here, unlike the false used when picking up.
-            SellDrawWidget();
+            SellDragWidget();
             for (int i = 0; i < mStore.widgetsManager.widgets.Count; i++)
             {
                 mStore.widgetsManager.widgets[i].decorateObject.SetColor(1, 1, 1, 0, 0, 0);
@@ -874,7 +874,7 @@ public class SelectMenuUI : Activator
                     // A fresh unpaid copy with the same UID is spawned at the same cell and
                     // direction and goes back to Place mode, so the player can keep stamping
                     // copies.
-                    BuyDrawWidget();
+                    BuyDragWidget();
                     GameMission.OnPlaceDragItme(mDragWidget.decorateProduct.setting);
                     //保存快照
                     int _x = mDragWidget.decorateObject.x;
@@ -903,7 +903,7 @@ public class SelectMenuUI : Activator
         }
     }
 
-    void SellDrawWidget()
+    void SellDragWidget()
     {
         // isPay makes buying and selling pair up: a price of 100 takes 100 once on buy and returns
         // it once on sell, so repeated calls change nothing.
@@ -921,7 +921,7 @@ public class SelectMenuUI : Activator
         }
     }
 
-    void BuyDrawWidget()
+    void BuyDragWidget()
     {
         if (!mDragWidget.isPay)
         {//已付钱就不用重复付了 
@@ -1067,7 +1067,7 @@ public class SelectMenuUI : Activator
         {
             return;
         }
-        int idx = int.Parse(go.name[go.name.Length - 1] + string.Empty);
+        int slot = int.Parse(go.name[go.name.Length - 1] + string.Empty);
         Clear();
         if (mDragWidget != null)
         {
@@ -1079,10 +1079,10 @@ public class SelectMenuUI : Activator
         mDragWidget = null;
         // Page start plus slot digit, e.g. start 5 and slot 3 select item 8. Empty slots past the
         // end are ignored.
-        int _idx = mGroupViewStartIndex + idx;
-        if (_idx < mEditGroup.count)
+        int index = mGroupViewStartIndex + slot;
+        if (index < mEditGroup.count)
         {
-            DecorateStorage.DecorateProduct _product = mEditGroup.active[_idx];
+            DecorateStorage.DecorateProduct _product = mEditGroup.active[index];
 
             SoundPlayer.PlaySound(SoundPlayer.SoundType.Ok);
             if (_product.setting.decorateClass == "貨架")
@@ -1184,12 +1184,12 @@ public class SelectMenuUI : Activator
         {
             return;
         }
-        int idx = int.Parse(go.name[go.name.Length - 1] + string.Empty);
+        int slot = int.Parse(go.name[go.name.Length - 1] + string.Empty);
 
-        int _idx = mGroupViewStartIndex + idx;
-        if (_idx < mEditGroup.count)
+        int index = mGroupViewStartIndex + slot;
+        if (index < mEditGroup.count)
         {
-            DecorateStorage.DecorateProduct _product = mEditGroup.active[_idx];
+            DecorateStorage.DecorateProduct _product = mEditGroup.active[index];
             switch (mEditGroup.name)
             {
                 case "貨架":
@@ -1494,8 +1494,8 @@ public class SelectMenuUI : Activator
                     Vector3 viewPortSlotSize = SP_SlotTexture[i].cachedTransform.localScale;
                     float maxSize = viewPortSlotSize.x > viewPortSlotSize.y ? viewPortSlotSize.x : viewPortSlotSize.y;
 
-                    float _Maxnum = 280f / maxSize;
-                    SP_SlotTexture[i].localScale = new Vector3(_Maxnum, _Maxnum, 1f);
+                    float _scale = 280f / maxSize;
+                    SP_SlotTexture[i].localScale = new Vector3(_scale, _scale, 1f);
                     SP_SlotTexture[i].enabled = true;
 
                     // The volume label is shown only for "貨架" and for "装饰" items of type "地板".
