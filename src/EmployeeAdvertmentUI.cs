@@ -101,16 +101,16 @@ public class EmployeeAdvertmentUI : MonoBehaviour
     public void GetUpdateInfomation(string name)
     {
         GlobalData.inst.Goto("招聘");
-        for (int a = GlobalData.inst.unit.rowNum, b = 0; b < a; b++)
+        for (int rowCount = GlobalData.inst.unit.rowNum, row = 0; row < rowCount; row++)
         {
-            string temp = GlobalData.inst.GetValue(b, "廣告名");
-            if (temp == name)
+            string advertName = GlobalData.inst.GetValue(row, "廣告名");
+            if (advertName == name)
             {
-                this.name = temp;
-                this.updateInterval = GlobalData.inst.GetIntValue(b, "游戏时间");
-                this.time = GlobalData.inst.GetValue(b, "時長");
-                this.price = GlobalData.inst.GetIntValue(b, "廣告費");
-                this.comment = GlobalData.inst.GetValue(b, "廣告文字說明");
+                this.name = advertName;
+                this.updateInterval = GlobalData.inst.GetIntValue(row, "游戏时间");
+                this.time = GlobalData.inst.GetValue(row, "時長");
+                this.price = GlobalData.inst.GetIntValue(row, "廣告費");
+                this.comment = GlobalData.inst.GetValue(row, "廣告文字說明");
 
                 if (name == "網絡獵頭" && RuntimeGame.inst.player.storeMission.isPSYForEmployee)
                 {
@@ -126,11 +126,11 @@ public class EmployeeAdvertmentUI : MonoBehaviour
                 else
                 {
                     this.percentEmplyee = new float[5];
-                    this.percentEmplyee[0] = GlobalData.inst.GetFloatValue(b, "等级1几率");
-                    this.percentEmplyee[1] = GlobalData.inst.GetFloatValue(b, "等级2几率");
-                    this.percentEmplyee[2] = GlobalData.inst.GetFloatValue(b, "等级3几率");
-                    this.percentEmplyee[3] = GlobalData.inst.GetFloatValue(b, "店長几率");
-                    this.percentEmplyee[4] = GlobalData.inst.GetFloatValue(b, "PSY几率");
+                    this.percentEmplyee[0] = GlobalData.inst.GetFloatValue(row, "等级1几率");
+                    this.percentEmplyee[1] = GlobalData.inst.GetFloatValue(row, "等级2几率");
+                    this.percentEmplyee[2] = GlobalData.inst.GetFloatValue(row, "等级3几率");
+                    this.percentEmplyee[3] = GlobalData.inst.GetFloatValue(row, "店長几率");
+                    this.percentEmplyee[4] = GlobalData.inst.GetFloatValue(row, "PSY几率");
                 }
 
                 return;

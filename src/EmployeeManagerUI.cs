@@ -569,14 +569,14 @@ public class EmployeeManagerUI : Activator
 
 
 
-        string temp = STATUS_TYPE[index];
-        TL_EmployeeMenu_Status.text = temp;
+        string post = STATUS_TYPE[index];
+        TL_EmployeeMenu_Status.text = post;
 
 
         // When the post moves out of or into the manager pair, the candidate's status prefix is
         // swapped between "店长" and "店员" in the saved feature. Nothing changes if the prefix
         // already fits.
-        if (!(temp == "副店長" || temp == "店長"))
+        if (!(post == "副店長" || post == "店長"))
         {
             if (employee.clerk.data.status.StartsWith("店长"))
             {

@@ -41,7 +41,7 @@ public class EquipMenuUI : Activator
     /// </summary>
     private int				mPage;
     private int				mTotalPage { get { return mStore.employeeManager.clerks.Count; } }
-    private List<EmployeeManager.Employee> MClerks { get { return mStore.employeeManager.clerks; } }
+    private List<EmployeeManager.Employee> Clerks { get { return mStore.employeeManager.clerks; } }
     private int				mShopEquipPage;
     /// <summary>
     /// The slot marked for removal, or -1 when no removal prompt is open. Only one slot can be
@@ -155,9 +155,9 @@ public class EquipMenuUI : Activator
         // page from being used as an index.
         mPage = Mathf.Clamp(mPage, 1, mTotalPage);
 
-        if (MClerks.Count > 0)
+        if (Clerks.Count > 0)
         {
-            EmployeeManager.Employee employee = MClerks[mPage - 1];
+            EmployeeManager.Employee employee = Clerks[mPage - 1];
 
             mClerkInfo_ClerkInfo.CreateInfo( employee.clerk, CLERKINFO_Clerk, SP_Head.cachedTransform);
             transform.Find("文本Panel/姓名").GetComponent<UITTFLabel>().text = employee.clerk.data.clerkname;
@@ -258,9 +258,9 @@ public class EquipMenuUI : Activator
                     bool buttonEable = false;
                     // The buy button is enabled only when a clerk is shown, that clerk's slot
                     // for this item is still empty, and the player has the price.
-                    if (MClerks.Count > 0 && mPage - 1 >= 0 && mPage - 1 < MClerks.Count)
+                    if (Clerks.Count > 0 && mPage - 1 >= 0 && mPage - 1 < Clerks.Count)
                     {
-                        Clerk currentClerk = MClerks[mPage - 1].clerk;
+                        Clerk currentClerk = Clerks[mPage - 1].clerk;
 
                         if (currentClerk.GetEuipItem(slot) == null && money >= equipmentItem.setting.price)
                         {
@@ -419,9 +419,9 @@ public class EquipMenuUI : Activator
         if (index == -1) { return; }
 
         // With no clerks mPage is 0, so this check prevents indexing an empty list.
-        if (mPage >= 1 && mPage <= MClerks.Count)
+        if (mPage >= 1 && mPage <= Clerks.Count)
         {
-            EmployeeManager.Employee employee = MClerks[mPage - 1];
+            EmployeeManager.Employee employee = Clerks[mPage - 1];
             int equipIndex = ((mShopEquipPage - 1) * 4) + index;
             List<ShopEquipment> equipments = RuntimeGame.inst.player.equipShop.data;
 
@@ -480,9 +480,9 @@ public class EquipMenuUI : Activator
     {
         if (go == SP_UnEquipButton[0].gameObject)
         {
-            if (mPage >= 1 && mPage <= MClerks.Count)
+            if (mPage >= 1 && mPage <= Clerks.Count)
             {
-                EmployeeManager.Employee employee = MClerks[mPage - 1];
+                EmployeeManager.Employee employee = Clerks[mPage - 1];
 
                 // Button 0 confirms the removal and the other button cancels. On confirm, the
                 // refresh runs before StopUnEquipMenu, so the freshly set sprite names are what

@@ -89,9 +89,9 @@ namespace Com.UI
 				Com.Core.GameRootManager.IN.MaskOn(delegate {
 					if(RuntimeGame.inst.activeMenuUI != null) RuntimeGame.inst.activeMenuUI.InActive();
 					Com.Core.GameRootManager.IN.explainImageUI.Active(72,new int[]{72, 75},delegate {
-						var wConfigUI = RuntimeGame.inst.player.store.widgetsManager;
-						for(int i = 0;i < wConfigUI.widgets.Count;i++){
-							var w = wConfigUI.widgets[i];
+						var widgetsManager = RuntimeGame.inst.player.store.widgetsManager;
+						for(int i = 0;i < widgetsManager.widgets.Count;i++){
+							var w = widgetsManager.widgets[i];
 							// Find returns the first widget with the same decorateObject, which is
 							// w itself unless two widgets share one.
 							var w2 = RuntimeGame.inst.player.store.widgetsManager.widgets.Find(delegate(StoreWidgetManager.Widget o) {
@@ -184,9 +184,9 @@ namespace Com.UI
 				Com.Core.GameRootManager.IN.MaskOn(delegate {
 					if(RuntimeGame.inst.activeMenuUI != null) RuntimeGame.inst.activeMenuUI.InActive();
 					Com.Core.GameRootManager.IN.explainImageUI.Active(72,new int[]{72, 75},delegate {
-						var wConfigUI = RuntimeGame.inst.player.store.widgetsManager;
-						for(int i = 0;i < wConfigUI.widgets.Count;i++){
-							var w = wConfigUI.widgets[i];
+						var widgetsManager = RuntimeGame.inst.player.store.widgetsManager;
+						for(int i = 0;i < widgetsManager.widgets.Count;i++){
+							var w = widgetsManager.widgets[i];
 							var w2 = RuntimeGame.inst.player.store.widgetsManager.widgets.Find(delegate(StoreWidgetManager.Widget o) {
 								return o.decorateObject == w.decorateObject;
 							});
