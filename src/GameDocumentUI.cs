@@ -331,12 +331,12 @@ public class GameDocumentUI : MonoBehaviour
         mSaveFiles = new GameSaveFile[8];
         mPreview = new Texture2D[8];
 
-        string dataPath = Application.dataPath + "/Save";
-        if (Directory.Exists(dataPath))
+        string saveFolder = Application.dataPath + "/Save";
+        if (Directory.Exists(saveFolder))
 		{
             for (int i = 0; i < 8; i++)
 			{
-                string file = dataPath + "/save" + i + ".sav";
+                string file = saveFolder + "/save" + i + ".sav";
                 GameSaveFile saveFile;
                 // A slot whose file is missing or fails to load stays null. It shows blank and
                 // saving to it counts as a new save.
@@ -346,15 +346,15 @@ public class GameDocumentUI : MonoBehaviour
                     
 					// The 1x1 size is only a placeholder. LoadImage resizes the texture to the
 					// encoded image.
-					Texture2D data = new Texture2D(1, 1);
+					Texture2D preview = new Texture2D(1, 1);
 					if(saveFile.preview != null && saveFile.preview.Length > 0)
 					{
-						data.LoadImage(saveFile.preview);
-						mPreview[i] = data;
+						preview.LoadImage(saveFile.preview);
+						mPreview[i] = preview;
 					}
 					else
 					{
-						Destroy(data);
+						Destroy(preview);
 						mPreview[i] = null;
 					}
                 }

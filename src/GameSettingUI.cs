@@ -201,10 +201,10 @@ public class GameSettingUI : Activator
             // The mouse is converted into the bar parent's local space so it can be compared with
             // the track limits.
             pos = SP_SoundBar.cachedTransform.parent.InverseTransformPoint(pos);
-            Vector3 temp = SP_SoundBar.cachedTransform.localPosition;
-            temp.x = pos.x;
-            temp.x = Mathf.Clamp(temp.x, leftLimit, rightLimit);
-            SP_SoundBar.cachedTransform.localPosition = temp;
+            Vector3 barPosition = SP_SoundBar.cachedTransform.localPosition;
+            barPosition.x = pos.x;
+            barPosition.x = Mathf.Clamp(barPosition.x, leftLimit, rightLimit);
+            SP_SoundBar.cachedTransform.localPosition = barPosition;
 
             // Position to volume. For example, x = 501.5 gives (501.5 - 78) / 847 = 0.5.
             float t = (SP_SoundBar.cachedTransform.localPosition.x - leftLimit) / range;

@@ -346,10 +346,10 @@ public class MapSelectUI : MonoBehaviour {
         Vector3 bottomPoint = Vector3.zero;
         // Step across the full diameter. For example, a=4 with 10 segments gives 0.8 per step,
         // ending at ±a where y is 0.
-        float x = ellipse_a * 2.0f / ellipse_seg;
+        float step = ellipse_a * 2.0f / ellipse_seg;
         for (int i = 0; i <= ellipse_seg; i++)
         {
-            float cx = -ellipse_a + x * i;
+            float cx = -ellipse_a + step * i;
             float cy = CalEllipseY(cx);
             Vector3 tp = new Vector3(cx, cy, 0);
             Vector3 bp = new Vector3(cx, -cy, 0);

@@ -9,7 +9,7 @@ public static class OverlayManager
 	/// </summary>
 	public static void Update(PlayerStore store)
 	{
-		bool isBefore = false;
+		bool isScanningShown = false;
 		List<ClientAI> list = store.clientList;
 		for(int i=0;i<list.Count;i++)
 		{
@@ -19,9 +19,9 @@ public static class OverlayManager
 			
 			if (ai.data.isScanning)
 			{
-				if (!isBefore)
+				if (!isScanningShown)
 				{
-					isBefore=true;
+					isScanningShown=true;
 					ai.cacheRenderer.enabled = true;
 					ai.cacheShadowRenderer.enabled = true;
 				}

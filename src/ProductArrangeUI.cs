@@ -22,39 +22,39 @@ public class ProductArrangeUI : UIMono
         // The last character of the object name is the category digit, e.g. "货物类别_3" → 3. A
         // non-digit throws FormatException.
         int type = int.Parse( name[name.Length - 1] + string.Empty);
-        string _name;
+        string productClass;
         // 1 and any digit outside 2–8 fall through to the last label.
         if(type == 8)
         {
-            _name = "飲品";
+            productClass = "飲品";
         }
         else if(type == 7)
         {
-            _name = "酒類";
+            productClass = "酒類";
         }
         else if(type == 6)
         {
-            _name = "冷藏";
+            productClass = "冷藏";
         }
         else if(type == 5)
         {
-            _name  = "冷凍";
+            productClass  = "冷凍";
         }
         else if(type == 4)
         {
-            _name = "雜誌";
+            productClass = "雜誌";
         }
         else if(type == 3)
         {
-            _name = "用品";
+            productClass = "用品";
         }
         else if(type == 2)
         {
-            _name = "熟食";
+            productClass = "熟食";
         }
         else
         {
-            _name = "幹貨";
+            productClass = "幹貨";
         }
 
         // All eight "货物类别_N" objects must be active in the scene. GameObject.Find returns null for

@@ -22,7 +22,7 @@ public class StoreAdvertMenuUI : Activator
 
     public UITTFLabel TL_Page;
 
-    List<AdvertSetting> setting;
+    List<AdvertSetting> settings;
     int mPage;
 
     int mCurrentSlotIndex;
@@ -62,11 +62,11 @@ public class StoreAdvertMenuUI : Activator
     /// </summary>
     public void ActiveAdvert(string name)
     {
-        for (int i = 0; i < setting.Count; i++)
+        for (int i = 0; i < settings.Count; i++)
         {
-            if (setting[i].name == name)
+            if (settings[i].name == name)
             {
-                setting[i].isActive = true;
+                settings[i].isActive = true;
             }
         }
     }
@@ -88,23 +88,23 @@ public class StoreAdvertMenuUI : Activator
     /// </summary>
     void LoadSetting()
     {
-        setting = new List<AdvertSetting>();
+        settings = new List<AdvertSetting>();
         GlobalData.inst.Goto("广告");
         for (int i = 0, length = GlobalData.inst.unit.rowNum; i < length; i++)
         {
-            AdvertSetting as_setting = new AdvertSetting();
-            setting.Add(as_setting);
+            AdvertSetting advert = new AdvertSetting();
+            settings.Add(advert);
 
-            as_setting.name = GlobalData.inst.GetValue(i, "廣告名");
-            as_setting.price = GlobalData.inst.GetIntValue(i, "廣告費");
-            as_setting.effect = GlobalData.inst.GetFloatValue(i, "EFFECT");
-            as_setting.comment = GlobalData.inst.GetValue(i, "廣告文字說明");
-            as_setting.timeString = GlobalData.inst.GetValue(i, "時長");
-            as_setting.time = GlobalData.inst.GetIntValue(i, "TIME");
+            advert.name = GlobalData.inst.GetValue(i, "廣告名");
+            advert.price = GlobalData.inst.GetIntValue(i, "廣告費");
+            advert.effect = GlobalData.inst.GetFloatValue(i, "EFFECT");
+            advert.comment = GlobalData.inst.GetValue(i, "廣告文字說明");
+            advert.timeString = GlobalData.inst.GetValue(i, "時長");
+            advert.time = GlobalData.inst.GetIntValue(i, "TIME");
 
-            if (as_setting.name == "門口 DM")
+            if (advert.name == "門口 DM")
             {
-                as_setting.isActive = true;
+                advert.isActive = true;
             }
         }
     }
@@ -139,17 +139,17 @@ public class StoreAdvertMenuUI : Activator
     {
         // The page count rounds up, so 7 settings give 3 pages and the last page has one filled
         // slot. Clamping keeps the page buttons from stepping past either end.
-        int pageValue = Mathf.CeilToInt(setting.Count / 3f);
+        int pageValue = Mathf.CeilToInt(settings.Count / 3f);
         mPage = Mathf.Clamp(mPage, 1, pageValue);
         TL_Page.text = mPage + "/" + pageValue;
         for (int i = 0; i < 3; i++)
         {
             // Example: page 2, slot 1 maps to setting index 4.
             int slotIndex = (mPage - 1) * 3 + i;
-            if (slotIndex < setting.Count)
+            if (slotIndex < settings.Count)
             {
-                AdvertSetting asetting = setting[slotIndex];
-                if (asetting.isActive)
+                AdvertSetting advert = settings[slotIndex];
+                if (advert.isActive)
                 {
                     TL_AdvertName[i].color = new Color(0.9f, 0.8f, 0.0f);
                     SP_AdvertLogo[i].gameObject.SetActive(true);
@@ -158,9 +158,9 @@ public class StoreAdvertMenuUI : Activator
                     SP_AdvertButtonBG[i].spriteName = "广告_投广告按钮";
                     TL_AdvertButtonName[i].gameObject.SetActive(true);
 
-                    TL_AdvertName[i].text = asetting.name;
-                    SP_AdvertLogo[i].spriteName = "广告_海报_" + asetting.name;
-                    TL_AdvertPrice[i].moneyValue = asetting.price;
+                    TL_AdvertName[i].text = advert.name;
+                    SP_AdvertLogo[i].spriteName = "广告_海报_" + advert.name;
+                    TL_AdvertPrice[i].moneyValue = advert.price;
 
                     // Locked and empty slots turn this collider off, so OnOKButtonClick is only
                     // reached from unlocked entries.
@@ -225,15 +225,15 @@ public class StoreAdvertMenuUI : Activator
             if (go == SP_AdvertLogo[i].gameObject)
             {
                 int slotIndex = (mPage - 1) * 3 + i;
-                if (slotIndex < setting.Count)
+                if (slotIndex < settings.Count)
                 {
                     if (slotIndex != mCurrentSlotIndex)
                     {
                         SoundPlayer.PlaySound(SoundPlayer.SoundType.OverTips);
                     }
                     mCurrentSlotIndex = slotIndex;
-                    AdvertSetting asetting = setting[slotIndex];
-                    UpdateAdvertCommentView(asetting.name, asetting.comment, asetting.timeString);
+                    AdvertSetting advert = settings[slotIndex];
+                    UpdateAdvertCommentView(advert.name, advert.comment, advert.timeString);
                 }
             }
         }
@@ -254,12 +254,12 @@ public class StoreAdvertMenuUI : Activator
             if (go == SP_AdvertButtonBG[i].gameObject)
             {
                 int slotIndex = (mPage - 1) * 3 + i;
-                if (slotIndex < setting.Count && RuntimeGame.inst.player.money >= setting[slotIndex].price)
+                if (slotIndex < settings.Count && RuntimeGame.inst.player.money >= settings[slotIndex].price)
                 {
-                    AdvertSetting asetting = setting[slotIndex];
-                    mStore.data.advertEffect.SetEffect(asetting.name, asetting.effect, asetting.time);
-                    RuntimeGame.inst.player.money -= asetting.price;
-                    GameMission.OnExecuteStoreAdvert(asetting.name);
+                    AdvertSetting advert = settings[slotIndex];
+                    mStore.data.advertEffect.SetEffect(advert.name, advert.effect, advert.time);
+                    RuntimeGame.inst.player.money -= advert.price;
+                    GameMission.OnExecuteStoreAdvert(advert.name);
                     UpdateAdvertView();
                     SoundPlayer.PlaySound(SoundPlayer.SoundType.Ok);
                 }
