@@ -35,9 +35,9 @@ public static class GameTools
         int level = RuntimeGame.inst.player.storeMission.maxStoreWidgetLevel;
         Player player = RuntimeGame.inst.player;
         DecorateStorage decorateStorage = player.decorateStorage;
-        // For each decoration already owned in group 3, adds the "普通" variants of the same name up
-        // to the level cap. UIDs already present are skipped.
-        List<DecorateStorage.DecorateProduct> storeObjs = player.decorateStorage.groups[3].units;
+        // For each decoration already owned in the shelf group, adds the "普通" variants of the same
+        // name up to the level cap. UIDs already present are skipped.
+        List<DecorateStorage.DecorateProduct> storeObjs = player.decorateStorage.groups[(int)ModelType.SHELF].units;
         List<DecorateSettingData> decorateSettings = RuntimeGame.inst.gameData.SETTING_Decorate;
 
         for (int j = 0; j < storeObjs.Count; j++)
@@ -49,14 +49,14 @@ public static class GameTools
                 if (setting.decorateName == obj.setting.decorateName
                     && setting.modelType == "普通"
                     && setting.decorateLevel <= level
-                    && !decorateStorage.Contains(3, setting.UID))
+                    && !decorateStorage.Contains((int)ModelType.SHELF, setting.UID))
                 {
-                    decorateStorage.AddDecorateProduct(3, setting.UID);
+                    decorateStorage.AddDecorateProduct((int)ModelType.SHELF, setting.UID);
                 }
             }
         }
 
-        SortDecorateGroup(3);
+        SortDecorateGroup((int)ModelType.SHELF);
     }
 
     public static void UnlockDecorateProduct(string name)
@@ -76,14 +76,14 @@ public static class GameTools
                 // capped by level.
                 if ((!specialAvailable && setting.modelType == "普通") || specialAvailable)
                 {
-                    if (setting.decorateLevel <= level && !decorateStorage.Contains(3, setting.UID))
+                    if (setting.decorateLevel <= level && !decorateStorage.Contains((int)ModelType.SHELF, setting.UID))
                     {
-                        decorateStorage.AddDecorateProduct(3, setting.UID);
+                        decorateStorage.AddDecorateProduct((int)ModelType.SHELF, setting.UID);
                     }
                 }
             }
         }
-        SortDecorateGroup(3);
+        SortDecorateGroup((int)ModelType.SHELF);
     }
 
     public static void UnlockSpecialDecorateProduct()
@@ -91,7 +91,7 @@ public static class GameTools
         RuntimeGame.inst.player.storeMission.isSpecialStoreWidgetAvailable = true;
         Player player = RuntimeGame.inst.player;
         DecorateStorage decorateStorage = player.decorateStorage;
-        List<DecorateStorage.DecorateProduct> storeObjs = player.decorateStorage.groups[3].units;
+        List<DecorateStorage.DecorateProduct> storeObjs = player.decorateStorage.groups[(int)ModelType.SHELF].units;
         List<DecorateSettingData> decorateSettings = RuntimeGame.inst.gameData.SETTING_Decorate;
 
         for (int j = 0; j < storeObjs.Count; j++)
@@ -100,19 +100,19 @@ public static class GameTools
             for (int i = 0; i < decorateSettings.Count; i++)
             {
                 var setting = decorateSettings[i];
-                // Adds every non-"普通" variant in class "貨架" whose name is already owned in group
-                // 3, with no level cap.
+                // Adds every non-"普通" variant in class "貨架" whose name is already owned in the
+                // shelf group, with no level cap.
                 if (obj.setting.decorateName == setting.decorateName
                     && setting.decorateClass == "貨架"
                     && setting.modelType != "普通"
-                    && !decorateStorage.Contains(3, setting.UID))
+                    && !decorateStorage.Contains((int)ModelType.SHELF, setting.UID))
                 {
-                    decorateStorage.AddDecorateProduct(3, setting.UID);
+                    decorateStorage.AddDecorateProduct((int)ModelType.SHELF, setting.UID);
                 }
             }
         }
 
-        SortDecorateGroup(3);
+        SortDecorateGroup((int)ModelType.SHELF);
     }
 
     public static void SortDecorateGroup(int group)
